@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class LocalNotificationManageController : MonoBehaviour {
+
+	private int _notification_id = 0;
+
+	void Start () {
+		Debug.Log ("start notification ");
+	}
+	
+	public void AddLocalPush(string msg, float s) {
+		Debug.Log ("fire ! local notify ");
+		#if UNITY_ANDROID
+		AddLocalPushAndroid(msg, s);
+		#endif
+	} 
+	
+	public void ResetLocalPush() {
+		
+		#if UNITY_ANDROID
+		ResetLocalPushAndroid();
+		#endif
+	} 
+	
+	
+	void AddLocalPushAndroid(string msg, float addSec) {
+
+		var tstr = "エネルギーが全回復したよ！";
+
+		_notification_id = AndroidNotificationManager.instance.ScheduleLocalNotification (tstr, msg, (int)addSec);
+	}
+	
+	void ResetLocalPushAndroid() {
+		
+		AndroidNotificationManager.instance.CancelLocalNotification (_notification_id, true);
+	}
+}

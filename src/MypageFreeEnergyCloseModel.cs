@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Closes the free energy popup two levels up and shows the EneAds header button again.
+/// </summary>
+public class MypageFreeEnergyCloseModel : MonoBehaviour
+{
+    void OnClick()
+    {
+        SoundManager.Instance.PlaySE(13);
+
+        Destroy(this.gameObject.transform.parent.gameObject.transform.parent.gameObject);
+
+        GameObject popupObj = GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/Header/BackGround").gameObject;
+        popupObj.transform.FindChild("EneAds").gameObject.SetActive(true);
+    }
+}

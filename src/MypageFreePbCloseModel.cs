@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Closes the free PB popup two levels up and shows the JuelAds header button again.
+/// </summary>
+public class MypageFreePbCloseModel : MonoBehaviour
+{
+    void OnClick()
+    {
+        SoundManager.Instance.PlaySE(13);
+
+        Destroy(this.gameObject.transform.parent.gameObject.transform.parent.gameObject);
+
+        GameObject popupObj = GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/Header/BackGround").gameObject;
+        popupObj.transform.FindChild("JuelAds").gameObject.SetActive(true);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MypagePurchaseStageCloseModel : MonoBehaviour {
+	public MypagePurchaseStageCloseModel () {
+	}
+	
+	/// <summary>
+	/// Plays sound 13, then destroys the grandparent popup, which holds this button too.
+	/// </summary>
+	void OnClick(){
+		SoundManager.Instance.PlaySE(13);
+		Destroy(gameObject.transform.parent.gameObject.transform.parent.gameObject);
+	}
+}
