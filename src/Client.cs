@@ -32,7 +32,7 @@ public class Client : MonoBehaviour
 
     #region "アクセス先関連
 
-    static private string apiUrl    = "http://api.example/public/";
+    static private string apiUrl    { get { return Environment.GetEnvironmentVariable("GAME_API_URL") ?? "http://api.example/public/"; } }
 
     // ゲームスタート
     static private string loginPath = "login/handshake";

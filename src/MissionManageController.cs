@@ -1538,11 +1538,11 @@ public class MissionManageController : CommonController {
 			}
 		}
 		
-		SocialConnector.ServiceType serviceType = SocialConnector.ServiceType.TWITTER;
+		SocialConnector.ServiceType serviceType = SocialConnector.ServiceType.SERVICE_TWITTER;
 		if( snsType == (int)Const.COMMON.FACEBOOK ) {
-			serviceType = SocialConnector.ServiceType.FACEBOOK;
+			serviceType = SocialConnector.ServiceType.SERVICE_FACEBOOK;
 		} else if( snsType == (int)Const.COMMON.TWITTER ) {
-			serviceType = SocialConnector.ServiceType.TWITTER;
+			serviceType = SocialConnector.ServiceType.SERVICE_TWITTER;
 			// Only Twitter posts get the hashtag line. Facebook posts also never carry the
 			// screenshot.
 			msgTxt +=  "#ワギャ弱\n";

@@ -16,7 +16,6 @@ public class ShopManageController : CommonController {
 
 	private GoogleAnalyticsV3 analytics = null;
 
-	[SerializeField]
 	override protected void Awake () {
 		base.Awake();
 		// コントロールオブジェクト

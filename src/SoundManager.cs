@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// Persistent audio player with one looping BGM source and pools of SE and voice sources.
@@ -15,8 +16,8 @@ public class SoundManager : MonoBehaviour
 		/// </summary>
 		private AudioSource[] SEsources = new AudioSource[29];
 		private AudioSource[] VoiceSources = new AudioSource[16];
-		public AudioClip[] BGM;
-		public AudioClip[] SE;
+		[FormerlySerializedAs("BGM")] public AudioClip[] bgmClips;
+		[FormerlySerializedAs("SE")] public AudioClip[] seClips;
 		public AudioClip[] Voice;
 
 		[System.Serializable]
@@ -84,6 +85,30 @@ public class SoundManager : MonoBehaviour
 		/// frame.
 		/// </summary>
 		public SoundVolume volume = new SoundVolume ();
+
+		//seClipsの番号
+		public static class SE {
+			public const int SE_DECIDE1 = 1;
+			public const int SE_CURSOR02 = 3;
+			public const int SE_CURSOR99 = 5;
+			public const int SE_GETITEM_CANNON = 9;
+			public const int SE_START = 16;
+			public const int SE_GET03 = 17;
+			public const int SE_CLEAR = 18;
+			public const int SE_RESULT = 19;
+			public const int SE_GETITEM01 = 20;
+			public const int SE_GETITEM11 = 21;
+		}
+
+		//bgmClipsの番号 (0はCommon.BGM_TYPE.MYPAGE)
+		public static class BGM {
+			public const int BGM_MAIN01 = 1;
+			public const int BGM_MAIN02 = 2;
+			public const int BGM_MAIN03 = 3;
+			public const int BGM_MAIN04 = 4;
+			public const int BGM_MAIN05 = 5;
+			public const int BGM_MAIN06 = 6;
+		}
 	
 		/// <summary>
 		/// Singleton
@@ -166,15 +191,15 @@ public class SoundManager : MonoBehaviour
 		}
 		public void PlayBGM (int index)
 		{
-				if (0 > index || BGM.Length <= index) {
+				if (0 > index || bgmClips.Length <= index) {
 						return;
 				}
 				// Asking for the clip already set does not restart it.
-				if (BGMsource.clip == BGM [index]) {
+				if (BGMsource.clip == bgmClips [index]) {
 						return;
 				}
 				BGMsource.Stop ();
-				BGMsource.clip = BGM [index];
+				BGMsource.clip = bgmClips [index];
 				BGMsource.Play ();
 		}
 
@@ -188,13 +213,13 @@ public class SoundManager : MonoBehaviour
 		//SE用命令
 		public void PlaySE (int index)
 		{
-				if (0 > index || SE.Length <= index) {
+				if (0 > index || seClips.Length <= index) {
 						return;
 				}
 		foreach(AudioSource SEsource in SEsources){
 			// Takes the first idle source; if all are busy the sound is skipped.
 			if (!SEsource.isPlaying){ 
-				SEsource.clip = SE[index];
+				SEsource.clip = seClips[index];
 				SEsource.Play();
 				SEsource.loop = false;
 				return;
@@ -206,12 +231,12 @@ public class SoundManager : MonoBehaviour
 	//ループ再生
 	public void PlaySELoop (int index)
 	{
-		if (0 > index || SE.Length <= index) {
+		if (0 > index || seClips.Length <= index) {
 			return;
 		}
 		foreach(AudioSource SEsource in SEsources){
 			if (!SEsource.isPlaying){ 
-				SEsource.clip = SE[index];
+				SEsource.clip = seClips[index];
 				SEsource.loop = true;
 				SEsource.Play();
 				return;
@@ -232,7 +257,7 @@ public class SoundManager : MonoBehaviour
 	public void StopSETarget(int idx){
 		foreach(AudioSource SEsource in SEsources){
 			// Stops only the first matching source, and idx is not bounds-checked.
-			if (SEsource.isPlaying && SEsource.clip == this.SE[idx]) {
+			if (SEsource.isPlaying && SEsource.clip == this.seClips[idx]) {
 				SEsource.Stop ();
 				SEsource.clip = null;
 				SEsource.loop = false;
