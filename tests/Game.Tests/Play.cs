@@ -46,4 +46,34 @@ public static class Play
 			Thread.Sleep(5);
 		}
 	}
+
+	// An object at a path under a root, made with its missing parents ("A/B/C").
+	public static GameObject Child(GameObject root, string path)
+	{
+		Transform t = root.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = t.FindChild(name);
+			if (next == null)
+			{
+				next = new GameObject(name).transform;
+				next.SetParent(t, false);
+			}
+			t = next;
+		}
+		return t.gameObject;
+	}
+
+	// What a prefab would hold: an asset at a Resources path, with the named objects under it.
+	// Components added to it get Awake only in the copies that Instantiate makes.
+	public static GameObject Prefab(string path, params string[] children)
+	{
+		GameObject root = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+		Engine.AddAsset(path, root);
+		foreach (string c in children) Child(root, c);
+		return root;
+	}
+
+	// What NGUI sends to the touched object.
+	public static void Click(GameObject g) { g.SendMessage("OnClick"); }
 }
