@@ -18,6 +18,7 @@ public static class Program
 		Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Cancel(); };
 		Boot.Create();
 		Engine.Run(stop.Token);
+		PlayerPrefs.Save();	// Unity writes the preferences when the player quits
 		Debug.Log("Stopped");
 	}
 }
