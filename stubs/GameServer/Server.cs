@@ -46,6 +46,9 @@ namespace GameServer
         int port;
         HttpListener listener;
 
+        // While true, every account/* call answers {"status":"NG"} (a server in maintenance).
+        public bool Maintenance;
+
         public Server(int port = 0)
         {
             this.port = port;
@@ -147,6 +150,7 @@ namespace GameServer
             foreach (KeyValuePair<string, JsonElement> kv in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(plain))
                 req[kv.Key] = kv.Value.ToString();
 
+            if (Maintenance) return Reply(key, "NG", null);
             if (path == "account/create")
             {
                 string hash = Get(req, "login_hash");

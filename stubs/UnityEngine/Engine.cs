@@ -29,6 +29,9 @@ namespace UnityEngine
 		// Runs an action on the frame loop at the next frame: results from other threads come in here.
 		public static void Post(Action action) { posted.Enqueue(action); }
 
+		// Counts the Resets: work begun before a Reset posts nothing into the next run (the old process is gone).
+		public static int Generation { get; private set; }
+
 		// Makes an object the asset that Resources.Load returns for a path (what a prefab would hold).
 		// Its components get no Awake until a copy of it is made by Instantiate.
 		public static void AddAsset(string path, Object asset)
@@ -53,6 +56,7 @@ namespace UnityEngine
 				}
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); assets.Clear();
 			while (posted.TryDequeue(out _)) { }
+			Generation++;
 			time = 0; deltaTime = 0; frameCount = 0;
 			PlayerPrefs.Reload();
 		}
