@@ -57,6 +57,7 @@ namespace UnityEngine
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); assets.Clear();
 			while (posted.TryDequeue(out _)) { }
 			Generation++;
+			lock (Log) Log.Clear();
 			time = 0; deltaTime = 0; frameCount = 0;
 			PlayerPrefs.Reload();
 		}
