@@ -10,24 +10,37 @@ public class MypageAnalyzeOkBtnView : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
+		// 選択肢の番号は並び順（1から）
+		int i = 0;
+		foreach (Transform child in sexObj.transform) {
+			child.gameObject.GetComponent<MypageAnalyzeSexBtnView>().targetId = ++i;
+		}
+		i = 0;
+		foreach (Transform child in ageObj.transform) {
+			child.gameObject.GetComponent<MypageAnalyzeAgeBtnView>().targetId = ++i;
+		}
 	}
 	
 	/// <summary>
-	/// Finds whether any sex and any age button is set; the loops stop at the first one set.
+	/// Finds the sex and age buttons that are set; the loops stop at the first one set. Only with
+	/// both answered are they sent and the confirm group shown.
 	/// </summary>
 	void OnClick(){
 		bool sexFlag = false;
 		bool ageFlag = false;
+		int sex = 0;
+		int age = 0;
 		foreach (Transform child in sexObj.transform) {
 			sexFlag = child.gameObject.GetComponent<MypageAnalyzeSexBtnView>().setFlg;
-			if(sexFlag){break;}
+			if(sexFlag){sex = child.gameObject.GetComponent<MypageAnalyzeSexBtnView>().targetId; break;}
 		}
 		foreach (Transform child in ageObj.transform) {
 			ageFlag = child.gameObject.GetComponent<MypageAnalyzeAgeBtnView>().setFlg;
-			if(ageFlag){break;}
+			if(ageFlag){age = child.gameObject.GetComponent<MypageAnalyzeAgeBtnView>().targetId; break;}
 		}
+		if(!sexFlag || !ageFlag){return;}
+		Client.GetInstance().SetAnswerAnalyze(sex, age);
 
-		// The flags found above are not checked; the confirm group is shown either way.
 		sexObj.transform.parent.gameObject.SetActive(false);
 		sexObj.transform.parent.gameObject.transform.parent.gameObject.transform.FindChild("GroupConfirm").gameObject.SetActive(true);
 		// AddComponent runs on every click, so repeated clicks add more confirm components; each
