@@ -219,6 +219,7 @@ public class MypageShopTests
 		Click("ShopContents/TopContents/" + page + "/Frame/Tile");
 		Click(List(page) + cell);
 		Assert.Equal(text, At(Detail(page) + "TextConfirm").GetComponent<UILabel>().text);
+		// Only an open gate greys nothing and lets OK buy.
 		bool open = pb != pbAfter;
 		Assert.Equal(!open, At(Detail(page) + "OkBtn/Gray").activeSelf);
 		Click(Detail(page) + "OkBtn");
