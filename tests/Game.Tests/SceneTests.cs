@@ -101,7 +101,9 @@ public class SceneTests
 
 		Sm.BlackFadeOut(3);
 		Assert.NotNull(Fix.FindChild("BlackOutScreen"));
-		Play.Frames(20);
+		Play.Frames(6);
+		Assert.Equal("BlackInScreen,Loading,MissionUIScene,TitleScene", Under(Fix));
+		Play.Frames(14);
 		Assert.True(title);
 		Assert.Equal("Loading,MissionUIScene,TitleScene", Under(Fix));
 
