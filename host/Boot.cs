@@ -35,7 +35,10 @@ public static class Boot
 		Add<MissionStageFactory>("MissionStageFactory");
 		Add<SceneManageController>("SceneManageController");
 		Add<GoogleAnalyticsV3>("SceneManageController");
-		Add<SoundManager>("SoundManager");
+		SoundManager sound = Add<SoundManager>("SoundManager");
+		// The scene's Inspector data: the clips (art, not here: blank placeholders) of SE 0-23, BGM 0-6.
+		sound.seClips = Blank(24);
+		sound.bgmClips = Blank(7);
 		Add<UnityAdsManager>("UnityAdsManager");
 		Add<PurchaseManageController>("PurchaseManageController");
 		Add<Client>("Client");
@@ -48,9 +51,16 @@ public static class Boot
 		return g;
 	}
 
-	static void Add<T>(string objectName) where T : Component, new()
+	static T Add<T>(string objectName) where T : Component, new()
 	{
 		Debug.Log("Boot: " + objectName + " <- " + typeof(T).Name);
-		GameObject.Find(objectName).AddComponent<T>();
+		return GameObject.Find(objectName).AddComponent<T>();
+	}
+
+	static AudioClip[] Blank(int count)
+	{
+		AudioClip[] clips = new AudioClip[count];
+		for (int i = 0; i < count; i++) clips[i] = AudioClip.Create("blank", 0, 1, 44100, false);
+		return clips;
 	}
 }

@@ -33,10 +33,6 @@ public class SceneTests
 	{
 		Play.Boot();
 		mark = Engine.Log.Count;
-		// The scene's inspector values: the clip arrays (blank here) that PlaySE/PlayBGM index.
-		SoundManager sound = Play.Find<SoundManager>("SoundManager");
-		sound.seClips = new AudioClip[24];
-		sound.bgmClips = new AudioClip[7];
 		GameObject bo = Play.Prefab("Prefabs/Common/BlackOutScreen");
 		Add<UISprite>(bo, "GrayLayer");
 		TweenAlpha fade = Add<TweenAlpha>(bo, "GrayLayer");
