@@ -142,10 +142,6 @@ public class MypageTests
 	{
 		Play.Boot();
 		Play.Until(() => Client.GetInstance().IsReady() == ServerState.Success);
-		// The clips that the scene's Inspector gives the sound manager.
-		SoundManager sm = Play.Find<SoundManager>("SoundManager");
-		sm.bgmClips = new AudioClip[7];
-		sm.seClips = new AudioClip[30];
 		CharacterGameDataController cgdc = Play.Find<CharacterGameDataController>("CharacterGameDataController");
 		cgdc.etcData.analyzeFlg = true;
 		cgdc.etcData.loginFlg = true;
