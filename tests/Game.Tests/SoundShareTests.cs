@@ -107,7 +107,7 @@ public class SoundShareTests
 		uint pb = cgdc.userData.powerBall;
 		click("DebugEnergy", tmc.DebugRecorverEnergy);
 		click("DebugPb", tmc.DebugPlusPb);
-		Assert.Equal(20u, (uint)cgdc.userData.energy);
+		Assert.Equal(20u, cgdc.userData.energy);
 		Assert.Equal(pb + 10, cgdc.userData.powerBall);
 
 		click("DebugMission/Left", tmc.DebugMissionLeft);
