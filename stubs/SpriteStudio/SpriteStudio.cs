@@ -18,6 +18,8 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour {
 	// Loops left after the current one: -1 endless, 0 the last.
 	public int CountLoopRemain;
 	public Library_SpriteStudio.FunctionCallBackPlayEnd FunctionPlayEnd;
+	// Set in the prefab: how many times the animation plays from the start (0 endless).
+	public int TimesPlayInitial = 1;
 
 	int timesPlay = 1;
 	bool played;
@@ -27,7 +29,7 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour {
 
 	// With nothing played yet, the animation set in AnimationNo plays.
 	void Start() {
-		if (!played) AnimationPlay();
+		if (!played) AnimationPlay(-1, TimesPlayInitial);
 	}
 
 	// TimesPlay: -1 keeps the last setting, 0 endless, n times. The other settings need animation data.
