@@ -48,7 +48,9 @@ public static class MissionFixture
 		return dataDir;
 	}
 
-	public static void Dump() { System.IO.File.WriteAllLines("/tmp/m8.log", Engine.Log); foreach (Transform t in Block(1).transform) System.IO.File.AppendAllText("/tmp/m8.log", t.name + " " + t.tag + " " + t.childCount + "\n"); }
+	public static void Trigger(GameObject g, string msg = "OnTriggerEnter2D") { g.SendMessage(msg, Hit); }
+
+	public static void Collide(GameObject g) { g.SendMessage("OnCollisionEnter2D", new Collision2D(Chara)); }
 
 	public static void Press(bool down) { UI("MenuObject/BoostButton").SendMessage("OnPress", down); }
 
@@ -163,12 +165,12 @@ public static class MissionFixture
 
 		GameObject stage = Play.Prefab("Prefabs/MissionStage/Mission_1");
 		Engine.AddAsset("Prefabs/MissionStage/Mission_20", stage);
-		// Block 1: walls, a medal, the checkpoint, winds, moving walls, a camera sensor.
+		// Block 1: walls, a medal, winds, moving walls, a camera sensor.
 		Tagged(stage, "1_1/Block", "BlockWall");
 		Tagged(stage, "1_1/Allow", "AllowWall");
 		Tagged(stage, "1_1/Death", "DeathWall");
 		Tagged(Tagged(stage, "1_1/Medal", "Medal"), "Order", "1");
-		GameObject cp = Tagged(stage, "1_1/CheckPoint", "CheckPoint");
+		GameObject cp = Tagged(stage, "1_2/CheckPoint", "CheckPoint");
 		Play.Child(cp, "CheckPointObject").AddComponent<BoxCollider2D>();
 		Ss(cp, "CheckPointObject/ss");
 		Wind(stage, "1_1/WindUp", "Wind", "1");
@@ -179,8 +181,9 @@ public static class MissionFixture
 		Play.Child(stage, "1_1/Rotate/Arm");
 		Tagged(stage, "1_1/Sensor", "Sensor");
 		Play.Child(stage, "1_1/Sensor/Cam").AddComponent<MissionCameraSensorView>().lockAction = 2;
-		// Block 2: a medal and the warp; block 3: the warp's exit and the people.
+		// Block 2: a medal, the checkpoint and the warp; block 3: the warp's exit and the people.
 		Tagged(Tagged(stage, "1_2/Medal", "Medal"), "Order", "2");
+		Tagged(stage, "1_2/Block", "BlockWall");
 		GameObject warp = Tagged(stage, "1_2/Warp", "Warp");
 		warp.AddComponent<BoxCollider2D>();
 		Ss(Tagged(warp, "Warp", "1"), "ItemEffect_3");
