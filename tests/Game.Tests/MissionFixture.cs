@@ -170,9 +170,6 @@ public static class MissionFixture
 		Tagged(stage, "1_1/Allow", "AllowWall");
 		Tagged(stage, "1_1/Death", "DeathWall");
 		Tagged(Tagged(stage, "1_1/Medal", "Medal"), "Order", "1");
-		GameObject cp = Tagged(stage, "1_2/CheckPoint", "CheckPoint");
-		Play.Child(cp, "CheckPointObject").AddComponent<BoxCollider2D>();
-		Ss(cp, "CheckPointObject/ss");
 		Wind(stage, "1_1/WindUp", "Wind", "1");
 		Wind(stage, "1_1/WindDown", "WindAlways", "4");
 		Wind(stage, "1_1/WindRandom", "WindRandom", "1");
@@ -184,6 +181,9 @@ public static class MissionFixture
 		// Block 2: a medal, the checkpoint and the warp; block 3: the warp's exit and the people.
 		Tagged(Tagged(stage, "1_2/Medal", "Medal"), "Order", "2");
 		Tagged(stage, "1_2/Block", "BlockWall");
+		GameObject cp = Tagged(stage, "1_2/CheckPoint", "CheckPoint");
+		Play.Child(cp, "CheckPointObject").AddComponent<BoxCollider2D>();
+		Ss(cp, "CheckPointObject/ss");
 		GameObject warp = Tagged(stage, "1_2/Warp", "Warp");
 		warp.AddComponent<BoxCollider2D>();
 		Ss(Tagged(warp, "Warp", "1"), "ItemEffect_3");
