@@ -64,10 +64,6 @@ public static class MissionFixture
 
 	public static void Build()
 	{
-		SoundManager sound = Play.Find<SoundManager>("SoundManager");
-		sound.bgmClips = Clips("bgm", 7);
-		sound.seClips = Clips("se", 30);
-
 		Play.Prefab("Prefabs/Scenes/SceneTitle");
 		GameObject mypage = Play.Prefab("Prefabs/Scenes/SceneMypage", "MypageManageController");
 		// The mypage screen is not built here: its controller only starts the mission.
@@ -194,8 +190,6 @@ public static class MissionFixture
 		Play.Child(stage, "1_2").transform.localPosition = new Vector3(1136, 0, 0);
 		Play.Child(stage, "1_3").transform.localPosition = new Vector3(2272, 0, 0);
 	}
-
-	static AudioClip[] Clips(string name, int n) { return Enumerable.Range(0, n).Select(i => AudioClip.Create(name + i, 0, 1, 44100, false)).ToArray(); }
 
 	static T Add<T>(GameObject root, string path) where T : Component, new() { return Play.Child(root, path).AddComponent<T>(); }
 
