@@ -16,6 +16,11 @@ public class AndroidInAppPurchaseManager {
 
 	public static readonly AndroidInAppPurchaseManager Instance = new AndroidInAppPurchaseManager();
 
+	// A new run of the game starts with no listeners, as a new process would.
+	static AndroidInAppPurchaseManager() {
+		Engine.Resetting += () => ActionProductPurchased = ActionProductConsumed = ActionBillingSetupFinished = ActionRetrieveProducsFinished = null;
+	}
+
 	// Set only by a test: purchases then succeed as if paid.
 	public static bool AnswerPaid = false;
 

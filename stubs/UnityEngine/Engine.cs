@@ -39,6 +39,9 @@ namespace UnityEngine
 
 		static readonly Dictionary<FieldInfo, object> initialStatics = new Dictionary<FieldInfo, object>();
 
+		// Stand-ins whose state belongs to one run of the game (a plugin's listeners) forget it here.
+		internal static event Action Resetting;
+
 		// Forgets every object, asset and pending call: a fresh scene for the next test. The static
 		// fields of the given assemblies go back to the values they had at the first Reset, as a
 		// domain reload of Unity's play mode does.
@@ -51,6 +54,7 @@ namespace UnityEngine
 					if (initialStatics.TryGetValue(f, out object v)) f.SetValue(null, v);
 					else initialStatics[f] = f.GetValue(null);
 				}
+			Resetting?.Invoke();
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); assets.Clear();
 			while (posted.TryDequeue(out _)) { }
 			time = 0; deltaTime = 0; frameCount = 0;

@@ -1,0 +1,229 @@
+// Power-ball purchase, stage unlock, reward ads, energy recovery and its notification (issue 7).
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PurchaseTests
+{
+	static CharacterGameDataController Data { get { return Play.Find<CharacterGameDataController>("CharacterGameDataController"); } }
+	static GameObject FixCamera { get { return GameObject.Find("FixCamera"); } }
+	static GameObject Loading { get { return FixCamera.transform.FindChild("Loading").gameObject; } }
+	static GameObject Header { get { return GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/Header/BackGround"); } }
+	static string Text(GameObject root, string path) { return root.transform.FindChild(path).GetComponent<UILabel>().text; }
+
+	static T Add<T>(GameObject root, string path) where T : Component, new() { return Play.Child(root, path).AddComponent<T>(); }
+
+	static GameObject Inactive(GameObject root, string path)
+	{
+		GameObject g = Play.Child(root, path);
+		g.SetActive(false);
+		return g;
+	}
+
+	// A tween as a prefab holds it: idle until a click replays it.
+	static T Tween<T>(GameObject g, float duration) where T : UITweener, new()
+	{
+		T t = g.AddComponent<T>();
+		t.duration = duration;
+		t.enabled = false;
+		return t;
+	}
+
+	// Boots and signs in as the title leaves it: a user, the server's products, the survey and the
+	// day's login bonus done.
+	static string Boot(uint energy = 20, uint powerBall = 0)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Play.Boot(dir);
+		Play.Until(() => Client.GetInstance().IsReady() == ServerState.Success);
+		// The scene's SoundManager: Unity serializes its unset clip lists as empty, not null.
+		SoundManager sound = SoundManager.Instance;
+		sound.bgmClips = sound.seClips = sound.Voice = new AudioClip[0];
+		CharacterGameDataController d = Data;
+		d.userData.userId = 1;
+		d.userData.energy = energy;
+		d.userData.powerBall = powerBall;
+		d.userData.recvTime = DateTime.Now;
+		d.etcData.analyzeFlg = true;
+		d.etcData.loginFlg = true;
+		d.pbData.Add(new CommonPowerBallData { shopId = 1, yen = 120, powerball = 10, productId = "pb_10" });
+		d.pbData.Add(new CommonPowerBallData { shopId = 8, yen = 360, powerball = 0, productId = "stage_unlock" });
+		return dir;
+	}
+
+	// Prefabs/Scenes/SceneMypage with what its start, header and mission list look up, made as the
+	// scene switch makes it (under FixCamera); page and missions give the list's first slots.
+	static MypageManageController Mypage(int page = 1, int noticeSts = 0, params int[] missions)
+	{
+		GameObject scene = Play.Prefab("Prefabs/Scenes/SceneMypage");
+		GameObject header = Play.Child(scene, "Mypage/BackGround/Header/BackGround");
+		foreach (string l in new[] { "PbLabel", "EneCountLabel", "EneTimeLabel" }) Add<UILabel>(header, l);
+		Inactive(header, "JuelAds");
+		Inactive(header, "EneAds");
+		GameObject shop = Play.Child(header, "ShopButton");
+		shop.tag = "4";
+		shop.AddComponent<CommonBtnView>();
+		shop.AddComponent<BoxCollider2D>();
+		Tween<TweenScale>(shop, 0.1f);
+		Add<UIPanel>(scene, "Mypage/BackGround/MainContents/Scroll View");
+		Play.Child(scene, "Mypage/BackGround/MainContents/RailContents/LeftBtn");
+		Play.Child(scene, "Mypage/BackGround/MainContents/RailContents/RightBtn");
+		Add<UILabel>(scene, "Mypage/BackGround/MainContents/RailContents/MissionPager/Current");
+		Add<UILabel>(scene, "Mypage/BackGround/MainContents/RailContents/MissionPager/Max");
+		GameObject layers = Play.Child(scene, "Mypage/BackGround/BackgroundLayer");
+		Add<UISprite>(layers, "BlackFade");
+		MypageManageController mc = Add<MypageManageController>(scene, "MypageManageController");
+		mc.headerContents = header;
+		mc.backLayerContents = layers;
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject layer = Play.Prefab("Prefabs/MissionBackLayer/1_" + i);
+			Add<UISprite>(layer, "Layer1");
+			Add<UISprite>(layer, "Layer2");
+		}
+		GameObject list = Play.Prefab("Prefabs/Mypage/SelectMissionContents");
+		foreach (int m in missions)
+		{
+			GameObject slot = Play.Child(list, "Icon" + m);
+			slot.AddComponent<UISprite>();
+			Add<UILabel>(slot, "LabelShadow");
+			Add<UISprite>(slot, "NewOrder");
+			Play.Child(slot, "Stars");
+			Data.SetUserMissionData(m, new UserMissionData { missionId = m });
+		}
+		GameObject white = Play.Prefab("Prefabs/Button/ButtonLayerWhite");
+		white.AddComponent<UISprite>();
+		Tween<TweenAlpha>(white, 0.1f);
+
+		// What the scene switch does: the scene under FixCamera, its page and notice set before its Start.
+		Play.Find<SceneManageController>("SceneManageController").defSelectPage = page;
+		GameObject made = Play.Find<CommonSceneFactory>("CommonSceneFactory").CreateMypageScene();
+		made.transform.SetParent(FixCamera.transform, false);
+		MypageManageController mypage = Play.Find<MypageManageController>("MypageManageController");
+		mypage.noticeSts = noticeSts;
+		Play.Frames(8);
+		return mypage;
+	}
+
+	// Prefabs/Mypage/ShopContents with the power-ball tile (tag 1), and the power-ball page with pack 1.
+	static void Shop()
+	{
+		GameObject contents = Play.Prefab("Prefabs/Mypage/ShopContents");
+		Add<ShopManageController>(contents, "ShopManageController");
+		Play.Child(contents, "TopContents/CancelBtn");
+		Play.Child(contents, "TopContents/PowerBall").tag = "1";
+		GameObject tile = Play.Child(contents, "TopContents/PowerBall/Frame/Tile");
+		tile.AddComponent<MypageShopTopContentsView>();
+		Tween<TweenScale>(tile, 0.1f);
+		GameObject page = Play.Prefab("Prefabs/Mypage/ShopPowerBallContents");
+		Inactive(page, "ShopFreeObj");
+		GameObject pack = Inactive(page, "PbList/IconList/ShopPbListObj_1");
+		Add<UILabel>(pack, "TextPrice");
+		Add<UILabel>(pack, "ItemName");
+		Add<UILabel>(Play.Prefab("Prefabs/Popup/PopupConfirmPurchase"), "DetailContents/TextConfirm");
+	}
+
+	// The shop's header button, then the power-ball tile: the page with its packs.
+	static GameObject OpenPowerBallPage()
+	{
+		Play.Click(Header.transform.FindChild("ShopButton").gameObject);
+		Play.Frames(3);
+		Play.Click(GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/ShopContents/TopContents/PowerBall/Frame/Tile"));
+		Play.Frames(6);
+		return GameObject.Find("ShopPowerBallContents");
+	}
+
+	// Prefabs/Popup/PopupUnlockStage: the unlock button and the controller that sets its product.
+	static void UnlockPopup()
+	{
+		GameObject popup = Play.Prefab("Prefabs/Popup/PopupUnlockStage");
+		GameObject button = Play.Child(popup, "DetailContents/Button1");
+		button.AddComponent<MypageUnlockPurchaseModel>();
+		Add<UILabel>(button, "Value");
+		Add<UILabel>(button, "Text");
+		Add<ShopUnlockManageController>(popup, "Controller");
+		Play.Prefab("Prefabs/Popup/PopupConfirmPurchaseStage");
+	}
+
+	// The locked stage's icon on page 6 (mission 101): its tap opens the unlock popup.
+	static GameObject OpenUnlockPopup()
+	{
+		Play.Click(GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/MainContents/Scroll View/SelectMissionContents/Icon101"));
+		Play.Frames(5);
+		return GameObject.Find("PopupUnlockStage");
+	}
+
+	static void Wait(float seconds) { Play.Frames((int)Math.Ceiling(seconds / 0.1f)); }
+
+	[Fact]
+	public void PaidPowerBallPackAddsItsBallsAndSaves()
+	{
+		Boot(powerBall: 5);
+		Mypage();
+		Shop();
+		GameObject page = OpenPowerBallPage();
+		GameObject pack = page.transform.FindChild("PbList/IconList/ShopPbListObj_1").gameObject;
+		Assert.True(pack.activeSelf);
+		Assert.Equal("120", Text(pack, "TextPrice"));
+
+		AndroidInAppPurchaseManager.AnswerPaid = true;
+		Play.Click(pack);
+		Play.Until(() => GameObject.Find("PopupConfirmPurchase") != null);
+		Wait(1.1f);
+
+		Assert.Equal(15u, Data.userData.powerBall);
+		Assert.Equal("15", Text(Header, "PbLabel"));
+		Assert.False(Loading.activeSelf);
+		Assert.Contains(Engine.Log, l => l.Contains("Billing: consume pb_10") && !l.Contains("not owned"));
+		Assert.Contains("\"powerball\":\"15\"", EncryptedPlayerPrefs.GetString("ud", ""));
+	}
+
+	[Fact]
+	public void PaidUnlockSetsTheFlagAndClosesTheUnlockPopup()
+	{
+		Boot();
+		Mypage(6, 0, 101);
+		UnlockPopup();
+		Wait(0.6f);
+		GameObject popup = OpenUnlockPopup();
+		Assert.Equal("360", Text(popup, "DetailContents/Button1/Value"));
+
+		AndroidInAppPurchaseManager.AnswerPaid = true;
+		Play.Click(popup.transform.FindChild("DetailContents/Button1").gameObject);
+		Play.Until(() => GameObject.Find("PopupConfirmPurchaseStage") != null);
+		Wait(0.6f);
+
+		Assert.True(Data.etcData.unlockFlg);
+		Assert.Null(GameObject.Find("PopupUnlockStage"));
+		Assert.False(Loading.activeSelf);
+		Assert.Contains("Billing: purchase stage_unlock (paid)", Engine.Log);
+	}
+
+	[Fact]
+	public void UnpaidPurchasesGrantNothingAndHideLoading()
+	{
+		Boot(powerBall: 5);
+		Mypage(6, 0, 101);
+		Shop();
+		UnlockPopup();
+		GameObject pack = OpenPowerBallPage().transform.FindChild("PbList/IconList/ShopPbListObj_1").gameObject;
+
+		Play.Click(pack);
+		Play.Until(() => Loading.activeSelf);
+		Wait(1f);
+		Assert.False(Loading.activeSelf);
+		Assert.Equal(5u, Data.userData.powerBall);
+		Assert.Null(GameObject.Find("PopupConfirmPurchase"));
+
+		GameObject popup = OpenUnlockPopup();
+		Play.Click(popup.transform.FindChild("DetailContents/Button1").gameObject);
+		Wait(1f);
+		Assert.False(Loading.activeSelf);
+		Assert.False(Data.etcData.unlockFlg);
+		Assert.NotNull(GameObject.Find("PopupUnlockStage"));
+		Assert.Contains("Billing: purchase stage_unlock (unpaid)", Engine.Log);
+		Assert.Equal("", EncryptedPlayerPrefs.GetString("ud", ""));
+	}
+}
