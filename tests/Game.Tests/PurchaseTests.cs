@@ -226,4 +226,113 @@ public class PurchaseTests
 		Assert.Contains("Billing: purchase stage_unlock (unpaid)", Engine.Log);
 		Assert.Equal("", EncryptedPlayerPrefs.GetString("ud", ""));
 	}
+
+	[Fact]
+	public void FreePowerBallAdAddsOneAndSaves()
+	{
+		Boot(powerBall: 5);
+		Add<UILabel>(Play.Prefab("Prefabs/Popup/PopupConfirmFreePb"), "DetailContents/TextConfirm");
+		Mypage();
+		GameObject ad = Header.transform.FindChild("JuelAds").gameObject;
+		Assert.True(ad.activeSelf);
+		Assert.False(Header.transform.FindChild("EneAds").gameObject.activeSelf);
+
+		Play.Click(ad);
+		Play.Frames(1);
+
+		Assert.Equal(6u, Data.userData.powerBall);
+		Assert.Equal("6", Text(Header, "PbLabel"));
+		Assert.False(ad.activeSelf);
+		Assert.False(Loading.activeSelf);
+		Assert.NotNull(GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/PopupConfirmFreePb"));
+		Assert.Contains("\"powerball\":\"6\"", EncryptedPlayerPrefs.GetString("ud", ""));
+	}
+
+	[Fact]
+	public void FreeEnergyAdAddsFiveAndSaves()
+	{
+		Boot(energy: 10);
+		Add<UILabel>(Play.Prefab("Prefabs/Popup/PopupConfirmFreeEnergy"), "DetailContents/TextConfirm");
+		Mypage();
+		GameObject ad = Header.transform.FindChild("EneAds").gameObject;
+		Assert.True(ad.activeSelf);
+
+		Play.Click(ad);
+		Play.Frames(1);
+
+		Assert.Equal(15u, Data.userData.energy);
+		Assert.Equal("15", Text(Header, "EneCountLabel"));
+		Assert.False(ad.activeSelf);
+		Assert.NotNull(GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/PopupConfirmFreeEnergy"));
+		Assert.Contains("\"energy\":\"15\"", EncryptedPlayerPrefs.GetString("ud", ""));
+	}
+
+	[Fact]
+	public void FreeItemAdAfterAMissionAddsTheOfferedItemAndSaves()
+	{
+		Boot();
+		GameObject popup = Play.Prefab("Prefabs/Popup/PopupFreeItem");
+		Add<UISprite>(popup, "DetailContents/TextTitle/ItemIcon");
+		Add<UILabel>(popup, "DetailContents/Explanation");
+		Add<MypageItemFreeBtnView>(popup, "DetailContents/ButtonMovie");
+		Play.Child(popup, "DetailContents/CancelBtn");
+		Add<UILabel>(popup, "DetailContents/MsgWindow/TextConfirm");
+		Mypage(noticeSts: 3);
+		GameObject shown = GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/PopupFreeItem");
+		int item = int.Parse(shown.transform.FindChild("DetailContents/TextTitle/ItemIcon").GetComponent<UISprite>().spriteName.Substring(10));
+		Assert.Empty(Data.hasItemData);
+
+		Play.Click(shown.transform.FindChild("DetailContents/ButtonMovie").gameObject);
+		Play.Frames(1);
+
+		Assert.Equal(1, Data.GetHasItemDataByItemId(item).hasCount);
+		Assert.Single(Data.hasItemData);
+		Assert.True(shown.transform.FindChild("DetailContents/CancelBtn").gameObject.activeSelf);
+		Assert.Contains("\"item_id\":\"" + item + "\"", EncryptedPlayerPrefs.GetString("hi", ""));
+	}
+
+	[Fact]
+	public void PauseSchedulesTheFullEnergyNotificationAndResumeCancelsIt()
+	{
+		Boot(energy: 15);
+		GameObject saver = GameObject.Find("SaveLoadManageController");
+
+		saver.SendMessage("OnApplicationPause", true);
+		string line = Engine.Log.Last(l => l.StartsWith("Notification "));
+		Assert.Matches(@"^Notification \d+ in (599|600) s: エネルギーが全回復したよ！", line);
+		string id = line.Split(' ')[1];
+		saver.SendMessage("OnApplicationPause", false);
+		Assert.Equal("Notification " + id + " cancelled", Engine.Log.Last());
+
+		Data.userData.energy = 20;
+		int count = Engine.Log.Count;
+		saver.SendMessage("OnApplicationPause", true);
+		Assert.DoesNotContain(Engine.Log.Skip(count), l => l.StartsWith("Notification "));
+	}
+
+	[Fact]
+	public void EnergyRecoversOnePerWhole120SecondsUpTo20OnTheMypageHeader()
+	{
+		Boot(energy: 15);
+		DateTime since = DateTime.Now.AddSeconds(-250.5);
+		Data.userData.recvTime = since;
+		Mypage();
+		Wait(1.2f);
+
+		Assert.Equal(17u, Data.userData.energy);
+		Assert.Equal(since.AddSeconds(240), Data.userData.recvTime);
+		Assert.Equal("17", Text(Header, "EneCountLabel"));
+		Assert.StartsWith("05:49:", Text(Header, "EneTimeLabel"));
+		Assert.True(Header.transform.FindChild("EneAds").gameObject.activeSelf);
+
+		Data.userData.energy = 19;
+		Data.userData.recvTime = DateTime.Now.AddSeconds(-1000);
+		Wait(1.2f);
+
+		Assert.Equal(20u, Data.userData.energy);
+		Assert.True(DateTime.Now - Data.userData.recvTime < TimeSpan.FromSeconds(2));
+		Assert.Equal("20", Text(Header, "EneCountLabel"));
+		Assert.Equal("00:00:000", Text(Header, "EneTimeLabel"));
+		Assert.False(Header.transform.FindChild("EneAds").gameObject.activeSelf);
+	}
 }
