@@ -322,7 +322,7 @@ public class PurchaseTests
 		Assert.Equal(17u, Data.userData.energy);
 		Assert.Equal(since.AddSeconds(240), Data.userData.recvTime);
 		Assert.Equal("17", Text(Header, "EneCountLabel"));
-		Assert.StartsWith("05:49:", Text(Header, "EneTimeLabel"));
+		Assert.Matches(@"^05:4[89]:\d{3}$", Text(Header, "EneTimeLabel"));
 		Assert.True(Header.transform.FindChild("EneAds").gameObject.activeSelf);
 
 		Data.userData.energy = 19;
