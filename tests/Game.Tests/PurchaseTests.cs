@@ -1,6 +1,5 @@
 // Power-ball purchase, stage unlock, reward ads, energy recovery and its notification (issue 7).
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -33,10 +32,9 @@ public class PurchaseTests
 
 	// Boots and signs in as the title leaves it: a user, the server's products, the survey and the
 	// day's login bonus done.
-	static string Boot(uint energy = 20, uint powerBall = 0)
+	static void Boot(uint energy = 20, uint powerBall = 0)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Play.Boot(dir);
+		Play.Boot();
 		Play.Until(() => Client.GetInstance().IsReady() == ServerState.Success);
 		// The scene's SoundManager: Unity serializes its unset clip lists as empty, not null.
 		SoundManager sound = SoundManager.Instance;
@@ -50,7 +48,6 @@ public class PurchaseTests
 		d.etcData.loginFlg = true;
 		d.pbData.Add(new CommonPowerBallData { shopId = 1, yen = 120, powerball = 10, productId = "pb_10" });
 		d.pbData.Add(new CommonPowerBallData { shopId = 8, yen = 360, powerball = 0, productId = "stage_unlock" });
-		return dir;
 	}
 
 	// Prefabs/Scenes/SceneMypage with what its start, header and mission list look up, made as the
@@ -334,5 +331,109 @@ public class PurchaseTests
 		Assert.Equal("20", Text(Header, "EneCountLabel"));
 		Assert.Equal("00:00:000", Text(Header, "EneTimeLabel"));
 		Assert.False(Header.transform.FindChild("EneAds").gameObject.activeSelf);
+	}
+
+	// Prefabs/Character/Character_NNN/Character_NNN: a body and its SpriteStudio part tagged "chara".
+	static void Character(int id)
+	{
+		string name = "Character_" + id.ToString("D3");
+		GameObject c = Play.Prefab("Prefabs/Character/" + name + "/" + name);
+		c.AddComponent<Rigidbody2D>();
+		c.AddComponent<BoxCollider2D>();
+		GameObject ss = Play.Child(c, "Ss");
+		ss.tag = "chara";
+		ss.AddComponent<Script_SpriteStudio_PartsRoot>();
+	}
+
+	// Mission 20 started with hero 1 as the scene switch starts it: Prefabs/Scenes/SceneMission with
+	// MissionManageController and its Inspector fields, and the prefabs its start builds (an empty stage).
+	static MissionManageController Mission()
+	{
+		GameObject scene = Play.Prefab("Prefabs/Scenes/SceneMission");
+		MissionManageController mc = Add<MissionManageController>(scene, "MissionManageController");
+		mc.charaView = Play.Child(scene, "CharaView");
+		mc.stageContents = Play.Child(scene, "Stage");
+		mc.mainCamera = Play.Child(scene, "MainCamera");
+		mc.backLayerCamera = Play.Child(scene, "BackLayerCamera");
+		Play.Child(mc.backLayerCamera, "Panel");
+		foreach (int hero in new[] { 1, 2, 7 }) Character(hero);
+		GameObject menu = Play.Prefab("Prefabs/Mission/MenuObject", "BoostButton");
+		menu.AddComponent<UISprite>();
+		GameObject meter = Play.Prefab("Prefabs/Mission/CharaStatusMeter", "PassiveIcon", "CharaPassiveWindow", "MedalObj");
+		Add<UISprite>(meter, "CharaIcon");
+		Add<UISlider>(meter, "FuelGauge/Slider");
+		GameObject pause = Play.Child(Play.Prefab("Prefabs/Mission/PauseObject"), "Sprite");
+		pause.tag = "2";
+		Tween<TweenScale>(pause, 0.1f);
+		Play.Prefab("Prefabs/Mission/ItemMiniObject").AddComponent<UISprite>();
+		Play.Prefab("Prefabs/MissionStage/Mission_20");
+		Play.Prefab("Prefabs/Mission/MissionStartScene", "StartSsObjectView/StartSsObject");
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject layer = Play.Prefab("Prefabs/MissionBackLayer/1_" + i);
+			Add<UISprite>(layer, "Layer1");
+			Add<UISprite>(layer, "Layer2");
+		}
+		Play.Find<SceneManageController>("SceneManageController").mIdPlan = 20;
+		FixCamera.transform.FindChild("MissionUIScene").gameObject.SetActive(true);
+		GameObject made = Play.Find<CommonSceneFactory>("CommonSceneFactory").CreateMissionScene();
+		made.transform.SetParent(GameObject.Find("Panel").transform, false);
+		Play.Frames(3);
+		return Play.Find<MissionManageController>("MissionManageController");
+	}
+
+	[Fact]
+	public void FreeCharacterAdInAMissionPlaysItWithTheOfferedHero()
+	{
+		Boot();
+		GameObject popup = Play.Prefab("Prefabs/Popup/PopupFreeCharacter");
+		Add<UISprite>(popup, "DetailContents/TextTitle/CharaIcon");
+		Add<UILabel>(popup, "DetailContents/CharaName");
+		Add<UILabel>(popup, "DetailContents/Explanation");
+		Add<MissionCharaFreeBtnView>(popup, "DetailContents/ButtonMovie");
+		Play.Child(popup, "DetailContents/CancelBtn");
+		Data.SetCharaPassiveItem(0, Play.Find<LoadXmlData>("XmlDataController").GetCommonItemInfo(105));
+		MissionManageController mission = Mission();
+		mission.CreateUseFreeCharacterPopup();   // what its start does on a 10 % roll
+		GameObject shown = mission.rootView.transform.FindChild("PopupFreeCharacter").gameObject;
+		string icon = shown.transform.FindChild("DetailContents/TextTitle/CharaIcon").GetComponent<UISprite>().spriteName;
+		int hero = int.Parse(icon.Substring(10));
+		Assert.Contains(hero, new[] { 2, 7 });
+
+		Play.Click(shown.transform.FindChild("DetailContents/ButtonMovie").gameObject);
+		Play.Frames(2);
+
+		Assert.Equal(hero, mission.charaView.transform.FindChild("CharacterSsObj").GetComponent<MissionCharacterView>().charaId);
+		Assert.Equal("mission_chara_icon_0" + hero, GameObject.Find("FixCamera/MissionUIScene/CharaStatusMeter/CharaIcon").GetComponent<UISprite>().spriteName);
+		Assert.Empty(Data.charaSetPasItem);
+		Assert.Null(Data.GetHasCharaData(hero));
+		Assert.False(Loading.activeSelf);
+	}
+
+	[Fact]
+	public void FreeContinueAdAfterACrashRetriesFromTheCheckpointForFree()
+	{
+		Boot(energy: 12);
+		GameObject retry = Play.Prefab("Prefabs/Popup/PopupRetry");
+		foreach (string l in new[] { "MissionTitle", "EnergyInfo/Label", "PbInfo/Label" }) Add<UILabel>(retry, "Background/" + l);
+		GameObject free = Play.Prefab("Prefabs/Popup/PopupFreeContinue");
+		Add<CommonPopupDestroy>(free, "DetailContents/CancelBtn");
+		Add<MissionContinueFreeBtnView>(free, "DetailContents/ButtonMovie");
+		MissionManageController mission = Mission();
+		mission.cpOrder = 2;
+		mission.CrushCharacter();
+		GameObject shown = GameObject.Find("FixCamera/MissionUIScene/PopupRetry");
+		if (shown.transform.FindChild("PopupFreeContinue") == null)   // what the crash adds on its 15 % roll
+			Play.Find<CommonPopupFactory>("CommonPopupFactory").CreateFreeContinuePopupView().transform.SetParent(shown.transform, false);
+
+		Play.Click(shown.transform.FindChild("PopupFreeContinue/DetailContents/ButtonMovie").gameObject);
+		Play.Frames(2);
+
+		Assert.Null(GameObject.Find("FixCamera/MissionUIScene/PopupRetry"));
+		Assert.Equal(2, mission.orderId);
+		Assert.Equal(0, mission.missionStatus);
+		Assert.Equal(12u, Data.userData.energy);
+		Assert.Equal(1u, Data.userData.totalDeathCount);
+		Assert.False(Loading.activeSelf);
 	}
 }
