@@ -36,9 +36,6 @@ public class PurchaseTests
 	{
 		Play.Boot();
 		Play.Until(() => Client.GetInstance().IsReady() == ServerState.Success);
-		// The scene's SoundManager: Unity serializes its unset clip lists as empty, not null.
-		SoundManager sound = SoundManager.Instance;
-		sound.bgmClips = sound.seClips = sound.Voice = new AudioClip[0];
 		CharacterGameDataController d = Data;
 		d.userData.userId = 1;
 		d.userData.energy = energy;
