@@ -132,6 +132,8 @@ public static class MissionFixture
 		Add<UILabel>(clear, "BlackLayer/ResultBg/MissionNum");
 		GameObject twitter = Play.Child(clear, "BlackLayer/ResultBg/Twitter");
 		twitter.AddComponent<TweenScale>().duration = 0.1f;
+		twitter.GetComponent<TweenScale>().enabled = false;
+		twitter.AddComponent<MissionResultSnsBtnView>();
 		twitter.SetActive(false);
 		for (int i = 0; i < 3; i++) { GameObject s = Play.Child(clear, "BlackLayer/ResultBg/Stars/" + i); s.tag = i.ToString(); s.SetActive(false); }
 		Ss(Play.Prefab("Prefabs/Mission/MissionRescueComplete"), "MissionClearObject/ss");

@@ -359,10 +359,14 @@ public class MissionTests
 		Play.Until(() => gray.GetComponent<MissionResultLayerView>() != null);
 		Assert.Equal(1, UI("MissionClearScene/BlackLayer/ResultBg/Stars").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
 		Assert.True(UI("MissionClearScene/BlackLayer/ResultBg/Stamp").activeSelf);
+		Play.Click(UI("MissionClearScene/BlackLayer/ResultBg/Twitter"));
+		Play.Frames(8);
+		Assert.Contains(Engine.Log, l => l.StartsWith("SocialConnector post to SERVICE_TWITTER: ") && l.Contains("#ワギャ弱") && l.EndsWith("/DCIM/Camera/screenShot.png"));
 		Play.Click(gray);
 		Play.Until(() => Play.Find<SceneManageController>("SceneManageController").currentNo == 1);
 		Assert.Null(GameObject.Find("MissionMainScene"));
 		Assert.NotNull(GameObject.Find("MypageScene"));
+		Assert.Contains("GoogleAnalytics event: Clear/Mission_1", Engine.Log);
 
 		Play.Boot(dir);
 		CharacterGameDataController cgdc = Cgdc;

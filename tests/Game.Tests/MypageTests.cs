@@ -194,6 +194,8 @@ public class MypageTests
 
 		string hd = BG + "Header/BackGround/";
 		Assert.Equal("30", Text(hd + "PbLabel"));
+		SoundManager sound = SoundManager.Instance;
+		Assert.Same(sound.bgmClips[Common.BGM_TYPE.MYPAGE], sound.GetComponent<AudioSource>().clip);
 		Assert.Equal("17", Text(hd + "EneCountLabel"));
 		Assert.Matches("^0[56]:[0-5][0-9]:[0-9]{3}$", Text(hd + "EneTimeLabel"));
 		Assert.NotNull(Obj(hd + "EneAds").GetComponent<MypageEnergyFreeBtnView>());
