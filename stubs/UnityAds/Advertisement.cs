@@ -1,4 +1,5 @@
-// Stands in for Unity Ads (UnityEngine.Advertisements): plain, always ready; a shown video finishes at once.
+// Stands in for Unity Ads (UnityEngine.Advertisements): plain, ready (only a test sets Ready to false);
+// a shown video finishes at once.
 using System;
 
 namespace UnityEngine.Advertisements {
@@ -15,12 +16,14 @@ namespace UnityEngine.Advertisements {
 			Debug.Log("Advertisement: initialized " + appId + (testMode ? " (test mode)" : ""));
 		}
 
+		public static bool Ready = true;
+
 		public static bool IsReady() {
-			return true;
+			return Ready;
 		}
 
 		public static bool IsReady(string zoneId) {
-			return true;
+			return Ready;
 		}
 
 		// The video is taken as watched to the end: the callback gets Finished, once.

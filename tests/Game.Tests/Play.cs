@@ -20,6 +20,7 @@ public static class Play
 		if (server == null) { server = new GameServer.Server(); server.Start(); }
 		Environment.SetEnvironmentVariable("GAME_API_URL", server.Url);
 		AndroidInAppPurchaseManager.AnswerPaid = false;
+		UnityEngine.Advertisements.Advertisement.Ready = true;
 	}
 
 	public static void Boot(string dataDir = null)

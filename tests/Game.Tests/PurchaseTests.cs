@@ -243,6 +243,16 @@ public class PurchaseTests
 	}
 
 	[Fact]
+	public void AdButtonsStayHiddenWhileNoAdIsReady()
+	{
+		Boot(energy: 10);
+		UnityEngine.Advertisements.Advertisement.Ready = false;
+		Mypage();
+		Assert.False(Header.transform.FindChild("JuelAds").gameObject.activeSelf);
+		Assert.False(Header.transform.FindChild("EneAds").gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void FreeEnergyAdAddsFiveAndSaves()
 	{
 		Boot(energy: 10);
