@@ -49,6 +49,9 @@ namespace GameServer
         // While true, every account/* call answers {"status":"NG"} (a server in maintenance).
         public bool Maintenance;
 
+        // The paths of the calls it took, in order (an access log; lock it to read).
+        public readonly List<string> Calls = new List<string>();
+
         public Server(int port = 0)
         {
             this.port = port;
@@ -114,6 +117,7 @@ namespace GameServer
                 {
                     string text = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
                     string path = ctx.Request.Url.AbsolutePath;
+                    lock (Calls) Calls.Add(path);
                     lock (gate) body = Handle(path.StartsWith("/public/") ? path.Substring(8) : null, HttpUtility.ParseQueryString(text));
                 }
                 catch (Exception)

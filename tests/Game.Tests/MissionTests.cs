@@ -26,6 +26,7 @@ public class MissionTests
 		SoundManager sound = Play.Find<SoundManager>("SoundManager");
 		Assert.Same(sound.bgmClips[SoundManager.BGM.BGM_MAIN01], sound.GetComponent<AudioSource>().clip);
 		Assert.Null(GameObject.Find("MissionStartScene"));
+		Play.Until(() => { lock (Play.Server.Calls) return Play.Server.Calls.Contains("/public/account/setUserInfo"); });
 	}
 
 	[Fact]

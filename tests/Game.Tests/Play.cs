@@ -19,6 +19,7 @@ public static class Play
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
 		if (server == null) { server = new GameServer.Server(); server.Start(); }
 		Environment.SetEnvironmentVariable("GAME_API_URL", server.Url);
+		lock (server.Calls) server.Calls.Clear();
 		AndroidInAppPurchaseManager.AnswerPaid = false;
 		UnityEngine.Advertisements.Advertisement.Ready = true;
 	}
