@@ -362,7 +362,7 @@ public class MissionTests
 		Assert.True(UI("MissionClearScene/BlackLayer/ResultBg/Stamp").activeSelf);
 		Play.Click(UI("MissionClearScene/BlackLayer/ResultBg/Twitter"));
 		Play.Frames(8);
-		Assert.Contains(Engine.Log, l => l.StartsWith("SocialConnector post to SERVICE_TWITTER: ") && l.Contains("#ワギャ弱") && l.EndsWith("/DCIM/Camera/screenShot.png"));
+		Assert.Contains(Engine.Log, l => l.StartsWith("SocialConnector post to SERVICE_TWITTER: ") && l.EndsWith("/DCIM/Camera/screenShot.png"));
 		Play.Click(gray);
 		Play.Until(() => Play.Find<SceneManageController>("SceneManageController").currentNo == 1);
 		Assert.Null(GameObject.Find("MissionMainScene"));

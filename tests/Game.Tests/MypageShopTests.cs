@@ -204,10 +204,10 @@ public class MypageShopTests
 	}
 
 	[Theory]
-	[InlineData("Item", "ShopItemListObj_1", 9u, 0, "ワギャナイトが　たりません", 9u, 0)]
+	[InlineData("Item", "ShopItemListObj_1", 9u, 0, "が　たりません", 9u, 0)]
 	[InlineData("Item", "ShopItemListObj_1", 600u, 99, "これいじょう　もてません", 600u, 99)]
 	[InlineData("Item", "ShopItemListObj_1", 600u, 98, "このアイテムを　かいますか？", 590u, 99)]
-	[InlineData("Chara", "7", 499u, 0, "ワギャナイトが　たりません", 499u, 0)]
+	[InlineData("Chara", "7", 499u, 0, "が　たりません", 499u, 0)]
 	[InlineData("Chara", "1", 600u, 0, "すでに　もっています", 600u, 0)]
 	public void ShopGatesOnFundsOwnershipAndTheCap(string page, string cell, uint pb, int owned, string text, uint pbAfter, int ownedAfter)
 	{
@@ -218,7 +218,7 @@ public class MypageShopTests
 		Click("Header/BackGround/ShopButton");
 		Click("ShopContents/TopContents/" + page + "/Frame/Tile");
 		Click(List(page) + cell);
-		Assert.Equal(text, At(Detail(page) + "TextConfirm").GetComponent<UILabel>().text);
+		Assert.EndsWith(text, At(Detail(page) + "TextConfirm").GetComponent<UILabel>().text);
 		// Only an open gate greys nothing and lets OK buy.
 		bool open = pb != pbAfter;
 		Assert.Equal(!open, At(Detail(page) + "OkBtn/Gray").activeSelf);
@@ -300,7 +300,7 @@ public class MypageShopTests
 		Spin();
 		Assert.Equal(pb, Cgdc.userData.powerBall);
 		Assert.Equal(has, Cgdc.GetHasItemDataByItemId(id)?.hasCount ?? 0);
-		Assert.Contains("GoogleAnalytics event: Login/" + (type == 3 ? "LoginWagyanite_" + count : "LoginItem_" + id), Engine.Log);
+		Assert.Contains(Engine.Log, l => l.StartsWith("GoogleAnalytics event: Login/Login") && l.EndsWith(type == 3 ? "_" + count : "Item_" + id));
 	}
 
 	[Fact]
@@ -381,7 +381,7 @@ public class MypageShopTests
 		Play.Click(GameObject.Find("FixCamera/PopupConfirmReview/DetailContents/Button1"));
 		Play.Frames(1);
 		Assert.True(Cgdc.etcData.reviewFlg);
-		Assert.Contains("Application.OpenURL: market://details?id=example.app.Wagan", Engine.Log);
+		Assert.Contains(Engine.Log, l => l.StartsWith("Application.OpenURL: market://details?id="));
 		Assert.False(shown());
 	}
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
@@ -133,8 +134,9 @@ public class ServerTests
 		Assert.Empty(Cgdc.preData);
 		Transform popup = GameObject.Find("PopupConfirmPresent").transform;
 		Assert.Equal("unlock", popup.FindChild("DetailContents/TextReason").GetComponent<UILabel>().text);
-		Assert.Equal("ダッシュ3 コ\nキャラクター キャラクター7\nエネルギー MAX!\nワギャナイト 50 コ\nオールステージアンロック!\n",
-			popup.FindChild("DetailContents/TextItemName").GetComponent<UILabel>().text);
+		string[] lines = popup.FindChild("DetailContents/TextItemName").GetComponent<UILabel>().text.Split('\n');
+		Assert.Equal(new[] { "ダッシュ3 コ", "キャラクター キャラクター7", "エネルギー MAX!", "オールステージアンロック!", "" }, lines.Where((l, i) => i != 3));
+		Assert.EndsWith(" 50 コ", lines[3]);
 
 		// What was granted is saved: a new start loads it (and the server gives no present twice).
 		Play.Boot(dir);

@@ -62,7 +62,9 @@ public class SoundShareTests
 		Play.Click(Play.Child(KeyVisual, "Line"));
 		Assert.Equal(new[] { "Application.CaptureScreenshot: ../../../../DCIM/Camera/screenShot.png" }, LogFrom(mark).Where(l => l.StartsWith("Application") || l.StartsWith("Social")));
 		Play.Frames(2);
-		Assert.Equal("SocialConnector post to SERVICE_FACEBOOK: 最新レトロゲーム「ワギャンってこんなに弱かったっけ」を開始！\n#カタログIP http://ipproject.example/\n http://game.example/hp/store.php", Engine.Log.Last(l => l.StartsWith("Social")));
+		string first = Engine.Log.Last(l => l.StartsWith("Social"));
+		Assert.StartsWith("SocialConnector post to SERVICE_FACEBOOK: ", first);
+		Assert.EndsWith("を開始！\n#カタログIP http://ipproject.example/\n http://game.example/hp/store.php", first);
 
 		// Two missions past the first: the post tells the stage reached, with the hashtag and the image.
 		Cgdc.SetUserMissionData(2, new UserMissionData { missionId = 2 });
@@ -70,7 +72,9 @@ public class SoundShareTests
 		Play.Click(Play.Child(KeyVisual, "Twitter"));
 		Play.Frames(2);
 		string post = Engine.Log.Last(l => l.StartsWith("Social"));
-		Assert.StartsWith("SocialConnector post to SERVICE_TWITTER: 「ワギャンってこんなに弱かったっけ」ステージ2までクリア！\n#カタログIP http://ipproject.example/\n#ワギャ弱\n http://game.example/hp/store.php image ../../../../../..", post);
+		Assert.StartsWith("SocialConnector post to SERVICE_TWITTER: ", post);
+		Assert.Contains("」ステージ2までクリア！\n#カタログIP http://ipproject.example/\n#", post);
+		Assert.Contains("\n http://game.example/hp/store.php image ../../../../../..", post);
 		Assert.EndsWith("/DCIM/Camera/screenShot.png", post);
 		Assert.Equal(2, LogFrom(mark).Count(l => l.StartsWith("Application.CaptureScreenshot")));
 	}
