@@ -184,7 +184,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class Coroutine

@@ -121,7 +121,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-	public sealed class HideInInspector : Attribute { }
 
 	// Audio: sources hold what the game sets; a clip plays for its length (a blank clip has none).
 	public sealed class AudioClip : Object
@@ -150,16 +149,11 @@ namespace UnityEngine
 	{
 		public float gravityScale = 1f, drag, mass = 1f;
 		public bool isKinematic;
-		public Vector2 velocity;
 	}
-	public sealed class PhysicsMaterial2D : Object
-	{
-		public float bounciness, friction = 0.4f;
-	}
+	public sealed class PhysicsMaterial2D : Object { }
 	public class Collider2D : Behaviour
 	{
 		public PhysicsMaterial2D sharedMaterial;
-		public bool isTrigger;
 	}
 	public sealed class BoxCollider2D : Collider2D
 	{
