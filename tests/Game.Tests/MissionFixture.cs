@@ -92,9 +92,9 @@ public static class MissionFixture
 		menu.AddComponent<UISprite>();
 		Play.Child(menu, "TutoGrayOut").SetActive(false);
 		GameObject meter = Play.Prefab("Prefabs/Mission/CharaStatusMeter", "FuelGauge/Slider", "PassiveIcon", "CharaPassiveWindow");
-		Add<UISprite>(meter, "CharaIcon");
+		Play.Add<UISprite>(meter, "CharaIcon");
 		Play.Child(meter, "FuelGauge/Slider").AddComponent<UISlider>();
-		for (int i = 0; i < 3; i++) Add<UISprite>(meter, "MedalObj/" + i).tag = i.ToString();
+		for (int i = 0; i < 3; i++) Play.Add<UISprite>(meter, "MedalObj/" + i).tag = i.ToString();
 		GameObject pause = Play.Prefab("Prefabs/Mission/PauseObject", "Guard");
 		Button(pause, "Sprite", "2");
 		Play.Prefab("Prefabs/Mission/OrderSensor").AddComponent<MissionOrderSensorView>();
@@ -115,8 +115,8 @@ public static class MissionFixture
 		foreach (string l in new[] { "1_1", "1_2" })
 		{
 			GameObject layer = Play.Prefab("Prefabs/MissionBackLayer/" + l);
-			Add<UISprite>(layer, "Layer1");
-			Add<UISprite>(layer, "Layer2");
+			Play.Add<UISprite>(layer, "Layer1");
+			Play.Add<UISprite>(layer, "Layer2");
 		}
 		foreach (int e in new[] { 3, 5, 8, 11 })
 		{
@@ -129,7 +129,7 @@ public static class MissionFixture
 		GameObject clear = Play.Prefab("Prefabs/Mission/MissionClearScene", "GrayLayer", "BlackLayer/ResultBg/Stamp");
 		Play.Child(clear, "BlackLayer").SetActive(false);
 		Play.Child(clear, "BlackLayer/ResultBg/Stamp").SetActive(false);
-		Add<UILabel>(clear, "BlackLayer/ResultBg/MissionNum");
+		Play.Add<UILabel>(clear, "BlackLayer/ResultBg/MissionNum");
 		GameObject twitter = Play.Child(clear, "BlackLayer/ResultBg/Twitter");
 		twitter.AddComponent<TweenScale>().duration = 0.1f;
 		twitter.GetComponent<TweenScale>().enabled = false;
@@ -141,7 +141,7 @@ public static class MissionFixture
 		GameObject retry = Play.Prefab("Prefabs/Popup/PopupRetry", "Background/TitleLabel", "Background/CancelBtn");
 		retry.AddComponent<UIPanel>();
 		Play.Child(retry, "Background/CancelBtn").SetActive(false);
-		foreach (string l in new[] { "MissionTitle", "EnergyInfo/Label", "PbInfo/Label" }) Add<UILabel>(retry, "Background/" + l);
+		foreach (string l in new[] { "MissionTitle", "EnergyInfo/Label", "PbInfo/Label" }) Play.Add<UILabel>(retry, "Background/" + l);
 		Play.Child(retry, "Background/Tutorial").SetActive(false);
 		string[] names = { "Retry", "GiveUp", "Continue" };
 		for (int i = 0; i < 3; i++)
@@ -157,9 +157,9 @@ public static class MissionFixture
 		string[] icons = { "Bgm", "Se", "Retry", "Resume" };
 		for (int i = 0; i < 4; i++) Button(pausePopup, "Background/Background2/IconList/" + icons[i], (i + 1).ToString());
 		GameObject reward = Play.Prefab("Prefabs/Popup/PopupConfirmStageReward", "DetailContents/Message");
-		Add<UILabel>(reward, "DetailContents/ClearStageValue");
-		Add<UILabel>(reward, "DetailContents/GetValue");
-		Add<CommonPopupDestroy>(reward, "DetailContents/OkBtn");
+		Play.Add<UILabel>(reward, "DetailContents/ClearStageValue");
+		Play.Add<UILabel>(reward, "DetailContents/GetValue");
+		Play.Add<CommonPopupDestroy>(reward, "DetailContents/OkBtn");
 
 		GameObject stage = Play.Prefab("Prefabs/MissionStage/Mission_1");
 		Engine.AddAsset("Prefabs/MissionStage/Mission_20", stage);
@@ -192,8 +192,6 @@ public static class MissionFixture
 		Play.Child(stage, "1_2").transform.localPosition = new Vector3(1136, 0, 0);
 		Play.Child(stage, "1_3").transform.localPosition = new Vector3(2272, 0, 0);
 	}
-
-	static T Add<T>(GameObject root, string path) where T : Component, new() { return Play.Child(root, path).AddComponent<T>(); }
 
 	static GameObject Tagged(GameObject root, string path, string tag) { GameObject g = Play.Child(root, path); g.tag = tag; return g; }
 

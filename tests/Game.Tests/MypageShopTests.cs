@@ -13,8 +13,6 @@ public class MypageShopTests
 
 	static CharacterGameDataController Cgdc { get { return Play.Find<CharacterGameDataController>("CharacterGameDataController"); } }
 
-	static T Add<T>(GameObject root, string path) where T : Component, new() { return Play.Child(root, path).AddComponent<T>(); }
-
 	// A tween as a prefab holds it: off until the game plays it.
 	static T Tween<T>(T t, float duration) where T : UITweener
 	{
@@ -38,10 +36,10 @@ public class MypageShopTests
 		Play.Until(() => Client.GetInstance().IsReady() == ServerState.Success);
 		GameObject scene = Play.Prefab("Prefabs/Scenes/SceneMypage", "Mypage/BackGround/Header/BackGround/JuelAds", "Mypage/BackGround/Header/BackGround/EneAds");
 		GameObject header = Play.Child(scene, "Mypage/BackGround/Header/BackGround");
-		MypageManageController mmc = Add<MypageManageController>(scene, "MypageManageController");
+		MypageManageController mmc = Play.Add<MypageManageController>(scene, "MypageManageController");
 		mmc.headerContents = header;
 		mmc.backLayerContents = Play.Child(scene, "Mypage/BackGround/BackgroundLayer");
-		foreach (string l in new[] { "PbLabel", "EneCountLabel", "EneTimeLabel" }) Add<UILabel>(header, l);
+		foreach (string l in new[] { "PbLabel", "EneCountLabel", "EneTimeLabel" }) Play.Add<UILabel>(header, l);
 		foreach (var (name, tag) in new[] { ("ShopButton", "4"), ("TopBackButton", "5"), ("ConfigButton", "6") })
 		{
 			GameObject b = Play.Child(header, name);
@@ -50,18 +48,18 @@ public class MypageShopTests
 			b.AddComponent<CommonBtnView>();
 			Tween(b.AddComponent<TweenScale>(), 0.1f);
 		}
-		Add<UIPanel>(scene, "Mypage/BackGround/MainContents/Scroll View");
-		foreach (string b in new[] { "LeftBtn", "RightBtn" }) Add<BoxCollider2D>(scene, "Mypage/BackGround/MainContents/RailContents/" + b).tag = "1";
-		foreach (string l in new[] { "Current", "Max" }) Add<UILabel>(scene, "Mypage/BackGround/MainContents/RailContents/MissionPager/" + l);
-		Add<UISprite>(scene, "Mypage/BackGround/BackgroundLayer/BlackFade");
+		Play.Add<UIPanel>(scene, "Mypage/BackGround/MainContents/Scroll View");
+		foreach (string b in new[] { "LeftBtn", "RightBtn" }) Play.Add<BoxCollider2D>(scene, "Mypage/BackGround/MainContents/RailContents/" + b).tag = "1";
+		foreach (string l in new[] { "Current", "Max" }) Play.Add<UILabel>(scene, "Mypage/BackGround/MainContents/RailContents/MissionPager/" + l);
+		Play.Add<UISprite>(scene, "Mypage/BackGround/BackgroundLayer/BlackFade");
 		Tween(Play.Child(scene, "Mypage/BackGround/BackgroundLayer/BlackFade").AddComponent<TweenAlpha>(), 0.5f);
 		Play.Prefab("Prefabs/Mypage/SelectMissionContents");
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject layer = Play.Prefab("Prefabs/MissionBackLayer/1_" + i);
 			if (i == 0) continue;
-			Add<UISprite>(layer, "Layer1");
-			Add<UISprite>(layer, "Layer2");
+			Play.Add<UISprite>(layer, "Layer1");
+			Play.Add<UISprite>(layer, "Layer2");
 		}
 		GameObject white = Play.Prefab("Prefabs/Button/ButtonLayerWhite");
 		white.AddComponent<UISprite>();
@@ -123,34 +121,34 @@ public class MypageShopTests
 	static void ShopAssets()
 	{
 		GameObject shop = Play.Prefab("Prefabs/Mypage/ShopContents", "TopContents/CancelBtn");
-		Add<ShopManageController>(shop, "ShopManageController");
+		Play.Add<ShopManageController>(shop, "ShopManageController");
 		foreach (var (name, tag) in new[] { ("Chara", "2"), ("Item", "3") })
 		{
 			GameObject page = Play.Child(shop, "TopContents/" + name);
 			page.tag = tag;
-			Add<MypageShopTopContentsView>(page, "Frame/Tile");
-			Tween(Add<TweenScale>(page, "Frame/Tile"), 0.1f);
+			Play.Add<MypageShopTopContentsView>(page, "Frame/Tile");
+			Tween(Play.Add<TweenScale>(page, "Frame/Tile"), 0.1f);
 		}
 		GameObject charas = Play.Prefab("Prefabs/Mypage/ShopCharacterContents");
-		Add<MypageShopSubContentsCloseModel>(charas, "CloseBtn");
+		Play.Add<MypageShopSubContentsCloseModel>(charas, "CloseBtn");
 		foreach (string id in new[] { "1", "2", "7" })
 		{
 			GameObject cell = Play.Child(charas, "CharaList/IconList/" + id);
 			cell.tag = id;
 			Play.Child(cell, "Join");
 			Play.Child(cell, "PbSymbol");
-			Add<UILabel>(cell, "TextPrice");
+			Play.Add<UILabel>(cell, "TextPrice");
 		}
-		Add<MypageShopSubContentsCloseModel>(Play.Prefab("Prefabs/Mypage/ShopItemContents", "ActiveList/IconList", "PassiveList/IconList"), "CloseBtn");
+		Play.Add<MypageShopSubContentsCloseModel>(Play.Prefab("Prefabs/Mypage/ShopItemContents", "ActiveList/IconList", "PassiveList/IconList"), "CloseBtn");
 		GameObject icon = Play.Prefab("Prefabs/Mypage/ShopItemListObj");
-		Add<UISprite>(icon, "Icon");
-		foreach (string l in new[] { "ItemName", "ItemSetCount", "TextPrice", "TextHasCount" }) Add<UILabel>(icon, l);
+		Play.Add<UISprite>(icon, "Icon");
+		foreach (string l in new[] { "ItemName", "ItemSetCount", "TextPrice", "TextHasCount" }) Play.Add<UILabel>(icon, l);
 		foreach (string path in new[] { "Prefabs/Mypage/ShopConfirmContentsChara", "Prefabs/Mypage/ShopConfirmContents" })
 		{
 			GameObject c = Play.Prefab(path, "DetailContents/OkBtn/Gray", "DetailContents/CharaView");
-			Add<TweenScale>(c, "DetailContents");
-			Add<UISprite>(c, "DetailContents/TitleIcon");
-			foreach (string l in new[] { "CharaTitle", "TextDetail", "TextPlace", "TextHasCount", "TextConfirm" }) Add<UILabel>(c, "DetailContents/" + l);
+			Play.Add<TweenScale>(c, "DetailContents");
+			Play.Add<UISprite>(c, "DetailContents/TitleIcon");
+			foreach (string l in new[] { "CharaTitle", "TextDetail", "TextPlace", "TextHasCount", "TextConfirm" }) Play.Add<UILabel>(c, "DetailContents/" + l);
 			foreach (string p in new[] { "Forwards", "Fuels", "UpDowns" })
 				for (int i = 0; i < 5; i++) Play.Child(c, "DetailContents/Params/" + p + "/Stars/" + i);
 		}
@@ -232,16 +230,16 @@ public class MypageShopTests
 	static void LoginBonusAssets(Func<int, (int, int, int)> prize)
 	{
 		GameObject p = Play.Prefab("Prefabs/Popup/PopupLoginBonus", "Window/CharaViewLeft", "Window/CharaViewRight");
-		Add<LoginBonusManageController>(p, "LoginBonusManageController");
-		Add<UILabel>(p, "Window/MessageBox/TextContents/Text");
+		Play.Add<LoginBonusManageController>(p, "LoginBonusManageController");
+		Play.Add<UILabel>(p, "Window/MessageBox/TextContents/Text");
 		foreach (string b in new[] { "Window/OkBtn", "Window/OkBtn2" })
 		{
-			Add<BoxCollider2D>(p, b);
-			Add<UILabel>(p, b + "/Text");
+			Play.Add<BoxCollider2D>(p, b);
+			Play.Add<UILabel>(p, b + "/Text");
 		}
 		for (int i = 0; i < 15; i++)
 		{
-			MypageLoginIconView icon = Add<MypageLoginIconView>(p, "Window/ItemList/Icon" + i);
+			MypageLoginIconView icon = Play.Add<MypageLoginIconView>(p, "Window/ItemList/Icon" + i);
 			(icon.itemId, icon.itemType, icon.getCount) = prize(i);
 			GameObject cursor = Play.Child(icon.gameObject, "Cursor");
 			Tween(cursor.AddComponent<TweenAlpha>(), 0.5f);
@@ -311,11 +309,11 @@ public class MypageShopTests
 		GameObject p = Play.Prefab("Prefabs/Popup/PopupAnalyze", "Background/OkBtn", "Background/GroupConfirm/OkBtn");
 		Play.Child(p, "Background/GroupConfirm").SetActive(false);
 		GameObject sex = Play.Child(p, "Background/GroupInput/Sex"), age = Play.Child(p, "Background/GroupInput/Age");
-		for (int i = 0; i < 2; i++) Add<MypageAnalyzeSexBtnView>(sex, "S" + i).rootObj = sex;
-		for (int i = 0; i < 3; i++) Add<MypageAnalyzeAgeBtnView>(age, "A" + i).rootObj = age;
+		for (int i = 0; i < 2; i++) Play.Add<MypageAnalyzeSexBtnView>(sex, "S" + i).rootObj = sex;
+		for (int i = 0; i < 3; i++) Play.Add<MypageAnalyzeAgeBtnView>(age, "A" + i).rootObj = age;
 		foreach (GameObject g in new[] { sex, age })
-			foreach (Transform b in g.transform) Add<UISprite>(b.gameObject, "Background");
-		MypageAnalyzeOkBtnView ok = Add<MypageAnalyzeOkBtnView>(p, "Background/GroupInput/OkBtn");
+			foreach (Transform b in g.transform) Play.Add<UISprite>(b.gameObject, "Background");
+		MypageAnalyzeOkBtnView ok = Play.Add<MypageAnalyzeOkBtnView>(p, "Background/GroupInput/OkBtn");
 		ok.sexObj = sex;
 		ok.ageObj = age;
 		LoginBonusAssets(i => (1, 1, 1));
@@ -344,9 +342,9 @@ public class MypageShopTests
 	{
 		Boot();
 		GameObject analyze = Play.Prefab("Prefabs/Popup/PopupAnalyze", "Background/OkBtn");
-		Add<MypageAnalyzeWhiteBtnView>(analyze, "Background/Skip").rootObj = analyze;
+		Play.Add<MypageAnalyzeWhiteBtnView>(analyze, "Background/Skip").rootObj = analyze;
 		GameObject pre = Play.Prefab("Prefabs/Popup/PopupPreReg");
-		for (int i = 1; i <= 3; i++) Add<MypagePreRegWhiteBtnView>(pre, "Background/Contents" + i + "/Background");
+		for (int i = 1; i <= 3; i++) Play.Add<MypagePreRegWhiteBtnView>(pre, "Background/Contents" + i + "/Background");
 		LoginBonusAssets(i => (1, 1, 1));
 		Open(0, false, false);
 		Click("PopupAnalyze/Background/Skip");
@@ -397,7 +395,7 @@ public class MypageShopTests
 			icon.AddComponent<UISprite>();
 			Tween(icon.AddComponent<TweenScale>(), 0.1f);
 		}
-		Add<MypageHelpCloseModel>(Play.Prefab("Prefabs/Mypage/HelpContents"), "CloseBtn");
+		Play.Add<MypageHelpCloseModel>(Play.Prefab("Prefabs/Mypage/HelpContents"), "CloseBtn");
 		Open(0);
 		string icons = "MainContents/PopupMypageConfig/Background/Background2/IconList/";
 		Click("Header/BackGround/ConfigButton");

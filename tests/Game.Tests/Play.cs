@@ -66,6 +66,9 @@ public static class Play
 		return t.gameObject;
 	}
 
+	// A component on the object at a path under a root (made if missing).
+	public static T Add<T>(GameObject root, string path) where T : Component, new() { return Child(root, path).AddComponent<T>(); }
+
 	// What a prefab would hold: an asset at a Resources path, with the named objects under it.
 	// Components added to it get Awake only in the copies that Instantiate makes.
 	public static GameObject Prefab(string path, params string[] children)

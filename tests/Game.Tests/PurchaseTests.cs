@@ -12,8 +12,6 @@ public class PurchaseTests
 	static GameObject Header { get { return GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/Header/BackGround"); } }
 	static string Text(GameObject root, string path) { return root.transform.FindChild(path).GetComponent<UILabel>().text; }
 
-	static T Add<T>(GameObject root, string path) where T : Component, new() { return Play.Child(root, path).AddComponent<T>(); }
-
 	static GameObject Inactive(GameObject root, string path)
 	{
 		GameObject g = Play.Child(root, path);
@@ -53,7 +51,7 @@ public class PurchaseTests
 	{
 		GameObject scene = Play.Prefab("Prefabs/Scenes/SceneMypage");
 		GameObject header = Play.Child(scene, "Mypage/BackGround/Header/BackGround");
-		foreach (string l in new[] { "PbLabel", "EneCountLabel", "EneTimeLabel" }) Add<UILabel>(header, l);
+		foreach (string l in new[] { "PbLabel", "EneCountLabel", "EneTimeLabel" }) Play.Add<UILabel>(header, l);
 		Inactive(header, "JuelAds");
 		Inactive(header, "EneAds");
 		GameObject shop = Play.Child(header, "ShopButton");
@@ -61,29 +59,29 @@ public class PurchaseTests
 		shop.AddComponent<CommonBtnView>();
 		shop.AddComponent<BoxCollider2D>();
 		Tween<TweenScale>(shop, 0.1f);
-		Add<UIPanel>(scene, "Mypage/BackGround/MainContents/Scroll View");
+		Play.Add<UIPanel>(scene, "Mypage/BackGround/MainContents/Scroll View");
 		Play.Child(scene, "Mypage/BackGround/MainContents/RailContents/LeftBtn");
 		Play.Child(scene, "Mypage/BackGround/MainContents/RailContents/RightBtn");
-		Add<UILabel>(scene, "Mypage/BackGround/MainContents/RailContents/MissionPager/Current");
-		Add<UILabel>(scene, "Mypage/BackGround/MainContents/RailContents/MissionPager/Max");
+		Play.Add<UILabel>(scene, "Mypage/BackGround/MainContents/RailContents/MissionPager/Current");
+		Play.Add<UILabel>(scene, "Mypage/BackGround/MainContents/RailContents/MissionPager/Max");
 		GameObject layers = Play.Child(scene, "Mypage/BackGround/BackgroundLayer");
-		Add<UISprite>(layers, "BlackFade");
-		MypageManageController mc = Add<MypageManageController>(scene, "MypageManageController");
+		Play.Add<UISprite>(layers, "BlackFade");
+		MypageManageController mc = Play.Add<MypageManageController>(scene, "MypageManageController");
 		mc.headerContents = header;
 		mc.backLayerContents = layers;
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject layer = Play.Prefab("Prefabs/MissionBackLayer/1_" + i);
-			Add<UISprite>(layer, "Layer1");
-			Add<UISprite>(layer, "Layer2");
+			Play.Add<UISprite>(layer, "Layer1");
+			Play.Add<UISprite>(layer, "Layer2");
 		}
 		GameObject list = Play.Prefab("Prefabs/Mypage/SelectMissionContents");
 		foreach (int m in missions)
 		{
 			GameObject slot = Play.Child(list, "Icon" + m);
 			slot.AddComponent<UISprite>();
-			Add<UILabel>(slot, "LabelShadow");
-			Add<UISprite>(slot, "NewOrder");
+			Play.Add<UILabel>(slot, "LabelShadow");
+			Play.Add<UISprite>(slot, "NewOrder");
 			Play.Child(slot, "Stars");
 			Data.SetUserMissionData(m, new UserMissionData { missionId = m });
 		}
@@ -105,7 +103,7 @@ public class PurchaseTests
 	static void Shop()
 	{
 		GameObject contents = Play.Prefab("Prefabs/Mypage/ShopContents");
-		Add<ShopManageController>(contents, "ShopManageController");
+		Play.Add<ShopManageController>(contents, "ShopManageController");
 		Play.Child(contents, "TopContents/CancelBtn");
 		Play.Child(contents, "TopContents/PowerBall").tag = "1";
 		GameObject tile = Play.Child(contents, "TopContents/PowerBall/Frame/Tile");
@@ -114,9 +112,9 @@ public class PurchaseTests
 		GameObject page = Play.Prefab("Prefabs/Mypage/ShopPowerBallContents");
 		Inactive(page, "ShopFreeObj");
 		GameObject pack = Inactive(page, "PbList/IconList/ShopPbListObj_1");
-		Add<UILabel>(pack, "TextPrice");
-		Add<UILabel>(pack, "ItemName");
-		Add<UILabel>(Play.Prefab("Prefabs/Popup/PopupConfirmPurchase"), "DetailContents/TextConfirm");
+		Play.Add<UILabel>(pack, "TextPrice");
+		Play.Add<UILabel>(pack, "ItemName");
+		Play.Add<UILabel>(Play.Prefab("Prefabs/Popup/PopupConfirmPurchase"), "DetailContents/TextConfirm");
 	}
 
 	// The shop's header button, then the power-ball tile: the page with its packs.
@@ -135,9 +133,9 @@ public class PurchaseTests
 		GameObject popup = Play.Prefab("Prefabs/Popup/PopupUnlockStage");
 		GameObject button = Play.Child(popup, "DetailContents/Button1");
 		button.AddComponent<MypageUnlockPurchaseModel>();
-		Add<UILabel>(button, "Value");
-		Add<UILabel>(button, "Text");
-		Add<ShopUnlockManageController>(popup, "Controller");
+		Play.Add<UILabel>(button, "Value");
+		Play.Add<UILabel>(button, "Text");
+		Play.Add<ShopUnlockManageController>(popup, "Controller");
 		Play.Prefab("Prefabs/Popup/PopupConfirmPurchaseStage");
 	}
 
@@ -225,7 +223,7 @@ public class PurchaseTests
 	public void FreePowerBallAdAddsOneAndSaves()
 	{
 		Boot(powerBall: 5);
-		Add<UILabel>(Play.Prefab("Prefabs/Popup/PopupConfirmFreePb"), "DetailContents/TextConfirm");
+		Play.Add<UILabel>(Play.Prefab("Prefabs/Popup/PopupConfirmFreePb"), "DetailContents/TextConfirm");
 		Mypage();
 		GameObject ad = Header.transform.FindChild("JuelAds").gameObject;
 		Assert.True(ad.activeSelf);
@@ -256,7 +254,7 @@ public class PurchaseTests
 	public void FreeEnergyAdAddsFiveAndSaves()
 	{
 		Boot(energy: 10);
-		Add<UILabel>(Play.Prefab("Prefabs/Popup/PopupConfirmFreeEnergy"), "DetailContents/TextConfirm");
+		Play.Add<UILabel>(Play.Prefab("Prefabs/Popup/PopupConfirmFreeEnergy"), "DetailContents/TextConfirm");
 		Mypage();
 		GameObject ad = Header.transform.FindChild("EneAds").gameObject;
 		Assert.True(ad.activeSelf);
@@ -276,11 +274,11 @@ public class PurchaseTests
 	{
 		Boot();
 		GameObject popup = Play.Prefab("Prefabs/Popup/PopupFreeItem");
-		Add<UISprite>(popup, "DetailContents/TextTitle/ItemIcon");
-		Add<UILabel>(popup, "DetailContents/Explanation");
-		Add<MypageItemFreeBtnView>(popup, "DetailContents/ButtonMovie");
+		Play.Add<UISprite>(popup, "DetailContents/TextTitle/ItemIcon");
+		Play.Add<UILabel>(popup, "DetailContents/Explanation");
+		Play.Add<MypageItemFreeBtnView>(popup, "DetailContents/ButtonMovie");
 		Play.Child(popup, "DetailContents/CancelBtn");
-		Add<UILabel>(popup, "DetailContents/MsgWindow/TextConfirm");
+		Play.Add<UILabel>(popup, "DetailContents/MsgWindow/TextConfirm");
 		Mypage(noticeSts: 3);
 		GameObject shown = GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/PopupFreeItem");
 		int item = int.Parse(shown.transform.FindChild("DetailContents/TextTitle/ItemIcon").GetComponent<UISprite>().spriteName.Substring(10));
@@ -357,7 +355,7 @@ public class PurchaseTests
 	static MissionManageController Mission()
 	{
 		GameObject scene = Play.Prefab("Prefabs/Scenes/SceneMission");
-		MissionManageController mc = Add<MissionManageController>(scene, "MissionManageController");
+		MissionManageController mc = Play.Add<MissionManageController>(scene, "MissionManageController");
 		mc.charaView = Play.Child(scene, "CharaView");
 		mc.stageContents = Play.Child(scene, "Stage");
 		mc.mainCamera = Play.Child(scene, "MainCamera");
@@ -367,8 +365,8 @@ public class PurchaseTests
 		GameObject menu = Play.Prefab("Prefabs/Mission/MenuObject", "BoostButton");
 		menu.AddComponent<UISprite>();
 		GameObject meter = Play.Prefab("Prefabs/Mission/CharaStatusMeter", "PassiveIcon", "CharaPassiveWindow", "MedalObj");
-		Add<UISprite>(meter, "CharaIcon");
-		Add<UISlider>(meter, "FuelGauge/Slider");
+		Play.Add<UISprite>(meter, "CharaIcon");
+		Play.Add<UISlider>(meter, "FuelGauge/Slider");
 		GameObject pause = Play.Child(Play.Prefab("Prefabs/Mission/PauseObject"), "Sprite");
 		pause.tag = "2";
 		Tween<TweenScale>(pause, 0.1f);
@@ -378,8 +376,8 @@ public class PurchaseTests
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject layer = Play.Prefab("Prefabs/MissionBackLayer/1_" + i);
-			Add<UISprite>(layer, "Layer1");
-			Add<UISprite>(layer, "Layer2");
+			Play.Add<UISprite>(layer, "Layer1");
+			Play.Add<UISprite>(layer, "Layer2");
 		}
 		Play.Find<SceneManageController>("SceneManageController").mIdPlan = 20;
 		FixCamera.transform.FindChild("MissionUIScene").gameObject.SetActive(true);
@@ -394,10 +392,10 @@ public class PurchaseTests
 	{
 		Boot();
 		GameObject popup = Play.Prefab("Prefabs/Popup/PopupFreeCharacter");
-		Add<UISprite>(popup, "DetailContents/TextTitle/CharaIcon");
-		Add<UILabel>(popup, "DetailContents/CharaName");
-		Add<UILabel>(popup, "DetailContents/Explanation");
-		Add<MissionCharaFreeBtnView>(popup, "DetailContents/ButtonMovie");
+		Play.Add<UISprite>(popup, "DetailContents/TextTitle/CharaIcon");
+		Play.Add<UILabel>(popup, "DetailContents/CharaName");
+		Play.Add<UILabel>(popup, "DetailContents/Explanation");
+		Play.Add<MissionCharaFreeBtnView>(popup, "DetailContents/ButtonMovie");
 		Play.Child(popup, "DetailContents/CancelBtn");
 		Data.SetCharaPassiveItem(0, Play.Find<LoadXmlData>("XmlDataController").GetCommonItemInfo(105));
 		MissionManageController mission = Mission();
@@ -422,10 +420,10 @@ public class PurchaseTests
 	{
 		Boot(energy: 12);
 		GameObject retry = Play.Prefab("Prefabs/Popup/PopupRetry");
-		foreach (string l in new[] { "MissionTitle", "EnergyInfo/Label", "PbInfo/Label" }) Add<UILabel>(retry, "Background/" + l);
+		foreach (string l in new[] { "MissionTitle", "EnergyInfo/Label", "PbInfo/Label" }) Play.Add<UILabel>(retry, "Background/" + l);
 		GameObject free = Play.Prefab("Prefabs/Popup/PopupFreeContinue");
-		Add<CommonPopupDestroy>(free, "DetailContents/CancelBtn");
-		Add<MissionContinueFreeBtnView>(free, "DetailContents/ButtonMovie");
+		Play.Add<CommonPopupDestroy>(free, "DetailContents/CancelBtn");
+		Play.Add<MissionContinueFreeBtnView>(free, "DetailContents/ButtonMovie");
 		MissionManageController mission = Mission();
 		mission.cpOrder = 2;
 		mission.CrushCharacter();

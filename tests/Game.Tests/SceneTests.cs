@@ -18,11 +18,9 @@ public class SceneTests
 		lock (Engine.Log) return Engine.Log.Skip(mark).Where(l => l.StartsWith(prefix)).Select(l => l.Substring(prefix.Length)).ToArray();
 	}
 
-	static T Add<T>(GameObject root, string path) where T : Component, new() { return Play.Child(root, path).AddComponent<T>(); }
-
 	static void Tween<T>(GameObject root, string path, float dur, bool on) where T : UITweener, new()
 	{
-		T t = Add<T>(root, path);
+		T t = Play.Add<T>(root, path);
 		t.duration = dur;
 		t.enabled = on;
 	}
@@ -34,38 +32,38 @@ public class SceneTests
 		Play.Boot();
 		mark = Engine.Log.Count;
 		GameObject bo = Play.Prefab("Prefabs/Common/BlackOutScreen");
-		Add<UISprite>(bo, "GrayLayer");
-		TweenAlpha fade = Add<TweenAlpha>(bo, "GrayLayer");
+		Play.Add<UISprite>(bo, "GrayLayer");
+		TweenAlpha fade = Play.Add<TweenAlpha>(bo, "GrayLayer");
 		fade.from = 0f; fade.duration = 0.5f;
 		Play.Prefab("Prefabs/Common/BlackInScreen");
 
 		GameObject title = Play.Prefab("Prefabs/Scenes/SceneTitle", "KeyVisual/DebugMuteki");
 		GameObject key = Play.Child(title, "KeyVisual");
-		Add<TitleManageController>(title, "TitleManageController");
+		Play.Add<TitleManageController>(title, "TitleManageController");
 		key.AddComponent<BoxCollider2D>().enabled = false;
 		foreach (string b in new[] { "Line", "Twitter" })
 		{
-			Add<UIButton>(key, b);
+			Play.Add<UIButton>(key, b);
 			Tween<TweenScale>(key, b + "/Background", 0.2f, false);
 		}
 		Tween<TweenScale>(key, "Others", 0.2f, false);
-		Add<UISprite>(key, "DebugMuteki/Background");
-		Add<UISprite>(key, "TouchStart");
-		TweenAlpha touch = Add<TweenAlpha>(key, "TouchStart");
+		Play.Add<UISprite>(key, "DebugMuteki/Background");
+		Play.Add<UISprite>(key, "TouchStart");
+		TweenAlpha touch = Play.Add<TweenAlpha>(key, "TouchStart");
 		touch.style = UITweener.Style.PingPong; touch.to = 0.3f;
-		CommonPopupCompleteBtnView complete = Add<CommonPopupCompleteBtnView>(key, "StageComplete");
+		CommonPopupCompleteBtnView complete = Play.Add<CommonPopupCompleteBtnView>(key, "StageComplete");
 		complete.rootObj = key; complete.edType = 1;
-		Add<UILabel>(key, "StageCoinComplete").gameObject.AddComponent<BoxCollider2D>();
+		Play.Add<UILabel>(key, "StageCoinComplete").gameObject.AddComponent<BoxCollider2D>();
 		Play.Child(key, "StageComplete").SetActive(false);
 		Play.Child(key, "StageCoinComplete").SetActive(false);
 
 		GameObject mypage = Play.Prefab("Prefabs/Scenes/SceneMypage");
-		Add<MypageManageController>(mypage, "MypageManageController").enabled = false;
-		Add<CommonBtnView>(mypage, "Header/Title").tag = "5";
+		Play.Add<MypageManageController>(mypage, "MypageManageController").enabled = false;
+		Play.Add<CommonBtnView>(mypage, "Header/Title").tag = "5";
 		Tween<TweenScale>(mypage, "Header/Title", 0.2f, false);
 
 		GameObject mission = Play.Prefab("Prefabs/Scenes/SceneMission");
-		Add<MissionManageController>(mission, "MissionManageController").enabled = false;
+		Play.Add<MissionManageController>(mission, "MissionManageController").enabled = false;
 	}
 
 	// Waits until the title has signed in and can be tapped.
@@ -157,8 +155,8 @@ public class SceneTests
 	{
 		Boot();
 		GameObject popup = Play.Prefab("Prefabs/Popup/PopupTitleOthers", "DetailContents/TermsOfService", "DetailContents/PrivacyPolicy", "DetailContents/ContactUs");
-		Add<TweenScale>(popup, "DetailContents");
-		Add<MypageTitleOtherCloseModel>(popup, "DetailContents/CloseBtn");
+		Play.Add<TweenScale>(popup, "DetailContents");
+		Play.Add<MypageTitleOtherCloseModel>(popup, "DetailContents/CloseBtn");
 		GameObject white = Play.Prefab("Prefabs/Button/ButtonLayerWhite");
 		white.AddComponent<UISprite>();
 		white.AddComponent<TweenAlpha>().enabled = false;
@@ -194,10 +192,10 @@ public class SceneTests
 	{
 		Boot();
 		GameObject popup = Play.Prefab("Prefabs/Popup/PopupMissionComplete");
-		Add<UISprite>(popup, "DetailContents/KeyVisual");
-		Add<UILabel>(popup, "DetailContents/TextTotalDeathValue");
-		Add<UILabel>(popup, "DetailContents/TextGetMedalValue");
-		Add<CommonPopupDestroy>(popup, "GrayLayer");
+		Play.Add<UISprite>(popup, "DetailContents/KeyVisual");
+		Play.Add<UILabel>(popup, "DetailContents/TextTotalDeathValue");
+		Play.Add<UILabel>(popup, "DetailContents/TextGetMedalValue");
+		Play.Add<CommonPopupDestroy>(popup, "GrayLayer");
 		Cgdc.userData.mClearFlg = true;
 		Ready();
 		Cgdc.userData.PlusTotalDeath(12);
