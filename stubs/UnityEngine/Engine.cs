@@ -87,7 +87,7 @@ namespace UnityEngine
 			time += dt;
 			frameCount++;
 			while (posted.TryDequeue(out Action a)) Guard(a);
-			List<MonoBehaviour> live = Behaviours().ToList();
+			List<MonoBehaviour> live = Behaviours();
 			foreach (MonoBehaviour b in live)
 				if (!b.started && Alive(b)) { b.started = true; Call(b, "Start", null); }
 			foreach (MonoBehaviour b in live)
@@ -106,7 +106,7 @@ namespace UnityEngine
 		}
 
 		static bool Alive(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy && b.gameObject.inScene; }
-		static IEnumerable<MonoBehaviour> Behaviours()
+		static List<MonoBehaviour> Behaviours()
 		{
 			return objects.ToList().Where(g => g.activeInHierarchy && g.inScene)
 				.SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.awoken).ToList();
@@ -171,7 +171,8 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in coroutines.Where(c => c.owner == (Object)owner && c.name == name).ToList()) { c.stopped = true; coroutines.Remove(c); }
 		}
-		internal static void StopCoroutinesOf(GameObject g)
+		// Unity stops the coroutines of an object that is deactivated.
+		internal static void StopInactiveCoroutines()
 		{
 			foreach (Coroutine c in coroutines.Where(c => !c.owner.gameObject.activeInHierarchy).ToList()) { c.stopped = true; coroutines.Remove(c); }
 		}

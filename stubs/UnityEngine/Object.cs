@@ -96,7 +96,7 @@ namespace UnityEngine
 			if (activeSelfFlag == value) return;
 			activeSelfFlag = value;
 			if (value) Engine.AwakeHierarchy(this);
-			else Engine.StopCoroutinesOf(this);
+			else Engine.StopInactiveCoroutines();
 		}
 
 		public T AddComponent<T>() where T : Component, new()
