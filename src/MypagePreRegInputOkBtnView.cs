@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// An OK button for pre-registration input. It plays a white flash, and its finish callback does
-/// nothing.
+/// An OK button for pre-registration input. After its white flash it sends the answer, closes
+/// rootObj and shows the login bonus popup.
 /// </summary>
 public class MypagePreRegInputOkBtnView : MonoBehaviour
 {
@@ -36,7 +36,6 @@ public class MypagePreRegInputOkBtnView : MonoBehaviour
         ResizeLayer();
         whiteLayer.GetComponent<TweenAlpha>().enabled = true;
         whiteLayer.GetComponent<TweenAlpha>().duration = _dur;
-        // Nothing else happens on click, so this button has no effect beyond the flash.
         whiteLayer.GetComponent<TweenAlpha>().ResetToBeginning();
     }
 
@@ -49,5 +48,8 @@ public class MypagePreRegInputOkBtnView : MonoBehaviour
 
     public void FinishedCallback()
     {
+        Client.GetInstance().SetAnswerPreReg();
+        GameObject.Destroy(rootObj);
+        GameObject.Find("MypageManageController").gameObject.GetComponent<MypageManageController>().CreateLoginBonusPopup();
     }
 }

@@ -337,22 +337,48 @@ public class MypageShopTests
 		Assert.Equal("True", InitUser()["analyze"].ToString());
 	}
 
-	[Fact]
-	public void PreRegistrationAnswerSetsSerialAndOpensTheLoginBonus()
+	// Opens mypage with the survey unanswered and skips it, which shows the pre-registration popup.
+	static void OpenPreRegistration()
 	{
 		Boot();
 		GameObject analyze = Play.Prefab("Prefabs/Popup/PopupAnalyze", "Background/OkBtn");
 		Play.Add<MypageAnalyzeWhiteBtnView>(analyze, "Background/Skip").rootObj = analyze;
 		GameObject pre = Play.Prefab("Prefabs/Popup/PopupPreReg");
 		for (int i = 1; i <= 3; i++) Play.Add<MypagePreRegWhiteBtnView>(pre, "Background/Contents" + i + "/Background");
+		Play.Child(pre, "BackgroundInput/GroupInput/OkBtn");
+		Play.Add<UIButton>(pre, "BackgroundInput/GroupInput/InputBox/Button");
+		Play.Add<UILabel>(pre, "BackgroundInput/GroupInput/InputBox/Input/Label");
+		Play.Child(pre, "BackgroundInput").SetActive(false);
 		LoginBonusAssets(i => (1, 1, 1));
 		Open(0, false, false);
 		Click("PopupAnalyze/Background/Skip");
 		Assert.Null(GameObject.Find("PopupAnalyze"));
 		Assert.Equal(320f, At("PopupPreReg/Background").transform.localPosition.y);
+	}
 
+	[Fact]
+	public void PreRegistrationAnswerSetsSerialAndOpensTheLoginBonus()
+	{
+		OpenPreRegistration();
 		Click("PopupPreReg/Background/Contents3/Background");
 		Assert.True(Cgdc.etcData.serialFlg);
+		Assert.Null(GameObject.Find("PopupPreReg"));
+		Assert.NotNull(GameObject.Find("PopupLoginBonus"));
+	}
+
+	[Fact]
+	public void PreRegistrationInputSendsTheAnswerAndOpensTheLoginBonus()
+	{
+		OpenPreRegistration();
+		Click("PopupPreReg/Background/Contents1/Background");
+		Assert.True(At("PopupPreReg/BackgroundInput").activeSelf);
+		UILabel typed = At("PopupPreReg/BackgroundInput/GroupInput/InputBox/Input/Label").GetComponent<UILabel>();
+		typed.text = "typed";
+		Click("PopupPreReg/BackgroundInput/GroupInput/InputBox/Button", 1);
+		Assert.Equal(string.Empty, typed.text);
+
+		Click("PopupPreReg/BackgroundInput/GroupInput/OkBtn");
+		Play.Until(() => { lock (Play.Server.Calls) return Play.Server.Calls.Contains("/public/account/setAnswerPreReg"); });
 		Assert.Null(GameObject.Find("PopupPreReg"));
 		Assert.NotNull(GameObject.Find("PopupLoginBonus"));
 	}
