@@ -123,10 +123,9 @@ public class DataTests
 	{
 		Play.Boot();
 		LoadXmlData xml = Xml();
-		// by id: missions 1, 2, 20 (page background), 101 (stage unlock); heroes 1 and 7; messages 1..13
-		foreach (int m in new[] { 1, 2, 20, 101 }) Assert.Equal(m, xml.GetCommonMissionData(m).missionId);
+		// by id: missions 1..200 (each opens the next, pages of 20); heroes 1 and 7; messages 1..13
+		for (int m = 1; m <= 200; m++) Assert.Equal(m, xml.GetCommonMissionData(m).missionId);
 		Assert.Equal(new List<int> { 1, 2 }, xml.GetCommonMissionData(2).gimmickType);
-		for (int page = 1; page <= 10; page++) Assert.NotNull(xml.GetCommonMissionData(page * 20));
 		Assert.Equal(0, xml.GetCommonCharacterDataFromHeroId(1).passive);
 		Assert.Equal(104, xml.GetCommonCharacterDataFromHeroId(7).passive);
 		Assert.Contains(xml.GetCommonCharacterInfoList().Values, h => h.heroId != 1 && h.heroId != 7 && h.price > 0);
@@ -135,7 +134,7 @@ public class DataTests
 		Assert.Equal(1.5f, xml.GetCommonItemInfo(104).effectValue);
 		// by order: each mission's stage rows from order 1
 		Assert.Equal(2, xml.GetMissionStatusDataFromOrderId(101, 2).orderId);
-		foreach (int m in new[] { 1, 2, 20, 101 }) Assert.NotNull(xml.GetMissionStatusDataFromOrderId(m, 1));
+		for (int m = 1; m <= 200; m++) Assert.NotNull(xml.GetMissionStatusDataFromOrderId(m, 1));
 		// by type: every active effect the mission knows, the passives 101..107; heroes' passives are items
 		Dictionary<int, CommonItemData> act = xml.GetCommonItemInfoList(1), pas = xml.GetCommonItemInfoList(2);
 		Assert.Equal(Enum.GetValues<Const.ACTITEM>().Select(a => (int)a).OrderBy(x => x), act.Values.Select(i => i.effectId).OrderBy(x => x));
@@ -143,9 +142,9 @@ public class DataTests
 		Assert.All(pas.Values, i => Assert.Equal(2, i.itemType));
 		Assert.All(xml.GetCommonCharacterInfoList().Values, h => Assert.True(h.passive == 0 || pas.ContainsKey(h.passive)));
 		// unknown ids
-		Assert.Null(xml.GetCommonMissionData(3));
+		Assert.Null(xml.GetCommonMissionData(201));
 		Assert.Null(xml.GetMissionStatusDataFromOrderId(1, 99));
-		Assert.Empty(xml.GetMissionStatusData(3));
+		Assert.Empty(xml.GetMissionStatusData(201));
 		Assert.Null(xml.GetCommonCharacterDataFromHeroId(99));
 		Assert.Null(xml.GetCommonItemInfo(99));
 		Assert.Empty(xml.GetCommonItemInfoList(3));

@@ -162,6 +162,7 @@ public static class MissionFixture
 		Play.Add<CommonPopupDestroy>(reward, "DetailContents/OkBtn");
 
 		GameObject stage = Play.Prefab("Prefabs/MissionStage/Mission_1");
+		Engine.AddAsset("Prefabs/MissionStage/Mission_3", stage);
 		Engine.AddAsset("Prefabs/MissionStage/Mission_20", stage);
 		// Block 1: walls, a medal, winds, moving walls, a camera sensor.
 		Tagged(stage, "1_1/Block", "BlockWall");

@@ -423,7 +423,7 @@ public class MissionTests
 	}
 
 	[Theory]
-	[InlineData(1, 3u, 19u, false)]
+	[InlineData(3, 3u, 19u, false)]
 	[InlineData(20, 53u, 20u, true)]
 	public void FirstClearOpensTheNextMissionAndEveryTwentiethRewards(int mission, uint pb, uint energy, bool reward)
 	{
@@ -433,7 +433,7 @@ public class MissionTests
 		Assert.Equal(pb, cgdc.userData.powerBall);
 		Assert.Equal(energy, cgdc.userData.energy);
 		Assert.Equal(reward, GameObject.Find("FixCamera/PopupConfirmStageReward") != null);
-		Assert.Equal(mission == 1, cgdc.GetUserMissionData(mission + 1) != null);
+		Assert.NotNull(cgdc.GetUserMissionData(mission + 1));
 		Assert.True(cgdc.GetUserMissionData(mission).clearFlg);
 		Mmc.FinishClearMission();
 		Assert.Equal(pb, cgdc.userData.powerBall);

@@ -245,12 +245,12 @@ public class MypageTests
 	[Fact]
 	public void DetailShowsItemsHeroThumbnailGimmicksAndBackCloses()
 	{
-		CharacterGameDataController cgdc = Player(2);
+		CharacterGameDataController cgdc = Player(4);
 		Own(cgdc, 1, 3);
 		cgdc.SetCharaActiveItem(0, Play.Find<LoadXmlData>("XmlDataController").GetCommonItemInfo(1));
-		Mission(2);
+		Mission(4);
 		Enter();
-		GameObject d = OpenDetail(1);
+		GameObject d = OpenDetail(3);
 
 		Assert.Equal("item_icon_1", SpriteName(BG + "DetailContents/" + R + "ItemWindow/ActiveIcon/A0"));
 		Assert.NotNull(Obj(BG + "DetailContents/" + R + "ItemWindow/ActiveIcon/A0").GetComponent<MypageItemDispExplanationView>());
@@ -264,9 +264,9 @@ public class MypageTests
 		Assert.Equal("キャラクター1", Text(cw + "CharacterTextWindow/TextContents/Name"));
 		string ss = BG + "DetailContents/GrayLayer/LeftDetail/Thumbnail/ScreenShot/";
 		Assert.Equal("1_0", SpriteName(ss + "Bg1"));
-		Assert.NotNull(Obj(ss + "2_1"));
-		Assert.NotNull(Obj(ss + "2_2"));
-		Assert.Equal(5, Obj(ss + "2_1/Wall").layer);
+		Assert.NotNull(Obj(ss + "4_1"));
+		Assert.NotNull(Obj(ss + "4_2"));
+		Assert.Equal(5, Obj(ss + "4_1/Wall").layer);
 		Assert.Equal(new[] { "GimmickIcon1", "GimmickIcon2" }, Obj(ss + "GimmickIcons").transform.Cast<Transform>().Select(t => t.name));
 		Assert.Equal(-147f, Obj(ss + "GimmickIcons/GimmickIcon2").transform.localPosition.x);
 		Assert.NotNull(Obj(BG + "DetailContents/" + R + "StartBtn").GetComponent<MypageGoToMissionBtnView>());
