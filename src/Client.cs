@@ -260,8 +260,9 @@ public class Client : MonoBehaviour
             form.AddField("encrypt", "no");
             form.AddField("public_key", ConvertPublicKey(rsa.ExportParameters(false)));
 
+            // A failed attempt is retried with the same key; only the last failure releases it.
             Observable.OnErrorRetry(ObservableWWW.Post(url, form).Timeout(TimeSpan.FromSeconds(5))
-                , (Exception ex) => { ErrorHandShake(rsa, ex); }, 5, TimeSpan.FromSeconds(3))
+                , (Exception ex) => { }, 5, TimeSpan.FromSeconds(3))
                 .Subscribe(
                     (string x) => { SuccessHandShake(rsa, x); },
                      (Exception ex) => { ErrorHandShake(rsa, ex); }
@@ -309,13 +310,19 @@ public class Client : MonoBehaviour
     }
 
     // データ送受信時のエラーを処理
-    private void ErrorSendServer(Exception ex)
+    private void ErrorSendServer(Exception ex, Receiver receiver)
     {
         if ((UnityEngine.Object)null != (UnityEngine.Object)GameObject.Find("FixCamera").gameObject.transform.FindChild("Loading"))
         {
             GameObject.Find("FixCamera").gameObject.transform.FindChild("Loading").gameObject.SetActive(false);
         }
         Debug.LogError(ex);
+
+        if (receiver != null) {
+            IDictionary retDic = new Dictionary<string, object>();
+            retDic.Add("status", "NG");
+            receiver(retDic);
+        }
     }
 
     // 暗号化したデータ送信 IF
@@ -346,7 +353,7 @@ public class Client : MonoBehaviour
                    {
                            SuccessSendServer(x, receiver);
                    },
-                    (Exception ex) => { ErrorSendServer(ex); }
+                    (Exception ex) => { ErrorSendServer(ex, receiver); }
               );
     }
 

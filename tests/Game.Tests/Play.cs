@@ -37,10 +37,10 @@ public static class Play
 		for (int i = 0; i < count; i++) Engine.Step(dt);
 	}
 
-	// Steps frames until the condition holds (the server answers in real time), at most 10 s.
-	public static void Until(Func<bool> condition)
+	// Steps frames until the condition holds (the server answers in real time), at most the seconds given.
+	public static void Until(Func<bool> condition, int seconds = 10)
 	{
-		DateTime end = DateTime.Now.AddSeconds(10);
+		DateTime end = DateTime.Now.AddSeconds(seconds);
 		while (!condition())
 		{
 			if (DateTime.Now > end) throw new TimeoutException();

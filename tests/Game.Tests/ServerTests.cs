@@ -149,16 +149,33 @@ public class ServerTests
 		Assert.Equal(userId, cgdc.userData.userId);
 	}
 
-	// NG from the server: a create leaves the title waiting; a sign-in goes on with the local data.
+	// A port that nothing listens on.
+	static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	// NG from the server, or no answer at all after the handshake: a create leaves the title
+	// waiting; a sign-in goes on with the local data.
 	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void NgReplyLeavesCreateWaitingAndLetsSignInGoOn(bool hasAccount)
+	[InlineData(false, false)]
+	[InlineData(true, false)]
+	[InlineData(true, true)]
+	public void NgReplyLeavesCreateWaitingAndLetsSignInGoOn(bool hasAccount, bool unreachable)
 	{
 		string dir = NewDir();
 		if (hasAccount) FirstStart(dir);
 		Start(dir);
-		Play.Server.Maintenance = true;
+		Play.Server.Maintenance = !unreachable;
+		if (unreachable)
+		{
+			Play.Frames(1);
+			Environment.SetEnvironmentVariable("GAME_API_URL", "http://127.0.0.1:" + FreePort() + "/public/");
+		}
 		try
 		{
 			Play.Until(() => Client.GetInstance().IsReady() == ServerState.Success);
@@ -181,18 +198,34 @@ public class ServerTests
 	public void FailedHandshakeLeavesTheTitleWaiting()
 	{
 		Start();
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		Environment.SetEnvironmentVariable("GAME_API_URL", "http://127.0.0.1:" + port + "/public/");
+		Environment.SetEnvironmentVariable("GAME_API_URL", "http://127.0.0.1:" + FreePort() + "/public/");
 
-		Play.Until(() => Client.GetInstance().IsReady() == ServerState.Error);
+		// five attempts, three seconds apart
+		Play.Until(() => Client.GetInstance().IsReady() == ServerState.Error, 20);
 		Play.Frames(20);
 
 		Assert.Contains("Login Error", Engine.Log);
 		Assert.False(Loading);
 		Assert.False(Tappable);
 		Assert.False(PlayerPrefs.HasKey("login_hash"));
+	}
+
+	[Fact]
+	public void HandshakeRetriedAfterAFailedAttemptCreatesTheAccount()
+	{
+		Start();
+		int port = FreePort();
+		Environment.SetEnvironmentVariable("GAME_API_URL", "http://127.0.0.1:" + port + "/public/");
+		Play.Frames(1);
+		System.Threading.Thread.Sleep(500);
+		Play.Frames(1);
+
+		using (GameServer.Server late = new GameServer.Server(port))
+		{
+			late.Start();
+			Play.Until(() => Tappable);
+		}
+		Assert.Contains("Login Success", Engine.Log);
+		Assert.Matches("^[0-9a-f]{32}$", PlayerPrefs.GetString("login_hash"));
 	}
 }
