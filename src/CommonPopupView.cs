@@ -33,7 +33,9 @@ public class CommonPopupView : MonoBehaviour {
 		//removeFlgが立っていたら削除する
 		if(removeFlg){
 			h.Add("oncomplete", "CompleteHandler");
-			// The moved object is passed back so the handler can remove its parent.
+			// The handler is this view's, also when Background is the one moved; the moved object is
+			// passed back so the handler can remove its parent.
+			h.Add("oncompletetarget",this.gameObject);
 			h.Add("oncompleteparams",backObj);
 		}
 

@@ -11,7 +11,7 @@ public class MissionManageController : CommonController {
 	public int direct;
 	public float camHeightFix;		// Cameraの明け幅
 
-	private int charaId;			// 所有してるキャラ.
+	private int charaId;			// 所有してるキャラ（フリーキャラの報酬後はそのキャラ）.
 
 	private int handed;				// 左右持ちフラグ.
 	
@@ -342,6 +342,9 @@ public class MissionManageController : CommonController {
 		// パッシブアイテム全削除
 		cgdc.ResetCharaPassiveItem ();
 		
+		// The free character stays for retries of this mission.
+		charaId = rewardId;
+
 		// キャラクター画像の作成
 		InitCharacterObject(rewardId, handed, 0);
 		

@@ -140,7 +140,11 @@ public static class MissionFixture
 
 		GameObject retry = Play.Prefab("Prefabs/Popup/PopupRetry", "Background/TitleLabel", "Background/CancelBtn");
 		retry.AddComponent<UIPanel>();
-		Play.Child(retry, "Background/CancelBtn").SetActive(false);
+		GameObject cancel = Play.Child(retry, "Background/CancelBtn");
+		cancel.tag = "3";
+		Button(retry, "Background/CancelBtn/Btn", "4");
+		Play.Add<CommonBtnView>(retry, "Background/CancelBtn/Btn");
+		cancel.SetActive(false);
 		foreach (string l in new[] { "MissionTitle", "EnergyInfo/Label", "PbInfo/Label" }) Play.Add<UILabel>(retry, "Background/" + l);
 		Play.Child(retry, "Background/Tutorial").SetActive(false);
 		string[] names = { "Retry", "GiveUp", "Continue" };

@@ -338,6 +338,10 @@ public class MissionTests
 		Assert.True(SoundManager.Instance.volume.bgmMute && Cgdc.etcData.bgmFlg);
 		Assert.True(SoundManager.Instance.volume.seMute && Cgdc.etcData.seFlg);
 		Assert.True(GameObject.Find("FixCamera/PopupRetry/Background/CancelBtn").activeSelf);
+		// the retry popup's cancel slides it off and removes it
+		Play.Click(GameObject.Find("FixCamera/PopupRetry/Background/CancelBtn/Btn"));
+		Play.Frames(6);
+		Assert.Null(GameObject.Find("FixCamera/PopupRetry"));
 		Play.Click(UI(icons + "Resume"));
 		Play.Frames(6);
 		Assert.Null(GameObject.Find("PopupMissionPause"));

@@ -413,6 +413,11 @@ public class PurchaseTests
 		Assert.Empty(Data.charaSetPasItem);
 		Assert.Null(Data.GetHasCharaData(hero));
 		Assert.False(Loading.activeSelf);
+
+		// a retry (what the retry popup's button runs) keeps the offered hero
+		mission.RetryMission(0);
+		Play.Frames(2);
+		Assert.Equal(hero, mission.charaView.transform.FindChild("CharacterSsObj").GetComponent<MissionCharacterView>().charaId);
 	}
 
 	[Fact]
