@@ -36,9 +36,11 @@ public class MypageCharaCursorView : MonoBehaviour {
 		_charaId = int.Parse(c.gameObject.tag);
 		
 		myscroll = GameObject.Find("CharaScrollView").GetComponent<MypageCharaSelectScrollView>();
-		// _coliFlg is set on entry and only cleared on exit. While it is set, Stay does not report
-		// the chara, so a chara is reported only after an exit resets it.
+		// _coliFlg is set on entry and only cleared on exit. A chara entered with no other under the
+		// cursor is reported at once; one entered while another is still under it is reported by
+		// Stay after that one's exit.
 		if(!_coliFlg){
+			myscroll.ChangedCursoringChara(_charaId);
 		}
 		_coliFlg = true;
 	}

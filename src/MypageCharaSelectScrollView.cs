@@ -79,6 +79,7 @@ public class MypageCharaSelectScrollView : MonoBehaviour
 			transform.parent.gameObject.transform.FindChild("HorizontalLine/SetBtnBg/Sprite").gameObject;
 
 		CommonHasCharacterData chcData = this.mymc.cgdc.GetHasCharaDataActive();
+		this.selectCid = chcData.heroId;
 		setButtonBg.GetComponent<UISprite>().color = Color.white;
 		setButtonBg.GetComponent<BoxCollider2D>().enabled = true;
 
@@ -306,12 +307,12 @@ public class MypageCharaSelectScrollView : MonoBehaviour
 		GameObject thumb = this.gameObject.transform.parent.gameObject.
 			transform.parent.gameObject.transform.FindChild("HorizontalLine/CharaThumbnail").gameObject;
 		thumb.GetComponent<UISprite>().spriteName = "charathumbnail_" + string.Format( "{0:D2}" , cId);
-		// While the thumbnail tween is still running, the method returns after only swapping the
-		// sprite, so the text window is not updated for this id; selectCid is already set, so the
-		// same id will not refresh it later.
-		if(true == thumb.GetComponent<TweenPosition>().enabled){return;}
-		thumb.GetComponent<TweenPosition>().enabled = true;
-		thumb.GetComponent<TweenPosition>().ResetToBeginning();
+		// A thumbnail tween that is still running is not restarted; the text window is updated
+		// either way.
+		if(false == thumb.GetComponent<TweenPosition>().enabled){
+			thumb.GetComponent<TweenPosition>().enabled = true;
+			thumb.GetComponent<TweenPosition>().ResetToBeginning();
+		}
 
 
 		GameObject textContents = this.transform.parent.gameObject.transform.parent.gameObject.

@@ -314,8 +314,22 @@ public class MypageTests
 		Assert.Equal("0", Obj(wrap + "CharaWindow_3/Sprite").tag);
 		Assert.Equal("キャラクター1", Text(cc + H + "CharacterTextWindow/TextContents/Name"));
 
-		// The cursor passes from hero 1's icon onto hero 7's.
+		// The cursor alone on the empty slot, then on hero 7's icon and at once, the thumbnail still
+		// sliding in, on hero 1's.
 		GameObject cursor = Obj(cc + H + "CharaCursor");
+		Action<string, int> touch = (message, slot) => cursor.SendMessage(message, Obj(wrap + "CharaWindow_" + slot + "/Sprite").GetComponent<BoxCollider2D>());
+		touch("OnTriggerEnter2D", 3);
+		Assert.True(Obj(cc + H + "CharacterTextWindow/TextContentsYet").activeSelf);
+		Assert.False(Obj(cc + H + "SetBtnBg/Sprite").GetComponent<BoxCollider2D>().enabled);
+		touch("OnTriggerExit2D", 3);
+		touch("OnTriggerEnter2D", 2);
+		touch("OnTriggerExit2D", 2);
+		touch("OnTriggerEnter2D", 1);
+		Assert.True(Obj(cc + H + "CharaThumbnail").GetComponent<TweenPosition>().enabled);
+		Assert.Equal("キャラクター1", Text(cc + H + "CharacterTextWindow/TextContents/Name"));
+		Assert.True(Obj(cc + H + "SetBtnBg/Sprite").GetComponent<BoxCollider2D>().enabled);
+
+		// The cursor passes from hero 1's icon onto hero 7's.
 		cursor.SendMessage("OnTriggerEnter2D", Obj(wrap + "CharaWindow_2/Sprite").GetComponent<BoxCollider2D>());
 		cursor.SendMessage("OnTriggerExit2D", Obj(wrap + "CharaWindow_1/Sprite").GetComponent<BoxCollider2D>());
 		cursor.SendMessage("OnTriggerStay2D", Obj(wrap + "CharaWindow_2/Sprite").GetComponent<BoxCollider2D>());
