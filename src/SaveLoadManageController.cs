@@ -28,6 +28,7 @@ public class SaveLoadManageController : MonoBehaviour
 				} else {
 						// 既に生成済みの場合は処理させない
 						Destroy(this.gameObject);
+						return;
 				}
 
 				// 暗号化キー設定
@@ -398,6 +399,7 @@ public class SaveLoadManageController : MonoBehaviour
 						object tmp = (object)p.Value;
 						values.Add(tmp);
 				}
+				List<string> keys = new List<string>(obj.Keys);
 
 				int scnt = 0;
 				foreach(Dictionary<string, object> p in values) {
@@ -423,9 +425,8 @@ public class SaveLoadManageController : MonoBehaviour
 										cid.simple = p2.Value.ToString();
 								}
 						}
-						// Entries go into consecutive slots from 0, in the order the JSON object
-						// yields them. The number in the sai_ key is not read back.
-						cgdc.SetCharaActiveItem(scnt, cid);
+						// Each entry goes back into the slot that its sai_ key numbers.
+						cgdc.SetCharaActiveItem(int.Parse(keys[scnt].Substring(4)), cid);
 						scnt++;
 				}
 		}
@@ -439,9 +440,9 @@ public class SaveLoadManageController : MonoBehaviour
 				int idx = 0;
 				foreach(KeyValuePair<int, CommonItemData> p in cgdc.charaSetPasItem) {
 						Dictionary<string, string> elements = new Dictionary<string, string>();
-						// The position is stored inside each entry, because loading places items
+						// The slot is stored inside each entry, because loading places items
 						// by this value and not by key order.
-						elements.Add("idx", idx.ToString());
+						elements.Add("idx", p.Key.ToString());
 						elements.Add("item_id", p.Value.itemId.ToString());
 						elements.Add("item_type", p.Value.itemType.ToString());
 						elements.Add("item_name", p.Value.itemName);

@@ -27,6 +27,15 @@ public class DataTests
 		Assert.True(again == null);
 		Assert.Equal(rows, new[] { xml.missionObjects.Count, xml.characterInfo.Count, xml.itemData.Count, xml.missionListData.Count, xml.charaRandomMsg.Count });
 
+		// one that holds the save controller again: the copy loads nothing over what was played since the last save
+		Play.Find<SaveLoadManageController>("SaveLoadManageController").SaveAllData();
+		Cgdc().userData.powerBall = 77;
+		GameObject saver = new GameObject("SaveLoadManageController");
+		saver.AddComponent<SaveLoadManageController>();
+		Play.Frames(1);
+		Assert.True(saver == null);
+		Assert.Equal(77u, Cgdc().userData.powerBall);
+
 		// the timer runs from Start; it recovers energy only once there is an account (user id)
 		CommonUserData ud = Cgdc().userData;
 		ud.energy = 18;
@@ -78,6 +87,15 @@ public class DataTests
 		e = c.etcData;
 		Assert.Equal(new object[] { true, false, true, 2, 2, true, false, true, true },
 			new object[] { e.analyzeFlg, e.serialFlg, e.loginFlg, e.interruptMid, e.handMode, e.seFlg, e.bgmFlg, e.reviewFlg, e.unlockFlg });
+
+		// the first slots emptied: the next process finds each item in the slot it was in
+		c.SetCharaActiveItem(0, null);
+		c.charaSetPasItem.Remove(0);
+		Play.Find<SaveLoadManageController>("SaveLoadManageController").SaveAllData();
+		Play.Boot(dir);
+		c = Cgdc();
+		Assert.Equal(new int?[] { null, 1 }, c.charaSetActItem.Select(i => i?.itemId));
+		Assert.Equal(new[] { 1 }, c.charaSetPasItem.Keys);
 
 		// nothing equipped any more: the next process finds the slots empty
 		c.ResetCharaActiveItem();
