@@ -91,7 +91,7 @@ public class CharacterGameDataController : CommonController
     }
 
     public void ResetCharaPassiveItemByItemId(int itemId){
-        int removeKey = 0;
+        int removeKey = -1;
         foreach(KeyValuePair<int , CommonItemData> pItem in charaSetPasItem){
             if(itemId == pItem.Value.itemId){
                 removeKey = pItem.Key;

@@ -16,14 +16,12 @@ public class MissionCharaFreeBtnView : MonoBehaviour
 
 	//ボタンを押した際に呼ばれる
 	void OnClick(){
-		// The button hides before the ad check, so it stays hidden even when no ad is ready.
-		gameObject.SetActive (false);
-
 		UnityAdsManager uam = GameObject.Find ("UnityAdsManager").gameObject.GetComponent<UnityAdsManager> ();
 
 		//広告の準備ができていればリワード広告を表示
 		if (uam.CheckAddReady ()) {
-			// The sibling "CancelBtn" is hidden only when the ad is actually shown.
+			// The button and the sibling "CancelBtn" are hidden only when the ad is actually shown.
+			gameObject.SetActive (false);
 			gameObject.transform.parent.gameObject.transform.FindChild ("CancelBtn").gameObject.SetActive (false);
 			uam.ShowRewardVideoForCharaFree (_heroId);
 		}

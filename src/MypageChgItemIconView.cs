@@ -96,16 +96,15 @@ public class MypageChgItemIconView : MonoBehaviour
 			if(2 == this._itemType){
 				bool isSetSameType = true;
 				GameObject parentObj = this.gameObject.transform.parent.gameObject;
-				// Stops at the first sibling that shares this effectId, so only that sibling's
-				// isSet counts.
+				// Stops at the first set sibling that shares this effectId.
 				foreach(Transform item in parentObj.transform){
 					if(this._itemId == item.gameObject.GetComponent<MypageChgItemIconView>().itemId){
 						continue;
 					} else if(this._effectId == item.gameObject.GetComponent<MypageChgItemIconView>().effectId){
 						if(true == item.gameObject.GetComponent<MypageChgItemIconView>().isSet){
 							isSetSameType = false;
+							break;
 						}
-						break;
 					}
 				}
 				if(false == isSetSameType){

@@ -31,19 +31,17 @@ public class MypageDetailBackBtnView : MonoBehaviour
 		arg1.Add("x", -568);
 		arg1.Add("time", 0.2f);
 		arg1.Add("easetype", iTween.EaseType.easeInQuad);
-		// Only the left panel's tween has a completion callback, so destruction waits on its 0.2
-		// second move.
-		arg1.Add("oncomplete", "CompleteExecDetailMove");
-		arg1.Add("oncompletetarget", this.gameObject);
-        arg1.Add("oncompleteparams", this.gameObject);
 		iTween.MoveTo(this.leftDetail, arg1);
         Hashtable arg2 = new Hashtable();		
 		arg2.Add("islocal", true);
-		// The right panel takes 0.3 seconds, so it may still be moving when the popup is
-		// destroyed.
 		arg2.Add("x", 568);
 		arg2.Add("time", 0.3f);
 		arg2.Add("easetype", iTween.EaseType.easeInQuad);
+		// Only the right panel's tween, the longer one at 0.3 seconds, has a completion callback,
+		// so destruction waits until both panels are off screen.
+		arg2.Add("oncomplete", "CompleteExecDetailMove");
+		arg2.Add("oncompletetarget", this.gameObject);
+        arg2.Add("oncompleteparams", this.gameObject);
 		iTween.MoveTo(this.rightDetail, arg2);
 	}
 

@@ -65,5 +65,8 @@ public class MypageItemExplanationScrollView : MonoBehaviour {
     public void ChangeDispText( string tmpStr ) {
         info = tmpStr;
         this.infoLabel.GetComponent<UILabel>().text = this.info;
+
+        // 文字列の長さを取り直す
+        this.textLength = this.infoLabel.GetComponent<UIWidget>().width;
     }
 }

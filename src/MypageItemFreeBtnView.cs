@@ -18,14 +18,14 @@ public class MypageItemFreeBtnView : MonoBehaviour
 
     void OnClick()
     {
-        // ボタンが連続で押せないように。伝播防止
-        this.gameObject.SetActive(false);
         Debug.Log("item:" + _itemId);
 
         UnityAdsManager unityads = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
 
         if (unityads.CheckAddReady())
         {
+            // ボタンが連続で押せないように。伝播防止
+            this.gameObject.SetActive(false);
             // The sibling CancelBtn is hidden only once an ad actually starts.
             gameObject.transform.parent.gameObject.transform.FindChild("CancelBtn").gameObject.SetActive(false);
             unityads.ShowRewardVideoForItemFree(_itemId);

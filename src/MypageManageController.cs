@@ -835,6 +835,7 @@ public class MypageManageController : CommonController {
             for (int i = 0; i < 6; i++) {
                 cgdc.charaSetPasItem.Remove(i);
             }
+            slMng.SaveSetPasItemData();
             GameObject Pasobj1 = detailRight.transform.FindChild("ItemWindow/PassiveIcon").gameObject;
             foreach (Transform t in Pasobj1.transform) {
                 if (null != t.gameObject.GetComponent<MypageItemDispExplanationView>()) {
@@ -1341,8 +1342,8 @@ public class MypageManageController : CommonController {
         GameObject eneTimeObj = headerContents.transform.FindChild("EneTimeLabel").gameObject;
         
         // At or above the cap of 20 the labels are pinned to the full state before the loop
-        // starts. StopCoroutine by name does not end this running iterator from inside itself, so
-        // the loop below still runs.
+        // starts. StopCoroutine by name ends this coroutine at its next yield, so the loop below
+        // does not run.
         if (20 <= cgdc.userData.energy) {
             StopCoroutine("DispRecoverEnergyTime"); // とまってたり
             eneTimeObj.GetComponent<UILabel>().text = "00:00:000";

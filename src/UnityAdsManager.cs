@@ -28,6 +28,7 @@ public class UnityAdsManager : MonoBehaviour
 
 	void Awake ()
 	{
+		_instance = this;
 		appId = "YOUR_UNITY_ADS_GAME_ID";
 			
 		if (Advertisement.isSupported) {
@@ -48,8 +49,7 @@ public class UnityAdsManager : MonoBehaviour
 
 	public void ShowRewardVideo ()
 	{
-		// Only this method checks readiness of the named zone; the others check the default
-		// placement but still show this zone.
+		// Each method checks readiness of the zone that it shows.
 		if (Advertisement.IsReady ("rewardedVideoZone")) {
 			// The Loading overlay blocks input until the ad result arrives.
 			ControlBlockBackScreen (true);
@@ -78,7 +78,7 @@ public class UnityAdsManager : MonoBehaviour
 
 	public void ShowRewardVideoForPbFree (int plus)
 	{
-		if (Advertisement.IsReady ()) {
+		if (Advertisement.IsReady ("rewardedVideoZone")) {
 			ControlBlockBackScreen(true);
 			
 			string zone = "rewardedVideoZone";
@@ -100,7 +100,7 @@ public class UnityAdsManager : MonoBehaviour
 
 	public void ShowRewardVideoForEnergyFree (int plus)
 	{
-		if (Advertisement.IsReady ()) {
+		if (Advertisement.IsReady ("rewardedVideoZone")) {
 			ControlBlockBackScreen (true);
 
 			string zone = "rewardedVideoZone";
@@ -124,7 +124,7 @@ public class UnityAdsManager : MonoBehaviour
 	//アイテムのフリープレイ
 	public void ShowRewardVideoForItemFree (int itemId)
 	{
-		if (Advertisement.IsReady ()) {
+		if (Advertisement.IsReady ("rewardedVideoZone")) {
 			ControlBlockBackScreen (true);
 			
 			string zone = "rewardedVideoZone";
@@ -151,7 +151,7 @@ public class UnityAdsManager : MonoBehaviour
 	/// <param name="heroId">Hero identifier.</param>
 	public void ShowRewardVideoForCharaFree (int heroId)
 	{
-		if (Advertisement.IsReady ()) {
+		if (Advertisement.IsReady ("rewardedVideoZone")) {
 			ControlBlockBackScreen (true);
 			
 			string zone = "rewardedVideoZone";
