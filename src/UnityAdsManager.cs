@@ -42,7 +42,7 @@ public class UnityAdsManager : MonoBehaviour
 	
 	public bool CheckAddReady ()
 	{
-		return Advertisement.IsReady ();
+		return Advertisement.IsReady ("rewardedVideoZone");
 	}
 
 
