@@ -330,9 +330,9 @@ public class MypageTests
 		Assert.True(Obj(cc + H + "SetBtnBg/Sprite").GetComponent<BoxCollider2D>().enabled);
 
 		// The cursor passes from hero 1's icon onto hero 7's.
-		cursor.SendMessage("OnTriggerEnter2D", Obj(wrap + "CharaWindow_2/Sprite").GetComponent<BoxCollider2D>());
-		cursor.SendMessage("OnTriggerExit2D", Obj(wrap + "CharaWindow_1/Sprite").GetComponent<BoxCollider2D>());
-		cursor.SendMessage("OnTriggerStay2D", Obj(wrap + "CharaWindow_2/Sprite").GetComponent<BoxCollider2D>());
+		touch("OnTriggerEnter2D", 2);
+		touch("OnTriggerExit2D", 1);
+		touch("OnTriggerStay2D", 2);
 		Assert.Equal("キャラクター7", Text(cc + H + "CharacterTextWindow/TextContents/Name"));
 		Assert.Equal("のうりょく：      ねんりょう", Text(cc + H + "CharacterTextWindow/TextContents/Passive"));
 
