@@ -1,4 +1,4 @@
-// Master data, save data and the rules they rest on (issue 3).
+// Master data, save data and the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.IO;

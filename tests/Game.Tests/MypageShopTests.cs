@@ -1,4 +1,4 @@
-// Mypage jobs of issue 6, parts 6-8: the shop, the login bonus roulette, the survey, pre-registration,
+// Mypage jobs: the shop, the login bonus roulette, the survey, pre-registration,
 // the review request, help and config. The prefab assets hold only what each job looks up.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// Power-ball purchase, stage unlock, reward ads, energy recovery and its notification (issue 7).
+// Power-ball purchase, stage unlock, reward ads, energy recovery and its notification.
 using System;
 using System.Linq;
 using UnityEngine;

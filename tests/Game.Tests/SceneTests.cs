@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Scene switching under FixCamera and the title's other jobs (gaps.md 9.1 T3, T4, T5, T29).
+// Scene switching under FixCamera and the title's other jobs.
 public class SceneTests
 {
 	static SceneManageController Sm { get { return Play.Find<SceneManageController>("SceneManageController"); } }
