@@ -56,7 +56,7 @@ public class CommonBtnView : MonoBehaviour {
 			this.gameObject.GetComponent<TweenScale>().enabled = true;
 			this.gameObject.GetComponent<TweenScale>().ResetToBeginning();			
 		}
-		SoundManager.Instance.PlaySE(1);
+		SoundManager.Instance.PlaySE(SoundManager.SE.SE_DECIDE1);
 	}
 	public void FinishedCallback()
 	{
@@ -146,7 +146,7 @@ public class CommonBtnView : MonoBehaviour {
 			var iconList = go.transform.FindChild("Background/Background2/IconList").gameObject;
 
 			// 状態に応じて切替
-			SoundManager.Instance.PlaySE(12);
+			SoundManager.Instance.PlaySE(Common.SE_TYPE.POP_IN);
 			if (SoundManager.Instance.volume.bgmMute) {
 				iconList.transform.FindChild("Bgm").gameObject.GetComponent<UISprite> ().spriteName = "config_icon_bgm_cut";
 			} else {

@@ -56,7 +56,7 @@ public class CommonBtnWhiteView : MonoBehaviour {
 		// visible length.
 		whiteLayer.GetComponent<TweenAlpha>().duration = _dur;
 		whiteLayer.GetComponent<TweenAlpha>().ResetToBeginning();
-		SoundManager.Instance.PlaySE(1);
+		SoundManager.Instance.PlaySE(SoundManager.SE.SE_DECIDE1);
 	}
 	//
 	// 白レイヤーサイズ変更処理

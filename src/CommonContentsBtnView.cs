@@ -35,7 +35,7 @@ public class CommonContentsBtnView : MonoBehaviour {
 		rootObj.transform.FindChild("EnableLayer").gameObject.SetActive(true);
 
 		//SEを鳴らす
-		SoundManager.Instance.PlaySE(1);
+		SoundManager.Instance.PlaySE(SoundManager.SE.SE_DECIDE1);
 
 	}
 

@@ -49,7 +49,7 @@ public class MypageAnalyzeWhiteBtnView : MonoBehaviour {
 		whiteLayer.GetComponent<TweenAlpha>().enabled = true;
 		whiteLayer.GetComponent<TweenAlpha>().duration = _dur;
 		whiteLayer.GetComponent<TweenAlpha>().ResetToBeginning();
-		SoundManager.Instance.PlaySE(1);
+		SoundManager.Instance.PlaySE(SoundManager.SE.SE_DECIDE1);
 	}
 	
 	public void ResizeLayer(){
@@ -65,7 +65,7 @@ public class MypageAnalyzeWhiteBtnView : MonoBehaviour {
 
 		CharacterGameDataController cGameData = GameObject.Find("CharacterGameDataController").gameObject.GetComponent<CharacterGameDataController>();
 
-		SoundManager.Instance.PlaySE(13);
+		SoundManager.Instance.PlaySE(SEConst.SEDEF_MY_SCENEBACK1);
 
 		if(_targetId == 1){
 		}else if(_targetId == 2){

@@ -24,7 +24,7 @@ public class MypageDetailBackBtnView : MonoBehaviour
 
 	void OnClick ()
 	{
-        SoundManager.Instance.PlaySE(2);
+        SoundManager.Instance.PlaySE(AudioCommon.SE_TOUCH);
         SoundManager.Instance.PlaySE(SEConst.SEDEF_MY_SCENEBACK1);
 	    Hashtable arg1 = new Hashtable();
 		arg1.Add("islocal", true);

@@ -7,7 +7,7 @@ public class MypageFreePbCloseModel : MonoBehaviour
 {
     void OnClick()
     {
-        SoundManager.Instance.PlaySE(13);
+        SoundManager.Instance.PlaySE(SEConst.SEDEF_MY_SCENEBACK1);
 
         Destroy(this.gameObject.transform.parent.gameObject.transform.parent.gameObject);
 

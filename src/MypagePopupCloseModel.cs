@@ -60,8 +60,8 @@ public class MypagePopupCloseModel : MonoBehaviour
             Invoke("InvokeClosePopup", 0.3f);
         }
 
-        SoundManager.Instance.PlaySE(2);
-        SoundManager.Instance.PlaySE(13);
+        SoundManager.Instance.PlaySE(AudioCommon.SE_TOUCH);
+        SoundManager.Instance.PlaySE(SEConst.SEDEF_MY_SCENEBACK1);
         iTween.MoveTo(popupObj, hashTable);
     }
 

@@ -48,7 +48,7 @@ public class MypagePreRegWhiteBtnView : MonoBehaviour
         // ignored.
         whiteLayer.GetComponent<TweenAlpha>().ResetToBeginning();
 
-        SoundManager.Instance.PlaySE(1);
+        SoundManager.Instance.PlaySE(SoundManager.SE.SE_DECIDE1);
 
     }
 

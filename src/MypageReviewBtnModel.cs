@@ -18,8 +18,8 @@ public class MypageReviewBtnModel : MonoBehaviour {
 	void OnClick(){
 		mymc = GameObject.Find("MypageManageController").gameObject.GetComponent<MypageManageController>();
 		
-		SoundManager.Instance.PlaySE(2);
-		SoundManager.Instance.PlaySE(13);
+		SoundManager.Instance.PlaySE(AudioCommon.SE_TOUCH);
+		SoundManager.Instance.PlaySE(SEConst.SEDEF_MY_SCENEBACK1);
 		Destroy(gameObject.transform.parent.gameObject.transform.parent.gameObject);
 		mymc.ActionReviewPopup(_selectId);
 	}

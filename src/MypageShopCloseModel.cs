@@ -22,8 +22,8 @@ public class MypageShopCloseModel : MonoBehaviour {
 		hash.Add("oncompletetarget", gameObject);
 		hash.Add("oncompleteparams", _delt);
 		
-		SoundManager.Instance.PlaySE(2);
-		SoundManager.Instance.PlaySE(13);
+		SoundManager.Instance.PlaySE(AudioCommon.SE_TOUCH);
+		SoundManager.Instance.PlaySE(SEConst.SEDEF_MY_SCENEBACK1);
 		
 		// Only the parent slides to y 960; the callback then destroys the grandparent.
 		iTween.MoveTo(_delt, hash);

@@ -12,8 +12,8 @@ public class MypageShopSubContentsCloseModel : MonoBehaviour {
 	/// </summary>
 	void OnClick(){
 		shmc = GameObject.Find("ShopManageController").gameObject.GetComponent<ShopManageController>();
-		SoundManager.Instance.PlaySE(2);
-		SoundManager.Instance.PlaySE(13);
+		SoundManager.Instance.PlaySE(AudioCommon.SE_TOUCH);
+		SoundManager.Instance.PlaySE(SEConst.SEDEF_MY_SCENEBACK1);
 
 		GameObject _delt = gameObject.transform.parent.gameObject;
 		Hashtable hash = new Hashtable();

@@ -72,6 +72,6 @@ public class MypageShopTopContentsView : MonoBehaviour
         else if (targetId == 2) smc.CreateShopCharacter();
         else if (targetId == 1) smc.CreateShopPowerBall();
 
-        SoundManager.Instance.PlaySE(12);   //  ページ推移SE
+        SoundManager.Instance.PlaySE(Common.SE_TYPE.PAGE_IN);   //  ページ推移SE
     }
 }

@@ -11,8 +11,8 @@ public class MypageUnlockCloseModel : MonoBehaviour {
 	void OnClick(){
 		mymc = GameObject.Find("MypageManageController").gameObject.GetComponent<MypageManageController>();
 
-		SoundManager.Instance.PlaySE(2);
-		SoundManager.Instance.PlaySE(13);
+		SoundManager.Instance.PlaySE(AudioCommon.SE_TOUCH);
+		SoundManager.Instance.PlaySE(SEConst.SEDEF_MY_SCENEBACK1);
 		mymc.CloseInterruptPopup(gameObject.transform.parent.gameObject.transform.parent.gameObject);
 	}
 }

@@ -18,7 +18,7 @@ public class MypageUnlockPurchaseModel : MonoBehaviour {
 	void OnClick(){
 		PurchaseManageController purchaseController = GameObject.Find("PurchaseManageController").gameObject.GetComponent<PurchaseManageController>();
 
-		SoundManager.Instance.PlaySE(1);
+		SoundManager.Instance.PlaySE(SoundManager.SE.SE_DECIDE1);
 		if(_productId != null){
 			Debug.Log("Unlock product id is "+_productId);
 			purchaseController.ExecPurchaseApp(_productId);

@@ -166,7 +166,7 @@ public class ShopManageController : CommonController {
 	public void RecreateShopTop() {
 		// The top menu is reactivated before the tween so the slide back to y -30 is visible.
 		topContents.transform.FindChild("TopContents").gameObject.SetActive(true);
-		SoundManager.Instance.PlaySE(12);
+		SoundManager.Instance.PlaySE(Common.SE_TYPE.PAGE_IN);
 
 		Hashtable hashM = new Hashtable();
 		hashM.Add("islocal", true);
@@ -585,7 +585,7 @@ public class ShopManageController : CommonController {
 		}
 
 		// SE再生
-		SoundManager.Instance.PlaySE(13);
+		SoundManager.Instance.PlaySE((int)SED.DECIDE);
 		
 		analytics.LogEvent(new EventHitBuilder().SetEventCategory("Buy").SetEventAction("BuyItem_" + itemId));
 		CloseDetailPopup(obj.transform.parent.gameObject);

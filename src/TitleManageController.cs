@@ -583,7 +583,7 @@ public class TitleManageController : CommonController {
         cuObj.GetComponent<MypageTitleOtherWhiteBtnView>().targetId = 3;
         cuObj.GetComponent<MypageTitleOtherWhiteBtnView>().dur = 0.2f;
 
-        SoundManager.Instance.PlaySE(12);
+        SoundManager.Instance.PlaySE(Common.SE_TYPE.POP_IN);
     }
 
     public void CloseOtherPopup(GameObject obj)
@@ -597,7 +597,7 @@ public class TitleManageController : CommonController {
         // Destroy is delayed past the 0.15 s shrink so the animation can finish first.
         Destroy(obj, 0.3f);
 
-        SoundManager.Instance.PlaySE(13);
+        SoundManager.Instance.PlaySE(Common.SE_TYPE.POP_OUT);
     }
 
     public void DebugCharaMuteki()
