@@ -29,7 +29,7 @@ public class CharacterGameDataController : CommonController
             DontDestroyOnLoad(this.gameObject);
             created = true;
     
-            etcData.handMode = 1;
+            etcData.handMode = (int)Const.HANDED.RIGHT;
             appleFlg = true;
         }else{
             Destroy(this.gameObject);
@@ -57,7 +57,7 @@ public class CharacterGameDataController : CommonController
         hasCharaData.Clear();
 
         CommonHasCharacterData setData1 = new CommonHasCharacterData();
-        setData1.heroId = 1;
+        setData1.heroId = (int)Const.CHARACTER.ID01;
         setData1.active = true;
         SetHasCharaData(setData1.heroId ,setData1);
     }
@@ -259,8 +259,8 @@ public class CharacterGameDataController : CommonController
             }
         }  
 
-        SetHasCharaDataActive(1);
-        return GetHasCharaData(1);      
+        SetHasCharaDataActive((int)Const.CHARACTER.ID01);
+        return GetHasCharaData((int)Const.CHARACTER.ID01);      
     }
 
     public void SetHasCharaDataActive(int key){

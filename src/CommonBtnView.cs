@@ -77,7 +77,7 @@ public class CommonBtnView : MonoBehaviour {
 			// The button's own tag selects the sub-action, independent of tagNo.
 			var goId = int.Parse(gameObject.tag);
 			Debug.Log("finish:"+goId);
-			if (goId == 1) {
+			if (goId == (int)Const.CONFIG.BGM) {
 				// Toggles mute and mirrors the new state into etcData. The flag value true means
 				// muted.
 				if (SoundManager.Instance.volume.bgmMute) {
@@ -90,7 +90,7 @@ public class CommonBtnView : MonoBehaviour {
 					cgdc.etcData.bgmFlg = true;
 				}
 			}
-			else if (goId == 2) {
+			else if (goId == (int)Const.CONFIG.SE) {
 				if (SoundManager.Instance.volume.seMute) {
 					SoundManager.Instance.volume.seMute = false;
 					gameObject.GetComponent<UISprite>().spriteName="config_icon_sound";

@@ -29,7 +29,7 @@ public class CommonEtcData
 			serialFlg = false;							//	true:serialEnable 
 			loginFlg = false;							//false:起動後初回ログイン
 			interruptMid = 0;							//どのモードのシーンを中止したか
-			handMode = 1;
+			handMode = (int)Const.HANDED.RIGHT;
 			bgmFlg = true;
 			seFlg = true;
 			reviewFlg = false;

@@ -72,12 +72,12 @@ public class MissionCharacterSpriteStudioView : MonoBehaviour {
     /// endlessly. The follow-up passes cb 0, so the chain stops after one step.
     /// </summary>
     public bool FinishAnimationCallBack(GameObject objCtl) {
-        if (cbNo == 5) {
-            ChangeCharaAnimation(6, -1, 0);
-        }else if (cbNo == 4) {
-            ChangeCharaAnimation(4, -1, 0);
+        if (cbNo == AppDefine.MCHARA_ANIME_CB_WAIT_SLEEP) {
+            ChangeCharaAnimation(6, AppDefine.ANIME_LOOP_INFINITE, 0);
+        }else if (cbNo == AppDefine.MCHARA_ANIME_CB_OBJ_ALPHA_REMAIN) {
+            ChangeCharaAnimation(AppDefine.MCHARA_ANIME_BASE_BOOST, AppDefine.ANIME_LOOP_INFINITE, 0);
         } else if (cbNo == 6) {
-            ChangeCharaAnimation(6, -1, 0); //changeForward後，のモーション
+            ChangeCharaAnimation(6, AppDefine.ANIME_LOOP_INFINITE, 0); //changeForward後，のモーション
         }
 
         return true;

@@ -291,7 +291,7 @@ public class MissionCharacterView : MonoBehaviour {
 	public void InitCharacterSetting(CommonCharacterData ccData, Dictionary<int, CommonItemData> cidDic){
         Debug.Log("ex:" + ccData.explanation);
         _cannonSpeed = 3.0f; //canon落下までのスピード
-        _charaActStatus = 1; //キャラ状態
+        _charaActStatus = (int)Const.CHARACTER.ACTIVE; //キャラ状態
         charaUseFuel = 1; //燃料消費
 		moveFlg = false; //画面に修正
         speed = ccData.rocketSpeed;
@@ -336,8 +336,8 @@ public class MissionCharacterView : MonoBehaviour {
 		this.gameObject.GetComponent<Rigidbody2D>().gravityScale = ccData.gravity; //gravityを設定
         _reticleSpeed = ccData.rSpeed;
 
-		_actItemStatus = 0; //アイテム使用フラグ settingStatus/useStatus
-		_pasItemStatus = 0; //パッシブアイテム状態フラグ
+		_actItemStatus = AppDefine.ITEM_EFFECT_01_TEMPORARY_RESET; //アイテム使用フラグ settingStatus/useStatus
+		_pasItemStatus = AppDefine.ITEM_EFFECT_01_TEMPORARY_RESET; //パッシブアイテム状態フラグ
 
         _gravity = ccData.gravity;
         _baseGravity = ccData.gravity; //重力
@@ -367,11 +367,11 @@ public class MissionCharacterView : MonoBehaviour {
 	public void ResumeCharaMove(int st){
         // st 0 keeps the character frozen even though the pause is lifted. While the action item
         // is in status 2, or while climbing (status 7), the pause is left in place.
-        if (st == 0) { //アイテムの制御を無効化
+        if (st == AppDefine.MSTAT_WAIT_CATAPULT_BOOST) { //アイテムの制御を無効化
             pauseFlg = false;
             moveFlg = false;
             GetComponent<Rigidbody2D>().isKinematic = true;
-        } else if (_actItemStatus == 2) { //監視カメラの制御を有効化
+        } else if (_actItemStatus == (int)Const.PARTSSKILL.CUTOUTWAIT) { //監視カメラの制御を有効化
 
         } else if (_pasItemStatus == 7) {
     
@@ -455,7 +455,7 @@ public class MissionCharacterView : MonoBehaviour {
             _freezeFlg = true;
             _mountAllowCount--;
             _pasItemStatus = 7;
-            GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(7, -1, 0); //のぼるモーション開始
+            GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(7, AppDefine.ANIME_LOOP_INFINITE, 0); //のぼるモーション開始
             PauseCharaMove();
         }
     }
@@ -487,7 +487,7 @@ public class MissionCharacterView : MonoBehaviour {
             GameObject _boostBtnObj = mmc.missionUI.transform.FindChild("MenuObject/BoostButton").gameObject;
             _boostBtnObj.GetComponent<MissionTouchBoostBtn>().validity = false; //操作停止
 
-            GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(9, 0, 0); //爆発して退場モーション開始。300f
+            GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(9, AppDefine.ANIME_LOOP_ONCE, 0); //爆発して退場モーション開始。300f
 
             _charaActStatus = 2; //ミスフラグ
 
@@ -542,7 +542,7 @@ public class MissionCharacterView : MonoBehaviour {
             _blw.transform.localPosition = new Vector3(0, 0, 0);
             UnityEngine.Object.Destroy(_blw, 0.5f);
         } else { //ぶつかり許容回数があればガード演出
-            GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(10, 0, 0); //吹き飛ばされる
+            GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(10, AppDefine.ANIME_LOOP_ONCE, 0); //吹き飛ばされる
             SoundManager.Instance.PlaySE(10);
 
             GameObject _fx = msf.CreateMissionItemEffect(8);
@@ -606,7 +606,7 @@ public class MissionCharacterView : MonoBehaviour {
 		Destroy (_can, 2f); //壊れる
 
 		//射出
-		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (3, -1, 0); //ロケットを背負って発射
+		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (3, AppDefine.ANIME_LOOP_INFINITE, 0); //ロケットを背負って発射
 
         GetComponent<Rigidbody2D>().isKinematic = false; //ブースト着火
 
@@ -621,7 +621,7 @@ public class MissionCharacterView : MonoBehaviour {
 			}
 		}
 		mmc.mapPartsPause = true;
-		mmc.missionStatus = 2; //プレイ中に。発射して挙動開始
+		mmc.missionStatus = AppDefine.MSTAT_UPPER_BOOST_BALLOON; //プレイ中に。発射して挙動開始
 
 		if (mmc.missionId == 1) {
 			if(null != mmc.tutoObj_1){
@@ -686,7 +686,7 @@ public class MissionCharacterView : MonoBehaviour {
         Debug.Log("down:"+ spe);
         // Gravity is held at 3 for 0.2 s, then InvokeBoostDown restores the base value.
         gameObject.GetComponent<Rigidbody2D>().gravityScale = 3f; //下方向に加速
-		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (2, -1, 0); //逆ロケットモーション
+		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (2, AppDefine.ANIME_LOOP_INFINITE, 0); //逆ロケットモーション
         transform.localEulerAngles = new Vector3(0, 0, -160); //回転してロケット吹いてると錯覚
 
 		Invoke ("InvokeBoostDown", 0.2f); //時間経過ごとに反応
@@ -696,7 +696,7 @@ public class MissionCharacterView : MonoBehaviour {
     public void InvokeBoostDown() {
 		gameObject.GetComponent<Rigidbody2D>().gravityScale = _baseGravity; 
         transform.localEulerAngles = new Vector3(0, 0, 0);
-		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (6, -1, 0);
+		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (6, AppDefine.ANIME_LOOP_INFINITE, 0);
 	}
 
     /*ゴールタイプチェンジＳＳ*/
@@ -707,7 +707,7 @@ public class MissionCharacterView : MonoBehaviour {
         gameObject.GetComponent<Rigidbody2D>().gravityScale = 0f; //しばらく前方へ加速
         gameObject.GetComponent<Rigidbody2D>().mass = 0.0001f; //突進中にぶつかっても移動は影響を受けない
         gameObject.GetComponent<Rigidbody2D>().drag = 30f;
-		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (2, -1, 0); //逆ロケットモーション
+		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (2, AppDefine.ANIME_LOOP_INFINITE, 0); //逆ロケットモーション
 
 		Invoke ("InvokeBoostForward", 0.5f); //時間経過ごとに反応
 	}
@@ -720,7 +720,7 @@ public class MissionCharacterView : MonoBehaviour {
         gameObject.GetComponent<Rigidbody2D>().mass = 1;
 		gameObject.GetComponent<Rigidbody2D>().drag = _baseLinear; //空気抵抗を元に戻す
         transform.localEulerAngles = new Vector3(0, 0, 0); //衝突で回転してるので元に戻す
-		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (6, -1, 0); //衝突ガード～元に戻るモーション
+		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (6, AppDefine.ANIME_LOOP_INFINITE, 0); //衝突ガード～元に戻るモーション
 	}
 
 

@@ -31,7 +31,7 @@ public class MissionCheckPointView : MonoBehaviour {
         // Checkpoints created after the first one start already raised and have no collider, so
         // they can't be triggered.
         if(1 < cpOrder) {
-            ChangeCharaAnimation(1, 0, 1); //昇天中状態
+            ChangeCharaAnimation(1, AppDefine.ANIME_LOOP_ONCE, 1); //昇天中状態
             Destroy(this.gameObject.GetComponent<BoxCollider2D>());
         }
     }
@@ -47,7 +47,7 @@ public class MissionCheckPointView : MonoBehaviour {
     public void TouchCheckPoint() {
         // The collider is removed first, so the trigger fires only once.
         Destroy(this.gameObject.GetComponent<BoxCollider2D>());
-        ChangeCharaAnimation(1, 0, 1);
+        ChangeCharaAnimation(1, AppDefine.ANIME_LOOP_ONCE, 1);
 
         // Reports the grandparent's local position, which assumes the flag is nested exactly two
         // levels deep.

@@ -223,7 +223,7 @@ public class MissionGimmickModel : MonoBehaviour
 		_tmpObj.GetComponent<MissionCharacterView>().ScaleOutCharacter(0.5f);
 		// When this animation ends, the callback reads the number set here and loads the warp
 		// target.
-		ChangeSsAnimation(AppDefine.MGI_WIND_ICON_ANIME_WARP,0,AppDefine.MGI_ANIME_CB_NO_WARP);
+		ChangeSsAnimation(AppDefine.MGI_WIND_ICON_ANIME_WARP,AppDefine.ANIME_LOOP_ONCE,AppDefine.MGI_ANIME_CB_NO_WARP);
 	}
 
 	void OnTriggerStay2D(Collider2D c) {
@@ -295,7 +295,7 @@ public class MissionGimmickModel : MonoBehaviour
 				Destroy (gameObject);
 			} else if (_gimmickType == AppDefine.MS_GIMMICK_TYPE_DESTROY){
 				//粉砕ゾーンならアニメーションが終わったら消す
-				ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_DESTROY_END, 0, AppDefine.MGI_ANIME_CB_NO_DESTROY_END);
+				ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_DESTROY_END, AppDefine.ANIME_LOOP_ONCE, AppDefine.MGI_ANIME_CB_NO_DESTROY_END);
 			}
 		}
 	}
@@ -349,19 +349,19 @@ public class MissionGimmickModel : MonoBehaviour
 			//上昇気流
 			switch (_gimmickValue) {
 			case AppDefine.MS_AIR_CURRENT_DIRECT_VALUE_UP:
-				ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_UP, 0, AppDefine.MGI_ANIME_CB_NO_UP_GIMMICK_ADD);
+				ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_UP, AppDefine.ANIME_LOOP_ONCE, AppDefine.MGI_ANIME_CB_NO_UP_GIMMICK_ADD);
 				break;
 			//左向き
 			case AppDefine.MS_AIR_CURRENT_DIRECT_VALUE_LEFT:	//左向き(横方向)
-				ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_DOWN+3, 0, AppDefine.MGI_ANIME_CB_NO_UP_GIMMICK_ADD);
+				ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_DOWN+3, AppDefine.ANIME_LOOP_ONCE, AppDefine.MGI_ANIME_CB_NO_UP_GIMMICK_ADD);
 				break;
 			//右向き
 			case AppDefine.MS_AIR_CURRENT_DIRECT_VALUE_RIGHT:	//右向き(横方向)
-				ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_UP+3, 0, AppDefine.MGI_ANIME_CB_NO_UP_GIMMICK_ADD);
+				ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_UP+3, AppDefine.ANIME_LOOP_ONCE, AppDefine.MGI_ANIME_CB_NO_UP_GIMMICK_ADD);
 				break;
 			//下向き
 			case AppDefine.MS_AIR_CURRENT_DIRECT_VALUE_DOWN:
-				ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_DOWN, 0, AppDefine.MGI_ANIME_CB_NO_UP_GIMMICK_ADD);
+				ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_DOWN, AppDefine.ANIME_LOOP_ONCE, AppDefine.MGI_ANIME_CB_NO_UP_GIMMICK_ADD);
 				break;
 			default:
 				break;
@@ -378,7 +378,7 @@ public class MissionGimmickModel : MonoBehaviour
 			GameObject tmpAir =gameObject.transform.FindChild ("GimmickAirLight").gameObject;
 
 			//消去アニメに
-			ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_NONE, 0, AppDefine.MGI_ANIME_CB_NO_EFFECT_END);
+			ChangeSsAnimation (AppDefine.MGI_WIND_ICON_ANIME_NONE, AppDefine.ANIME_LOOP_ONCE, AppDefine.MGI_ANIME_CB_NO_EFFECT_END);
 
 			tmpAir.SetActive (false);
 
@@ -394,7 +394,7 @@ public class MissionGimmickModel : MonoBehaviour
 		//粉砕時
 		else if (_cbNo == AppDefine.MGI_PAT_CB_FOR_DESTROY) {
 			//アニメをループしだす
-			ChangeSsAnimation(AppDefine.MGI_WIND_ICON_ANIME_DESTROY,-1,AppDefine.MGI_PAT_CB_FOR_DESTROY_POINTED);
+			ChangeSsAnimation(AppDefine.MGI_WIND_ICON_ANIME_DESTROY,AppDefine.ANIME_LOOP_INFINITE,AppDefine.MGI_PAT_CB_FOR_DESTROY_POINTED);
 		}
 		//粉砕エリアから抜けた時
 		else if (_cbNo == AppDefine.MGI_ANIME_CB_NO_DESTROY_END) {

@@ -95,7 +95,7 @@ public class MissionItemEffectSsView : MonoBehaviour {
 			{
 				float time = 0.5f;
 
-				ChangeCharaAnimation(1,-1,0);
+				ChangeCharaAnimation(1,AppDefine.ANIME_LOOP_INFINITE,0);
 				_charaObj.GetComponent<MissionCharacterView>().ScaleOutCharacter(time);
 				_invokeId = 0;
 				// Invoke takes a method name, so renaming InvokeAnimationChange silently breaks
@@ -113,7 +113,7 @@ public class MissionItemEffectSsView : MonoBehaviour {
 			{
 				float time = 0.5f;
 				
-				ChangeCharaAnimation(1,-1,0);
+				ChangeCharaAnimation(1,AppDefine.ANIME_LOOP_INFINITE,0);
 				_charaObj.GetComponent<MissionCharacterView>().ScaleInCharacter(time);
 				_invokeId = 1;
 				Invoke("InvokeAnimationChange",time);
@@ -163,11 +163,11 @@ public class MissionItemEffectSsView : MonoBehaviour {
 		if(0 == _invokeId)
 		{
 			// Plays animation 2 once, and its end callback continues with _cbNo 1 or 3.
-			ChangeCharaAnimation(2,0,1);
+			ChangeCharaAnimation(2,AppDefine.ANIME_LOOP_ONCE,1);
 		}
 		else if(1 == _invokeId)
 		{
-			ChangeCharaAnimation(2,0,3);
+			ChangeCharaAnimation(2,AppDefine.ANIME_LOOP_ONCE,3);
 		}
 	}
 

@@ -125,7 +125,7 @@ public class MissionManageController : CommonController {
 		charaId = cgdc.GetHasCharaDataActive ().heroId;
 		// 左右持ち
 		handed = cgdc.etcData.handMode;
-		missionStatus = 0;
+		missionStatus = AppDefine.MSTAT_WAIT_CATAPULT_BOOST;
 		
 		// 中間点のorderを取得
 		_cpOrder = orderId;
@@ -986,7 +986,7 @@ public class MissionManageController : CommonController {
 	public void RetryMission(int retryType) {
 		// Zero is the normal running state. A retry always restarts from it, even during the clear
 		// sequence.
-		missionStatus = 0;	// 停止状態から再開させる.
+		missionStatus = AppDefine.MSTAT_WAIT_CATAPULT_BOOST;	// 停止状態から再開させる.
 		
 		// Types 1 and 2 are game-over retries. They keep the medal count and the per-medal flags,
 		// so medals taken before the crash stay counted.
@@ -1203,9 +1203,9 @@ public class MissionManageController : CommonController {
 		
 		// During the clear sequence the status is 3. ResumeCharaMove is given this status on later
 		// resumes.
-		missionStatus = 3;	
+		missionStatus = AppDefine.MSTAT_RESULT;	
 		GameObject charaObj = charaView.transform.FindChild ("CharacterSsObj").gameObject;
-		charaObj.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation ((int)Const.MISSIONSS.CLEAR, -1, 0);	//クリア時のガッツポーズ.
+		charaObj.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation ((int)Const.MISSIONSS.CLEAR, AppDefine.ANIME_LOOP_INFINITE, 0);	//クリア時のガッツポーズ.
 		
 		GameObject clearObj = msf.CreateMissionClearSuccess(missionId);
 
@@ -1396,7 +1396,7 @@ public class MissionManageController : CommonController {
 		// 写し用
 		case (int)Const.ACTITEM.CUTOUT:
 			rescuerObj.GetComponent<MissionCharacterView>().PauseCharaMove();
-			rescuerObj.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation ((int)Const.MISSIONSS.OFFSKILL, -1, (int)Const.CHARAMOVESTATUS.AIR);
+			rescuerObj.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation ((int)Const.MISSIONSS.OFFSKILL, AppDefine.ANIME_LOOP_INFINITE, (int)Const.CHARAMOVESTATUS.AIR);
 			rescuerObj.GetComponent<MissionCharacterView>().actItemStatus = (int)Const.PARTSSKILL.CUTOUTWAIT;
 			rescuerObj.GetComponent<Rigidbody2D> ().gravityScale = 0f;
 			rescuerObj.GetComponent<Rigidbody2D> ().isKinematic = false;
@@ -1441,7 +1441,7 @@ public class MissionManageController : CommonController {
 			// マインの無敵プレゼント
 		case (int)Const.ACTITEM.MINESTEAL:
 			// アニメーションの直指定で変更.
-			rescuerObj.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation ((int)Const.MISSIONSS.STEAL, -1, -1);
+			rescuerObj.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation ((int)Const.MISSIONSS.STEAL, AppDefine.ANIME_LOOP_INFINITE, -1);
 			rescuerObj.GetComponent<MissionCharacterView>().invicibleTime = charaActItem[iIdx].effectValue;
 			rescuerObj.GetComponent<MissionCharacterView>().StartInvincibleCountDown();
 			

@@ -63,7 +63,7 @@ public class MissionMedalView : MonoBehaviour {
 
 		// The collider is turned off so a second trigger cannot collect the same medal twice.
 		GetComponent<BoxCollider2D>().enabled = false;
-		ChangeCharaAnimation(1,0,1);
+		ChangeCharaAnimation(1,AppDefine.ANIME_LOOP_ONCE,1);
 		// The medal's tag is 1-based; the controller gets a 0-based index.
 		mmc.GetMedal(int.Parse(this.gameObject.tag)-1);
 	}

@@ -37,7 +37,7 @@ public class MissionPeopleView : MonoBehaviour {
 			GetComponent<BoxCollider2D>().enabled = false;
 
 			// Animation 1 loops endlessly.
-			ChangeCharaAnimation(1,-1,0);
+			ChangeCharaAnimation(1,AppDefine.ANIME_LOOP_INFINITE,0);
 
 			mmc.StartMissionClear(this.gameObject.transform.parent.gameObject);
 		}

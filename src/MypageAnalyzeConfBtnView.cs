@@ -65,7 +65,7 @@ public class MypageAnalyzeConfBtnView : MonoBehaviour {
 
 		Hashtable hash = new Hashtable();
 		hash.Add("islocal", true);
-		hash.Add("y", 960);
+		hash.Add("y", AppDefine.OUTSIDE_Y_PIXEL_POS);
 		
 		hash.Add("time", 0.2f);
 		hash.Add("oncomplete", "CompleteMoveAnalyze");

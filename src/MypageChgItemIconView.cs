@@ -93,7 +93,7 @@ public class MypageChgItemIconView : MonoBehaviour
 			}
 
 			//もてるか判定
-			if(2 == this._itemType){
+			if((int)Common.ITEM_TYPE.PASSIVE == this._itemType){
 				bool isSetSameType = true;
 				GameObject parentObj = this.gameObject.transform.parent.gameObject;
 				// Stops at the first set sibling that shares this effectId.
@@ -134,7 +134,7 @@ public class MypageChgItemIconView : MonoBehaviour
 				int tmpCounter = int.Parse(counter.GetComponent<UILabel>().text);
 				counter.GetComponent<UILabel>().text = (++tmpCounter).ToString();
 				exContents.transform.FindChild("Message").gameObject.GetComponent<UILabel>().text = this._explanation;
-			}else if(1 == this._itemType){
+			}else if((int)Common.ITEM_TYPE.ACTIVE == this._itemType){
 				int nowHasCnt = int.Parse(counter.GetComponent<UILabel>().text);
 				if(2 <= nowHasCnt){
 					exContents.transform.FindChild("Message").gameObject.GetComponent<UILabel>().text = "これいじょう　アイテムをもてません。\nとべなくなって　しまいます。";

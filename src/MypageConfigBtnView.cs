@@ -35,7 +35,7 @@ public class MypageConfigBtnView : MonoBehaviour
 		MypageManageController mymc = GameObject.Find("MypageManageController").gameObject.GetComponent<MypageManageController>();
 		CharacterGameDataController cgdc = GameObject.Find("CharacterGameDataController").gameObject.GetComponent<CharacterGameDataController>();
 		Debug.Log("cbNo:"+this._cbNo);
-		if(1 == this._cbNo){
+		if((int)Const.CONFIG.BGM == this._cbNo){
 			//bgm
 			if(true == SoundManager.Instance.volume.bgmMute){
 				SoundManager.Instance.volume.bgmMute = false;
@@ -47,7 +47,7 @@ public class MypageConfigBtnView : MonoBehaviour
 				cgdc.etcData.bgmFlg = true;
 			}
 			this.slmng.SaveEtcData();
-		} else if ( 2 == this._cbNo){
+		} else if ( (int)Const.CONFIG.SE == this._cbNo){
 			if(true == SoundManager.Instance.volume.seMute){
 				SoundManager.Instance.volume.seMute = false;
 				this.gameObject.GetComponent<UISprite>().spriteName = "config_icon_sound";
@@ -60,11 +60,11 @@ public class MypageConfigBtnView : MonoBehaviour
 			this.slmng.SaveEtcData();
 		} else if ( 3 == this._cbNo){
 			// handMode switches between 1 and 2; any other value becomes 2.
-			if(2 == cgdc.etcData.handMode){
-				cgdc.etcData.handMode = 1;
+			if((int)Const.HANDED.LEFT == cgdc.etcData.handMode){
+				cgdc.etcData.handMode = (int)Const.HANDED.RIGHT;
 				this.gameObject.GetComponent<UISprite>().spriteName = "config_icon_bgm_lefthand_cut";
 			}else{
-				cgdc.etcData.handMode = 2;
+				cgdc.etcData.handMode = (int)Const.HANDED.LEFT;
 				this.gameObject.GetComponent<UISprite>().spriteName = "config_icon_bgm_lefthand";
 			}
 			this.slmng.SaveEtcData();
@@ -74,7 +74,7 @@ public class MypageConfigBtnView : MonoBehaviour
 			Hashtable ht = new Hashtable();
 			ht.Add("islocal",true);
 			ht.Add("x",0);
-			ht.Add("y",960);
+			ht.Add("y",AppDefine.OUTSIDE_Y_PIXEL_POS);
 			ht.Add("time",0.2f);
 			iTween.MoveTo(popup, ht);
 			// Destruction waits 0.2 s, the length of the slide-out tween.

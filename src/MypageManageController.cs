@@ -94,28 +94,28 @@ public class MypageManageController : CommonController {
         // art; e.g. page 1 uses mission 20.
         int stgCurrentPage = currentPage * 20;
         CommonMissionData commonMissionData = loadXmlObj.GetCommonMissionData(stgCurrentPage);
-        GameObject obj1 = cf.CreateMissionBackLayerView(commonMissionData.stageId, 0);
+        GameObject obj1 = cf.CreateMissionBackLayerView(commonMissionData.stageId, (int)Const.BACKLAYER.ACT1);
         obj1.transform.SetParent(backLayerContents.transform);
         obj1.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         obj1.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         obj1.AddComponent<MypageBackLayerView>();
         // The three layers use speeds 30, 50 and 100, so the farther layers move slower for a
         // parallax effect.
-        obj1.GetComponent<MypageBackLayerView>().Init(0, 6.0f * 5.0f);
+        obj1.GetComponent<MypageBackLayerView>().Init((int)Const.BACKLAYER.ACT1, 6.0f * 5.0f);
     
-        GameObject obj2 = cf.CreateMissionBackLayerView(commonMissionData.stageId, 1);
+        GameObject obj2 = cf.CreateMissionBackLayerView(commonMissionData.stageId, (int)Const.BACKLAYER.ACT2);
         obj2.transform.SetParent(backLayerContents.transform);
         obj2.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         obj2.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         obj2.AddComponent<MypageBackLayerView>();
-        obj2.GetComponent<MypageBackLayerView>().Init(0, 10.0f * 5.0f);
+        obj2.GetComponent<MypageBackLayerView>().Init((int)Const.BACKLAYER.ACT1, 10.0f * 5.0f);
 
-        GameObject obj3 = cf.CreateMissionBackLayerView(commonMissionData.stageId, 2);
+        GameObject obj3 = cf.CreateMissionBackLayerView(commonMissionData.stageId, (int)Const.BACKLAYER.ACT3);
         obj3.transform.SetParent(backLayerContents.transform);
         obj3.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         obj3.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         obj3.AddComponent<MypageBackLayerView>();
-        obj3.GetComponent<MypageBackLayerView>().Init(0, 20.0f * 5.0f);
+        obj3.GetComponent<MypageBackLayerView>().Init((int)Const.BACKLAYER.ACT1, 20.0f * 5.0f);
     }
     
     public void InitHeader() {

@@ -12,7 +12,7 @@ public class MypagePreRegCloseModel : MonoBehaviour {
 		GameObject obj = gameObject.transform.parent.gameObject.transform.parent.gameObject;
 		Hashtable hash = new Hashtable();
 		hash.Add("islocal", true);
-		hash.Add("y", 960);
+		hash.Add("y", AppDefine.OUTSIDE_Y_PIXEL_POS);
 		
 		hash.Add("time", 0.2f);
 		hash.Add("oncomplete", "CompleteMoveContents");

@@ -17,7 +17,7 @@ public class MypagePreRegConfOkView : MonoBehaviour
         mymc = GameObject.Find("MypageManageController").gameObject.GetComponent<MypageManageController>();
 		Hashtable arg = new Hashtable();
 		arg.Add("islocal", true );
-		arg.Add("y", 960 );
+		arg.Add("y", AppDefine.OUTSIDE_Y_PIXEL_POS );
 		arg.Add("time", 0.2f );
 		arg.Add("oncomplete", "CompleteMoveContents");
 		arg.Add("oncompletetarget", this.gameObject );

@@ -91,7 +91,7 @@ public class MypagePreRegWhiteBtnView : MonoBehaviour
             //--------
             Hashtable args = new Hashtable();
             args.Add("islocal", true);
-            args.Add("y", 960);
+            args.Add("y", AppDefine.OUTSIDE_Y_PIXEL_POS);
             args.Add("time", 0.2f);
             args.Add("oncomplete", "CompleteMovePreReg");
             args.Add("oncompletetarget", this.gameObject);

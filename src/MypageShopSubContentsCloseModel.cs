@@ -18,7 +18,7 @@ public class MypageShopSubContentsCloseModel : MonoBehaviour {
 		GameObject _delt = gameObject.transform.parent.gameObject;
 		Hashtable hash = new Hashtable();
 		hash.Add("islocal", true);
-		hash.Add("y", 960);
+		hash.Add("y", AppDefine.OUTSIDE_Y_PIXEL_POS);
 		
 		hash.Add("time", 0.2f);
 		hash.Add("oncomplete", "CompleteMoveContents");

@@ -39,7 +39,7 @@ public class MypageShopTopContentsView : MonoBehaviour
         GameObject tObj = _contentsObj.transform.parent.gameObject;
         Hashtable args = new Hashtable();
         args.Add("islocal", true);
-        args.Add("y", 960);
+        args.Add("y", AppDefine.OUTSIDE_Y_PIXEL_POS);
         args.Add("time", 0.2f);
         args.Add("easetype", iTween.EaseType.easeInQuad);
         // iTween calls CompleteMoveOutCallBack by name on this object.

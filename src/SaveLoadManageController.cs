@@ -59,7 +59,7 @@ public class SaveLoadManageController : MonoBehaviour
 								// トップ画面
 								Debug.Log("save all");
 								SaveAllData();
-						} else if(sceneMsg.currentNo == 2) {
+						} else if(sceneMsg.currentNo == (int)GlobalVars.SCENE_LIST.MISSION) {
 								// ミッション画面
 								Debug.Log("save mission");
 								SaveEtcData();

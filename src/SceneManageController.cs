@@ -75,7 +75,7 @@ public class SceneManageController : MonoBehaviour
 	// Use this for initialization
 	void Start () {
 		// Start always forces the title scene, so the mypage branch below never runs as written.
-		_currectNo = 3;
+		_currectNo = (int)GlobalVars.SCENE_LIST.TITLE;
 		_defSelectPage = 1;
 
 		fixCamera = GameObject.Find ("FixCamera").gameObject;
@@ -85,7 +85,7 @@ public class SceneManageController : MonoBehaviour
 			omwObj.transform.parent = fixCamera.transform;
 			omwObj.transform.localScale = new Vector3(1,1,1);
 			omwObj.transform.localPosition = new Vector3(0,0,0);
-		}else if(this._currectNo==3){
+		}else if(this._currectNo==(int)GlobalVars.SCENE_LIST.TITLE){
 			GameObject omwObj = this.csf.CreateTitleScene ();
 			omwObj.transform.parent = fixCamera.transform;
 			omwObj.transform.localScale = new Vector3(1,1,1);
@@ -132,7 +132,7 @@ public class SceneManageController : MonoBehaviour
 	public void ChangeScene(){
 
 		// Single & on bools evaluates both sides, which gives the same result as && here.
-		if ((this._currectNo == 1) & (this._nextNo == 2)) {
+		if ((this._currectNo == 1) & (this._nextNo == (int)GlobalVars.SCENE_LIST.MISSION)) {
 			///////////////////
 			//mypage -> mission
 			///////////////////
@@ -159,7 +159,7 @@ public class SceneManageController : MonoBehaviour
 			//画面解析
 			analytics.LogScreen(new AppViewHitBuilder().SetScreenName("Mission_"+this._mIdPlan.ToString()));
 
-		} else if ((this._currectNo == 1) & (this._nextNo == 3)) {
+		} else if ((this._currectNo == 1) & (this._nextNo == (int)GlobalVars.SCENE_LIST.TITLE)) {
 			//title
 			Destroy (fixCamera.transform.FindChild ("MypageScene").gameObject);
 
@@ -175,7 +175,7 @@ public class SceneManageController : MonoBehaviour
 
 			//画面解析
 			analytics.LogScreen(new AppViewHitBuilder().SetScreenName("Title"));
-		} else if ((this._currectNo == 2) & (this._nextNo == 1)) {
+		} else if ((this._currectNo == (int)GlobalVars.SCENE_LIST.MISSION) & (this._nextNo == 1)) {
 			MissionManageController mmc = GameObject.Find ("MissionManageController").gameObject.GetComponent<MissionManageController> ();
 			// Lets the mission controller run its own teardown before its scene is destroyed.
 			mmc.ExecPreBackMypage ();
@@ -234,7 +234,7 @@ public class SceneManageController : MonoBehaviour
 			if (chkBonusFlg <= 20) {
 				mmpc.noticeSts = 3;
 			}
-		} else if ((this._currectNo == 3)&(this._nextNo == 1)) {
+		} else if ((this._currectNo == (int)GlobalVars.SCENE_LIST.TITLE)&(this._nextNo == 1)) {
 			//現在のミッションIDからデフォ表示ページを抽出
 			this._defSelectPage = (int)Mathf.CeilToInt (this._mIdPlan / 20.0f);
 
@@ -263,7 +263,7 @@ public class SceneManageController : MonoBehaviour
 			MypageManageController mmpc = GameObject.Find ("MypageManageController").gameObject.GetComponent<MypageManageController> ();
 			// Notice 1 marks arrival from the title, which triggers the login check on mypage.
 			mmpc.noticeSts = 1;
-		} else if ((this._currectNo == 3) & (this._nextNo == 2)) {
+		} else if ((this._currectNo == (int)GlobalVars.SCENE_LIST.TITLE) & (this._nextNo == (int)GlobalVars.SCENE_LIST.MISSION)) {
 			///////////////////
 			//Title -> mission
 			///////////////////

@@ -288,7 +288,7 @@ public class ShopManageController : CommonController {
 		GameObject itemList = selItemContents.transform.FindChild("ActiveList/IconList").gameObject;
 
 		// アクティブアイテムの作成
-		Dictionary<int, CommonItemData> activeItems =  loadXmlObj.GetCommonItemInfoList(1);
+		Dictionary<int, CommonItemData> activeItems =  loadXmlObj.GetCommonItemInfoList((int)Common.ITEM_TYPE.ACTIVE);
 
 		// アイテム作成（グリッド配置）
 		float gpos = 80f;
@@ -328,7 +328,7 @@ public class ShopManageController : CommonController {
 		itemList = selItemContents.transform.FindChild("PassiveList/IconList").gameObject;
 
 		// パッシブアイテムの作成
-		Dictionary<int, CommonItemData> passiveItems =  loadXmlObj.GetCommonItemInfoList(2);
+		Dictionary<int, CommonItemData> passiveItems =  loadXmlObj.GetCommonItemInfoList((int)Common.ITEM_TYPE.PASSIVE);
 
 		// アイテム作成（グリッド配置）
 		gpos = 80f;
@@ -567,7 +567,7 @@ public class ShopManageController : CommonController {
 		// 所持数を更新
 		GameObject itemList = null;
 		// Type 1 items live in the active list; every other type is looked up in the passive list.
-		if(objData.itemType == 1) {
+		if(objData.itemType == (int)Common.ITEM_TYPE.ACTIVE) {
 			itemList = selItemContents.transform.FindChild("ActiveList/IconList").gameObject;
 		} else {
 			itemList = selItemContents.transform.FindChild("PassiveList/IconList").gameObject;

@@ -386,7 +386,7 @@ public class TitleManageController : CommonController {
         // instead of opening a LINE URL.
         if (Application.platform == RuntimePlatform.Android)
         {
-            StartCoroutine("SocialNetworkPost", 1);
+            StartCoroutine("SocialNetworkPost", (int)Const.COMMON.FACEBOOK);
             return;
         }
 
@@ -425,7 +425,7 @@ public class TitleManageController : CommonController {
         rootView.transform.FindChild("Twitter/Background").gameObject.GetComponent<TweenScale>().ResetToBeginning();
         rootView.transform.FindChild("Twitter/Background").gameObject.GetComponent<TweenScale>().enabled = true;
 
-        StartCoroutine("SocialNetworkPost", 2);
+        StartCoroutine("SocialNetworkPost", (int)Const.COMMON.TWITTER);
     }
 
     /// <summary>
@@ -456,11 +456,11 @@ public class TitleManageController : CommonController {
         }
 
         SocialConnector.ServiceType stType = SocialConnector.ServiceType.SERVICE_TWITTER;
-        if (snsType == 1)
+        if (snsType == (int)Const.COMMON.FACEBOOK)
         {
             stType = SocialConnector.ServiceType.SERVICE_FACEBOOK;
         }
-        else if (snsType == 2)
+        else if (snsType == (int)Const.COMMON.TWITTER)
         {
             stType = SocialConnector.ServiceType.SERVICE_TWITTER;
             msgTxt += "#ワギャ弱\n";
@@ -497,11 +497,11 @@ public class TitleManageController : CommonController {
                                         // file just written.
                                         path = "../../../../../.." + joExDir.Call<string>("toString") + "/DCIM/Camera/";
 
-                                        if (snsType == 1)
+                                        if (snsType == (int)Const.COMMON.FACEBOOK)
                                         {
                                             SocialConnector.PostMessage(stType, msgTxt, urlTxt);
                                         }
-                                        else if (snsType == 2)
+                                        else if (snsType == (int)Const.COMMON.TWITTER)
                                         {
                                             SocialConnector.PostMessage(stType, msgTxt, urlTxt, path + "screenShot.png");
                                         }
@@ -524,11 +524,11 @@ public class TitleManageController : CommonController {
                 msgTxt += urlTxt;
                 path = Application.persistentDataPath + "/screenShot.png";
 
-                if (snsType == 1)
+                if (snsType == (int)Const.COMMON.FACEBOOK)
                 {
                     SocialConnector.PostMessage(stType, msgTxt, urlTxt);
                 }
-                else if (snsType == 2)
+                else if (snsType == (int)Const.COMMON.TWITTER)
                 {
                     SocialConnector.PostMessage(stType, msgTxt, urlTxt, path);
                 }
@@ -549,7 +549,7 @@ public class TitleManageController : CommonController {
         if (cgdc.etcData.interruptMid != 0)
         {
             sceneMng.mIdPlan = cgdc.etcData.interruptMid;
-            sceneMng.BlackFadeOut(2);
+            sceneMng.BlackFadeOut((int)GlobalVars.SCENE_LIST.MISSION);
         }
         else
         {
