@@ -261,8 +261,8 @@ public class Client : MonoBehaviour
             form.AddField("public_key", ConvertPublicKey(rsa.ExportParameters(false)));
 
             // A failed attempt is retried with the same key; only the last failure releases it.
-            Observable.OnErrorRetry(ObservableWWW.Post(url, form).Timeout(TimeSpan.FromSeconds(5))
-                , (Exception ex) => { }, 5, TimeSpan.FromSeconds(3))
+            ObservableWWW.Post(url, form).Timeout(TimeSpan.FromSeconds(5))
+                .OnErrorRetry((Exception ex) => { }, 5, TimeSpan.FromSeconds(3))
                 .Subscribe(
                     (string x) => { SuccessHandShake(rsa, x); },
                      (Exception ex) => { ErrorHandShake(rsa, ex); }
@@ -312,7 +312,7 @@ public class Client : MonoBehaviour
     // データ送受信時のエラーを処理
     private void ErrorSendServer(Exception ex, Receiver receiver)
     {
-        if ((UnityEngine.Object)null != (UnityEngine.Object)GameObject.Find("FixCamera").gameObject.transform.FindChild("Loading"))
+        if (null != GameObject.Find("FixCamera").gameObject.transform.FindChild("Loading"))
         {
             GameObject.Find("FixCamera").gameObject.transform.FindChild("Loading").gameObject.SetActive(false);
         }
@@ -347,7 +347,7 @@ public class Client : MonoBehaviour
             // 待ち中画面表示
             GameObject.Find("FixCamera").gameObject.transform.FindChild("Loading").gameObject.SetActive(true);
 
-            Observable.Timeout(ObservableWWW.Post(url, form), TimeSpan.FromSeconds(tmOut))
+            ObservableWWW.Post(url, form).Timeout(TimeSpan.FromSeconds(tmOut))
                .Subscribe(
                    (string x) =>
                    {

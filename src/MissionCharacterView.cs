@@ -421,8 +421,7 @@ public class MissionCharacterView : MonoBehaviour {
 
     public void RecoveryFuel(float fPercent) {
         // fPercent is a fraction of the max: 0.25 with a max of 200 adds 50, capped at the max.
-        float _tmpFuel = _charaFuelMax * fPercent;
-        _charaFuel += _tmpFuel;
+        _charaFuel += _charaFuelMax * fPercent;
 
         if(_charaFuelMax <= _charaFuel) {
           _charaFuel = _charaFuelMax;
@@ -500,10 +499,10 @@ public class MissionCharacterView : MonoBehaviour {
                 _pauseObj.transform.FindChild("Guard").gameObject.SetActive(false);
 
                 if (null != transform.parent.transform.FindChild("CopyChara_1")) {
-                    UnityEngine.Object.Destroy(transform.parent.transform.FindChild("CopyChara_1").gameObject);
+                    Destroy(transform.parent.transform.FindChild("CopyChara_1").gameObject);
                 }
                 if (null != transform.parent.transform.FindChild("CopyChara_2")) {
-                    UnityEngine.Object.Destroy(transform.parent.transform.FindChild("CopyChara_2").gameObject);
+                    Destroy(transform.parent.transform.FindChild("CopyChara_2").gameObject);
                 }
             }
 
@@ -540,7 +539,7 @@ public class MissionCharacterView : MonoBehaviour {
             _blw.transform.parent = mmc.missionUI.transform;
             _blw.transform.localScale = new Vector3(1f, 1f, 1f);
             _blw.transform.localPosition = new Vector3(0, 0, 0);
-            UnityEngine.Object.Destroy(_blw, 0.5f);
+            Destroy(_blw, 0.5f);
         } else { //ぶつかり許容回数があればガード演出
             GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(10, AppDefine.ANIME_LOOP_ONCE, 0); //吹き飛ばされる
             SoundManager.Instance.PlaySE(10);
@@ -577,7 +576,7 @@ public class MissionCharacterView : MonoBehaviour {
             _blw.transform.parent = mmc.missionUI.transform;
             _blw.transform.localScale = new Vector3(1f, 1f, 1f);
             _blw.transform.localPosition = new Vector3(0, 0, 0);
-            UnityEngine.Object.Destroy(_blw, 0.15f);
+            Destroy(_blw, 0.15f);
         }
     }
 
@@ -631,7 +630,7 @@ public class MissionCharacterView : MonoBehaviour {
 				mmc.tutoObj_2.SetActive (false);
 			}
 			if(null != GameObject.Find ("TutoGrayOut")){
-				UnityEngine.Object.Destroy(GameObject.Find ("TutoGrayOut").gameObject);
+				Destroy(GameObject.Find ("TutoGrayOut").gameObject);
 			}
 		}
 	}
@@ -753,10 +752,10 @@ public class MissionCharacterView : MonoBehaviour {
                 SoundManager.Instance.StopSE(); //ほぼガード消滅に当たり判定に引っかかった時（無敵中は動かない）
 
                 if(null != transform.parent.transform.FindChild("CopyChara_1")) {
-                    UnityEngine.Object.Destroy(transform.parent.transform.FindChild("CopyChara_1").gameObject);
+                    Destroy(transform.parent.transform.FindChild("CopyChara_1").gameObject);
                 }
                 if(null != transform.parent.transform.FindChild("CopyChara_2")) {
-                    UnityEngine.Object.Destroy(transform.parent.transform.FindChild("CopyChara_2").gameObject);
+                    Destroy(transform.parent.transform.FindChild("CopyChara_2").gameObject);
                 }
             }
         }

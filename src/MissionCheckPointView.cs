@@ -39,7 +39,7 @@ public class MissionCheckPointView : MonoBehaviour {
     void OnTriggerEnter2D(Collider2D c) {
 		// Matches the character by object name, so renaming "CharacterSsObj" silently breaks
 		// checkpoints.
-		if ("CharacterSsObj" == (c).gameObject.name) {
+		if ("CharacterSsObj" == c.gameObject.name) {
             TouchCheckPoint();
         }
 	}

@@ -33,16 +33,14 @@ public class MissionMainCameraView : MonoBehaviour {
 		// lock point, and lock 8 only downward.
 		if(0 == lockNum)
 		{
-			Vector3 lockPos = this.transform.localPosition;
-			camPos.y = lockPos.y;
+			camPos.y = this.transform.localPosition.y;
 		}
 		else if(2 == lockNum)
 		{
 			//固定した座標より上にいったら
 			if(_lockStartPos.y > camPos.y)
 			{
-				Vector3 lockPos = this.transform.localPosition;
-				camPos.y = lockPos.y;
+				camPos.y = this.transform.localPosition.y;
 			}
 		}
 		else if(8 == lockNum)
@@ -50,8 +48,7 @@ public class MissionMainCameraView : MonoBehaviour {
 			//固定した座標より下にいったら
 			if(_lockStartPos.y < camPos.y)
 			{
-				Vector3 lockPos = this.transform.localPosition;
-				camPos.y = lockPos.y;
+				camPos.y = this.transform.localPosition.y;
 			}
 		}
 		else if(4 == lockNum)
@@ -115,9 +112,7 @@ public class MissionMainCameraView : MonoBehaviour {
 	//カメラを水平に戻すコルーチン
 	private IEnumerator CoroutineCameraLock(float t)
 	{
-		Vector3 nowCamPos = this.transform.localPosition;
-
-		float currentY = nowCamPos.y;
+		float currentY = this.transform.localPosition.y;
 
 		if(currentY < mmc.camHeightFix)
 		{

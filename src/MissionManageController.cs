@@ -170,7 +170,7 @@ public class MissionManageController : CommonController {
 		// アクティブアイテム
 		for (int i = 0; i < cgdc.charaSetActItem.Length; i++) {
 			// Empty set slots stay null here, and null slots are skipped everywhere else.
-			CommonItemData itemData = (CommonItemData)cgdc.GetCharaActiveItem(i);
+			CommonItemData itemData = cgdc.GetCharaActiveItem(i);
 			if (itemData == null) {
 				continue;
 			}
@@ -187,7 +187,7 @@ public class MissionManageController : CommonController {
 	private void StartMissionAnimation() {
 		// スタート演出のオブジェクト生成
 		GameObject startAnimationWindow = msf.CreateMissionStartAnimation ();
-		SoundManager.Instance.PlaySE ((int)SoundManager.SE.SE_START);
+		SoundManager.Instance.PlaySE (SoundManager.SE.SE_START);
 		startAnimationWindow.transform.parent = missionUI.gameObject.transform;
 		startAnimationWindow.transform.FindChild ("StartSsObjectView/StartSsObject").gameObject.AddComponent<MissionSsStartView>();
 		startAnimationWindow.transform.localScale = new Vector3 (1f, 1f, 1f);
@@ -254,9 +254,7 @@ public class MissionManageController : CommonController {
 		rescuerObj.AddComponent<MissionCharacterSpriteStudioView> ();
 		
 		// パッシブアイテム
-		Dictionary<int,CommonItemData> commonItemDataList;
-		commonItemDataList = cgdc.charaSetPasItem;
-		rescuerObj.GetComponent<MissionCharacterView>().SetPassiveSsCharacter(commonItemDataList);
+		rescuerObj.GetComponent<MissionCharacterView>().SetPassiveSsCharacter(cgdc.charaSetPasItem);
 	}
 
 	/// <summary>
@@ -283,9 +281,8 @@ public class MissionManageController : CommonController {
 			return;
 		}
 
-		int tmpMissionId = missionId;
 		// 追加したロジック.
-		if (tmpMissionId <= 10) {
+		if (missionId <= 10) {
 			return;
 		}
 
@@ -398,7 +395,7 @@ public class MissionManageController : CommonController {
 		
 		int xPos = 10;
 		
-		((charaPasIcon.transform.parent).gameObject).transform.FindChild ("CharaPassiveWindow").gameObject.SetActive(false);
+		charaPasIcon.transform.parent.gameObject.transform.FindChild ("CharaPassiveWindow").gameObject.SetActive(false);
 		
 		// 消す
 		foreach (Transform item in charaPasIcon.transform) {
@@ -409,7 +406,7 @@ public class MissionManageController : CommonController {
 		// selected passive items follow from x = 10.
 		if (rescuerObj.GetComponent<MissionCharacterView> ().passiveItem != 0) {
 			xPos = -60;
-			((charaPasIcon.transform.parent).gameObject).transform.FindChild ("CharaPassiveWindow").gameObject.SetActive(true);
+			charaPasIcon.transform.parent.gameObject.transform.FindChild ("CharaPassiveWindow").gameObject.SetActive(true);
 			
 			GameObject item = msf.CreateMissionItemMiniIcon(rescuerObj.GetComponent<MissionCharacterView> ().passiveItem);
 			item.transform.SetParent (charaPasIcon.transform);
@@ -536,34 +533,34 @@ public class MissionManageController : CommonController {
 	private void InitPlayBGM() {
 		switch (stageId) {
 		case (int)Const.GAME.STAGE01:
-			SoundManager.Instance.PlayBGM((int)SoundManager.BGM.BGM_MAIN01);
+			SoundManager.Instance.PlayBGM(SoundManager.BGM.BGM_MAIN01);
 			break;
 		case (int)Const.GAME.STAGE02:
-			SoundManager.Instance.PlayBGM((int)SoundManager.BGM.BGM_MAIN02);
+			SoundManager.Instance.PlayBGM(SoundManager.BGM.BGM_MAIN02);
 			break;
 		case (int)Const.GAME.STAGE03:
-			SoundManager.Instance.PlayBGM((int)SoundManager.BGM.BGM_MAIN02);
+			SoundManager.Instance.PlayBGM(SoundManager.BGM.BGM_MAIN02);
 			break;
 		case (int)Const.GAME.STAGE04:
-			SoundManager.Instance.PlayBGM((int)SoundManager.BGM.BGM_MAIN02);
+			SoundManager.Instance.PlayBGM(SoundManager.BGM.BGM_MAIN02);
 			break;
 		case (int)Const.GAME.STAGE05:
-			SoundManager.Instance.PlayBGM((int)SoundManager.BGM.BGM_MAIN03);
+			SoundManager.Instance.PlayBGM(SoundManager.BGM.BGM_MAIN03);
 			break;
 		case (int)Const.GAME.STAGE06:
-			SoundManager.Instance.PlayBGM((int)SoundManager.BGM.BGM_MAIN04);
+			SoundManager.Instance.PlayBGM(SoundManager.BGM.BGM_MAIN04);
 			break;
 		case (int)Const.GAME.STAGE07:
-			SoundManager.Instance.PlayBGM((int)SoundManager.BGM.BGM_MAIN02);
+			SoundManager.Instance.PlayBGM(SoundManager.BGM.BGM_MAIN02);
 			break;
 		case (int)Const.GAME.STAGE08:
-			SoundManager.Instance.PlayBGM((int)SoundManager.BGM.BGM_MAIN05);
+			SoundManager.Instance.PlayBGM(SoundManager.BGM.BGM_MAIN05);
 			break;
 		case (int)Const.GAME.STAGE09:
-			SoundManager.Instance.PlayBGM((int)SoundManager.BGM.BGM_MAIN05);
+			SoundManager.Instance.PlayBGM(SoundManager.BGM.BGM_MAIN05);
 			break;
 		case (int)Const.GAME.STAGE10:
-			SoundManager.Instance.PlayBGM((int)SoundManager.BGM.BGM_MAIN06);
+			SoundManager.Instance.PlayBGM(SoundManager.BGM.BGM_MAIN06);
 			break;
 		}
 	}
@@ -906,8 +903,8 @@ public class MissionManageController : CommonController {
 		retryPopup.GetComponent<CommonPopupView> ().Init (0f, 320f, 0.5f, false);
 		// The pause popup and the retry popup share a parent. An open pause popup is removed so
 		// both cannot show at once.
-		if (null != ((retryPopup.transform.parent).gameObject).transform.FindChild ("PopupMissionPause")) {	// ポーズオブジェクトが開いてたら消す
-			Destroy (((retryPopup.transform.parent).gameObject).transform.FindChild ("PopupMissionPause").gameObject);
+		if (null != retryPopup.transform.parent.gameObject.transform.FindChild ("PopupMissionPause")) {	// ポーズオブジェクトが開いてたら消す
+			Destroy (retryPopup.transform.parent.gameObject.transform.FindChild ("PopupMissionPause").gameObject);
 		}
 		if (missionUI.gameObject.transform.FindChild ("CharaStatusMeter/CharaPassiveWindow")) { // 枠ウィンドウが開いてたら閉じる
 			missionUI.gameObject.transform.FindChild ("CharaStatusMeter/CharaPassiveWindow").gameObject.SetActive(false);
@@ -1028,7 +1025,7 @@ public class MissionManageController : CommonController {
 		// パッシブアイテム
 		if (rescuerObj.GetComponent<MissionCharacterView> ().passiveItem != 0) {
 			GameObject charaPasIcon = missionUI.transform.FindChild ("CharaStatusMeter/PassiveIcon").gameObject;
-			((charaPasIcon.transform.parent).gameObject).transform.FindChild ("CharaPassiveWindow").gameObject.SetActive(true);
+			charaPasIcon.transform.parent.gameObject.transform.FindChild ("CharaPassiveWindow").gameObject.SetActive(true);
 		}
 
 		// ステージ再生
@@ -1079,12 +1076,10 @@ public class MissionManageController : CommonController {
 		
 		// orderId jumps to the exit's block, and the direction and camera height follow that
 		// block.
-		orderId = (int)warpExitOrder [warpNo];
-		{
-			MissionStageData tmpStatusData = loadXmlObj.GetMissionStatusDataFromOrderId (missionId, orderId);
-			direct = tmpStatusData.nDirect;
-			camHeightFix = tmpStatusData.cam_height;
-		}
+		orderId = warpExitOrder [warpNo];
+		MissionStageData tmpStatusData = loadXmlObj.GetMissionStatusDataFromOrderId (missionId, orderId);
+		direct = tmpStatusData.nDirect;
+		camHeightFix = tmpStatusData.cam_height;
 	}
 	
 	/// <summary>
@@ -1117,7 +1112,7 @@ public class MissionManageController : CommonController {
 		_cpOrderPosition = cpPos;
 		// 獲得音系の制御
 		
-		SoundManager.Instance.PlaySE((int)SoundManager.SE.SE_GET03);	// タッチした。（ここも）
+		SoundManager.Instance.PlaySE(SoundManager.SE.SE_GET03);	// タッチした。（ここも）
 		// After half a second the checkpoint order is re-read from orderId, which picks up an
 		// order change made in the meantime.
 		Invoke ("InvokeGetCheckPoint", 0.5f);
@@ -1233,7 +1228,7 @@ public class MissionManageController : CommonController {
 		completeEffecttObj.transform.FindChild("MissionClearObject").gameObject.AddComponent<MissionSsClearView>();
 
 		SoundManager.Instance.StopSE();
-		SoundManager.Instance.PlaySE((int)SoundManager.SE.SE_CLEAR);	// クリアFanfare.
+		SoundManager.Instance.PlaySE(SoundManager.SE.SE_CLEAR);	// クリアFanfare.
 		SoundManager.Instance.StopBGM();
 		// The result sound plays one second after the fanfare.
 		Invoke ("InvokePlayResultSound", 1f);
@@ -1241,7 +1236,7 @@ public class MissionManageController : CommonController {
 	}
 
 	public void InvokePlayResultSound() {
-		SoundManager.Instance.PlaySE((int)SoundManager.SE.SE_RESULT);	// リザルトSE.
+		SoundManager.Instance.PlaySE(SoundManager.SE.SE_RESULT);	// リザルトSE.
 		Invoke ("InvokePlayResultBGM", 4f);
 	}
 
@@ -1363,9 +1358,8 @@ public class MissionManageController : CommonController {
 		}
 
 		// メダル取得枚数
-		int get_medal_num = medalCount;
 		resultObj.transform.FindChild ("BlackLayer/ResultBg").gameObject.AddComponent<MissionResultPopupView> ();
-		resultObj.transform.FindChild ("BlackLayer/ResultBg").gameObject.GetComponent<MissionResultPopupView> ().Init (0, 0, 0.3f, get_medal_num);
+		resultObj.transform.FindChild ("BlackLayer/ResultBg").gameObject.GetComponent<MissionResultPopupView> ().Init (0, 0, 0.3f, medalCount);
 	}
 	
 	public void ExecTwitterNotice() {
@@ -1391,7 +1385,7 @@ public class MissionManageController : CommonController {
 		// 即効性のアイテム.
 		case (int)Const.ACTITEM.OFFRUSH:
 			rescuerObj.GetComponent<MissionCharacterView> ().DushBoostForward (charaActItem [iIdx].effectValue);
-			SoundManager.Instance.PlaySE ((int)SoundManager.SE.SE_GETITEM01);	// オフラッシュ
+			SoundManager.Instance.PlaySE (SoundManager.SE.SE_GETITEM01);	// オフラッシュ
 			break;
 		// 写し用
 		case (int)Const.ACTITEM.CUTOUT:
@@ -1400,7 +1394,7 @@ public class MissionManageController : CommonController {
 			rescuerObj.GetComponent<MissionCharacterView>().actItemStatus = (int)Const.PARTSSKILL.CUTOUTWAIT;
 			rescuerObj.GetComponent<Rigidbody2D> ().gravityScale = 0f;
 			rescuerObj.GetComponent<Rigidbody2D> ().isKinematic = false;
-			SoundManager.Instance.PlaySE ((int)SoundManager.SE.SE_GETITEM11);	// 空中切り取り中
+			SoundManager.Instance.PlaySE (SoundManager.SE.SE_GETITEM11);	// 空中切り取り中
 			break;
 		// パレットの誘導
 		case (int)Const.ACTITEM.PALETTE:
@@ -1424,7 +1418,7 @@ public class MissionManageController : CommonController {
 			// ダッシュボード
 		case (int)Const.ACTITEM.DUSHBOARD:
 			rescuerObj.GetComponent<MissionCharacterView> ().DushBoostDown (charaActItem [iIdx].effectValue);
-			SoundManager.Instance.PlaySE ((int)SoundManager.SE.SE_GETITEM01);	// オフラッシュ
+			SoundManager.Instance.PlaySE (SoundManager.SE.SE_GETITEM01);	// オフラッシュ
 			break;
 		// 圧縮キャノン
 		case (int)Const.ACTITEM.CONNON:
@@ -1435,7 +1429,7 @@ public class MissionManageController : CommonController {
 			itemEffectObj.transform.localPosition = new Vector3((rescuerObj.GetComponent<MissionCharacterView> ().effectPosX*-1)*2, (rescuerObj.GetComponent<MissionCharacterView> ().effectPosY*1)*2, 0);
 			itemEffectObj.transform.FindChild (charaActItem [iIdx].effectId.ToString () + "_ItemEffect").gameObject.AddComponent<MissionItemEffectSsView> ();	
 			itemEffectObj.transform.FindChild (charaActItem [iIdx].effectId.ToString () + "_ItemEffect").gameObject.GetComponent<MissionItemEffectSsView> ().Init (charaActItem [iIdx].effectId, charaActItem [iIdx].effectValue, 10, rescuerObj);
-			SoundManager.Instance.PlaySE ((int)SoundManager.SE.SE_GETITEM_CANNON);	// 圧縮キャノン発射
+			SoundManager.Instance.PlaySE (SoundManager.SE.SE_GETITEM_CANNON);	// 圧縮キャノン発射
 			break;
 			
 			// マインの無敵プレゼント

@@ -15,9 +15,7 @@ public class MissionSsCameraView : MonoBehaviour {
 	void Update () {
 
 		//レスキュアーを追跡する
-		Vector3 TmpPos = targetCharaObj.transform.localPosition;
-		
-		gameObject.transform.localPosition = TmpPos;
+		gameObject.transform.localPosition = targetCharaObj.transform.localPosition;
 	}
 
 

@@ -1347,13 +1347,13 @@ public class MypageManageController : CommonController {
         if (20 <= cgdc.userData.energy) {
             StopCoroutine("DispRecoverEnergyTime"); // とまってたり
             eneTimeObj.GetComponent<UILabel>().text = "00:00:000";
-            eneCountObj.GetComponent<UILabel>().text = ((int)20).ToString();
+            eneCountObj.GetComponent<UILabel>().text = 20.ToString();
             headerContents.transform.FindChild("EneAds").gameObject.SetActive(false);
         }
         
         // Snapshot of energy so the count label is only rewritten when the value changes, such as
         // when another component adds recovered energy.
-        uint orgEnergy = (uint)cgdc.userData.energy;
+        uint orgEnergy = cgdc.userData.energy;
         while (true) {
             yield return new WaitForSeconds(t);
             
@@ -1385,7 +1385,7 @@ public class MypageManageController : CommonController {
                 if (20 <= cgdc.userData.energy) {
                     StopCoroutine("DispRecoverEnergyTime"); // とまってたり
                     eneTimeObj.GetComponent<UILabel>().text = "00:00:000";
-                    eneCountObj.GetComponent<UILabel>().text = ((int)20).ToString();
+                    eneCountObj.GetComponent<UILabel>().text = 20.ToString();
                     headerContents.transform.FindChild("EneAds").gameObject.SetActive(false);
                 }
             }

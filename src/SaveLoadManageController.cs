@@ -188,8 +188,7 @@ public class SaveLoadManageController : MonoBehaviour
 
 				List<object> values = new List<object>();
 				foreach(KeyValuePair<string, object> p in obj) {
-						object tmp = (object)p.Value;
-						values.Add(tmp);
+						values.Add(p.Value);
 				}
 
 				// Each value is expected to be a nested object. Flags were written as "True" or
@@ -258,8 +257,7 @@ public class SaveLoadManageController : MonoBehaviour
 
 				List<object> values = new List<object>();
 				foreach(KeyValuePair<string, object> p in obj) {
-						object tmp = (object)p.Value;
-						values.Add(tmp);
+						values.Add(p.Value);
 				}
 
 				foreach(Dictionary<string, object> p in values) {
@@ -321,8 +319,7 @@ public class SaveLoadManageController : MonoBehaviour
 
 				List<object> values = new List<object>();
 				foreach(KeyValuePair<string, object> p in obj) {
-						object tmp = (object)p.Value;
-						values.Add(tmp);
+						values.Add(p.Value);
 				}
 
 				foreach(Dictionary<string, object> p in values) {
@@ -396,8 +393,7 @@ public class SaveLoadManageController : MonoBehaviour
 
 				List<object> values = new List<object>();
 				foreach(KeyValuePair<string, object> p in obj) {
-						object tmp = (object)p.Value;
-						values.Add(tmp);
+						values.Add(p.Value);
 				}
 				List<string> keys = new List<string>(obj.Keys);
 
@@ -488,8 +484,7 @@ public class SaveLoadManageController : MonoBehaviour
 
 				List<object> values = new List<object>();
 				foreach(KeyValuePair<string, object> p in obj) {
-						object tmp = (object)p.Value;
-						values.Add(tmp);
+						values.Add(p.Value);
 				}
 
 				foreach(Dictionary<string, object> p in values) {

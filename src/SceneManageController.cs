@@ -181,7 +181,7 @@ public class SceneManageController : MonoBehaviour
 			mmc.ExecPreBackMypage ();
 
 			//現在のミッションIDからデフォ表示ページを抽出
-			this._defSelectPage = (int)Mathf.CeilToInt (this._mIdPlan / 20.0f);
+			this._defSelectPage = Mathf.CeilToInt (this._mIdPlan / 20.0f);
 
 			///////////////////
 			//mission -> mypage
@@ -236,7 +236,7 @@ public class SceneManageController : MonoBehaviour
 			}
 		} else if ((this._currectNo == (int)GlobalVars.SCENE_LIST.TITLE)&(this._nextNo == 1)) {
 			//現在のミッションIDからデフォ表示ページを抽出
-			this._defSelectPage = (int)Mathf.CeilToInt (this._mIdPlan / 20.0f);
+			this._defSelectPage = Mathf.CeilToInt (this._mIdPlan / 20.0f);
 
 			///////////////////
 			//title -> mypage

@@ -16,7 +16,7 @@ public class ShopUnlockManageController : CommonController {
 		// 画面構成オブジェクト
 		rootView = GameObject.Find("MypageScene").gameObject;
 		// The unlock popup is this object's parent, and the button is found under it.
-		_rootObject = base.gameObject.transform.parent.gameObject;
+		_rootObject = gameObject.transform.parent.gameObject;
 
 
 		string pbid = string.Empty;
