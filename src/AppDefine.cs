@@ -16,12 +16,12 @@ public static class AppDefine
 	public const int ANIME_LOOP_ONCE = 0;				//1回再生
 
 	//キャラクターのモーション番号
-	public const int MCHARA_ANIME_GOD_NOON = 1;			//燃料切れのブースト
+	public const int MCHARA_ANIME_BOOST_NO_FUEL = 1;			//燃料切れのブースト
 	public const int MCHARA_ANIME_BASE_BOOST = 4;		//ブースト
-	public const int MCHARA_ANIME_ACT_SLEEP = 5;		//ブースト終了
+	public const int MCHARA_ANIME_BOOST_END = 5;		//ブースト終了
 	//キャラクターのコールバック番号
-	public const int MCHARA_ANIME_CB_OBJ_ALPHA_REMAIN = 4;	//モーション4をループ
-	public const int MCHARA_ANIME_CB_WAIT_SLEEP = 5;		//モーション6へ
+	public const int MCHARA_ANIME_CB_BOOST_LOOP = 4;	//モーション4をループ
+	public const int MCHARA_ANIME_CB_BOOST_END = 5;		//モーション6へ
 
 	//救助キャラID
 	public const int RESCUER_ID_SENBAN_TOSHI = 1;

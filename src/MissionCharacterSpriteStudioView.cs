@@ -72,9 +72,9 @@ public class MissionCharacterSpriteStudioView : MonoBehaviour {
     /// endlessly. The follow-up passes cb 0, so the chain stops after one step.
     /// </summary>
     public bool FinishAnimationCallBack(GameObject objCtl) {
-        if (cbNo == AppDefine.MCHARA_ANIME_CB_WAIT_SLEEP) {
+        if (cbNo == AppDefine.MCHARA_ANIME_CB_BOOST_END) {
             ChangeCharaAnimation(6, AppDefine.ANIME_LOOP_INFINITE, 0);
-        }else if (cbNo == AppDefine.MCHARA_ANIME_CB_OBJ_ALPHA_REMAIN) {
+        }else if (cbNo == AppDefine.MCHARA_ANIME_CB_BOOST_LOOP) {
             ChangeCharaAnimation(AppDefine.MCHARA_ANIME_BASE_BOOST, AppDefine.ANIME_LOOP_INFINITE, 0);
         } else if (cbNo == 6) {
             ChangeCharaAnimation(6, AppDefine.ANIME_LOOP_INFINITE, 0); //changeForward後，のモーション

@@ -364,10 +364,10 @@ public class MissionCharacterView : MonoBehaviour {
 	}
 
 	/*キャラクターの動作を再開*/
-	public void ResumeCharaMove(int st){
-        // st 0 keeps the character frozen even though the pause is lifted. While the action item
-        // is in status 2, or while climbing (status 7), the pause is left in place.
-        if (st == AppDefine.MSTAT_WAIT_CATAPULT_BOOST) { //アイテムの制御を無効化
+	public void ResumeCharaMove(int missionStatus){
+        // missionStatus 0 keeps the character frozen even though the pause is lifted. While the
+        // action item is in status 2, or while climbing (status 7), the pause is left in place.
+        if (missionStatus == AppDefine.MSTAT_WAIT_CATAPULT_BOOST) { //アイテムの制御を無効化
             pauseFlg = false;
             moveFlg = false;
             GetComponent<Rigidbody2D>().isKinematic = true;
@@ -391,8 +391,8 @@ public class MissionCharacterView : MonoBehaviour {
                 continue;
             }
 
-            GameObject _tmp = child.gameObject;
-            _tmp.GetComponent<ParticleSystem>().emissionRate = _charaBaseEmissionRate;
+            GameObject boostParticle = child.gameObject;
+            boostParticle.GetComponent<ParticleSystem>().emissionRate = _charaBaseEmissionRate;
         }
 
         // A 0.001 s wait effectively waits one frame, so fuel drops by charaUseFuel every frame
@@ -406,13 +406,13 @@ public class MissionCharacterView : MonoBehaviour {
                 continue;
             }
 
-            GameObject _tmp = child.gameObject;
+            GameObject boostParticle = child.gameObject;
 
             // Character 4 idles at 1% emission; all others idle at 10%.
             if (_charaId == 4) { //ブテナガ
-                _tmp.GetComponent<ParticleSystem>().emissionRate = _charaBaseEmissionRate * 0.01f;
+                boostParticle.GetComponent<ParticleSystem>().emissionRate = _charaBaseEmissionRate * 0.01f;
             } else {
-                _tmp.GetComponent<ParticleSystem>().emissionRate = _charaBaseEmissionRate * 0.1f;
+                boostParticle.GetComponent<ParticleSystem>().emissionRate = _charaBaseEmissionRate * 0.1f;
             }
         }
 
@@ -535,11 +535,11 @@ public class MissionCharacterView : MonoBehaviour {
             Invoke("InvokeCrushChara", 0.5f); //壊れる演出が終わったら
 
             //ホワイトアウト演出
-            GameObject _blw = mmc.cf.CreateBlockLayerWhite();
-            _blw.transform.parent = mmc.missionUI.transform;
-            _blw.transform.localScale = new Vector3(1f, 1f, 1f);
-            _blw.transform.localPosition = new Vector3(0, 0, 0);
-            Destroy(_blw, 0.5f);
+            GameObject whiteBlock = mmc.cf.CreateBlockLayerWhite();
+            whiteBlock.transform.parent = mmc.missionUI.transform;
+            whiteBlock.transform.localScale = new Vector3(1f, 1f, 1f);
+            whiteBlock.transform.localPosition = new Vector3(0, 0, 0);
+            Destroy(whiteBlock, 0.5f);
         } else { //ぶつかり許容回数があればガード演出
             GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(10, AppDefine.ANIME_LOOP_ONCE, 0); //吹き飛ばされる
             SoundManager.Instance.PlaySE(10);
@@ -572,11 +572,11 @@ public class MissionCharacterView : MonoBehaviour {
             gameObject.GetComponent<BoxCollider2D>().sharedMaterial = null; //跳ね返らないように
 
             //ホワイトアウト演出
-            GameObject _blw = mmc.cf.CreateBlockLayerWhite();
-            _blw.transform.parent = mmc.missionUI.transform;
-            _blw.transform.localScale = new Vector3(1f, 1f, 1f);
-            _blw.transform.localPosition = new Vector3(0, 0, 0);
-            Destroy(_blw, 0.15f);
+            GameObject whiteBlock = mmc.cf.CreateBlockLayerWhite();
+            whiteBlock.transform.parent = mmc.missionUI.transform;
+            whiteBlock.transform.localScale = new Vector3(1f, 1f, 1f);
+            whiteBlock.transform.localPosition = new Vector3(0, 0, 0);
+            Destroy(whiteBlock, 0.15f);
         }
     }
 
@@ -597,12 +597,12 @@ public class MissionCharacterView : MonoBehaviour {
 
     /*射出口*/
     public void CatapultChara() { //射出口のスプライトに発射時の処理を追加
-		GameObject _can = msf.CreateMissionCannonView(charaId);
-        _can.transform.parent = mmc.stageContents.transform;
+		GameObject cannonObj = msf.CreateMissionCannonView(charaId);
+        cannonObj.transform.parent = mmc.stageContents.transform;
         // The cannon sits at a fixed offset of (-27, -25) from the last idle position.
-        _can.transform.localPosition = new Vector3(currentPos.x - 27f, currentPos.y - 25f, 0f); //射出口の座標をオフセット
-        _can.transform.localScale = new Vector3(1f, 1f, 1f);
-		Destroy (_can, 2f); //壊れる
+        cannonObj.transform.localPosition = new Vector3(currentPos.x - 27f, currentPos.y - 25f, 0f); //射出口の座標をオフセット
+        cannonObj.transform.localScale = new Vector3(1f, 1f, 1f);
+		Destroy (cannonObj, 2f); //壊れる
 
 		//射出
 		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (3, AppDefine.ANIME_LOOP_INFINITE, 0); //ロケットを背負って発射
@@ -681,8 +681,8 @@ public class MissionCharacterView : MonoBehaviour {
     }
 
     /*ゴールタイプチェンジＳＳ*/
-    public void DushBoostDown(float spe) {
-        Debug.Log("down:"+ spe);
+    public void DushBoostDown(float speedRate) {
+        Debug.Log("down:"+ speedRate);
         // Gravity is held at 3 for 0.2 s, then InvokeBoostDown restores the base value.
         gameObject.GetComponent<Rigidbody2D>().gravityScale = 3f; //下方向に加速
 		gameObject.GetComponent<MissionCharacterSpriteStudioView> ().ChangeCharaAnimation (2, AppDefine.ANIME_LOOP_INFINITE, 0); //逆ロケットモーション
@@ -699,10 +699,10 @@ public class MissionCharacterView : MonoBehaviour {
 	}
 
     /*ゴールタイプチェンジＳＳ*/
-    public void DushBoostForward(float spe) {
+    public void DushBoostForward(float speedRate) {
         // The speed multiplier lasts 0.5 s. The tiny mass keeps collisions from deflecting the
         // character during the dash.
-        speed = _rocketSpeed*spe;
+        speed = _rocketSpeed*speedRate;
         gameObject.GetComponent<Rigidbody2D>().gravityScale = 0f; //しばらく前方へ加速
         gameObject.GetComponent<Rigidbody2D>().mass = 0.0001f; //突進中にぶつかっても移動は影響を受けない
         gameObject.GetComponent<Rigidbody2D>().drag = 30f;

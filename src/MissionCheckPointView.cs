@@ -8,16 +8,16 @@ public class MissionCheckPointView : MonoBehaviour {
     Script_SpriteStudio_PartsRoot ssroot;
 
     void Awake() {
-        GameObject chara = null;
+        GameObject ssObj = null;
 
         // Uses the last child as the animation root. With no children, ssroot stays null and the
         // animation calls throw.
         foreach (Transform trans in transform) {
-            chara = trans.gameObject;
+            ssObj = trans.gameObject;
         }
 
-        if (null != chara) {
-            ssroot = chara.GetComponent<Script_SpriteStudio_PartsRoot>();
+        if (null != ssObj) {
+            ssroot = ssObj.GetComponent<Script_SpriteStudio_PartsRoot>();
             ssroot.FunctionPlayEnd = FinishAnimationCallBack; 
         }
     }
@@ -51,8 +51,8 @@ public class MissionCheckPointView : MonoBehaviour {
 
         // Reports the grandparent's local position, which assumes the flag is nested exactly two
         // levels deep.
-        Vector3 xyz = transform.parent.gameObject.transform.parent.gameObject.transform.localPosition;
-        mmc.GetCheckPoint(xyz);
+        Vector3 cpPos = transform.parent.gameObject.transform.parent.gameObject.transform.localPosition;
+        mmc.GetCheckPoint(cpPos);
     }
     /*チェックポイントＳＳ*/
     public void ChangeCharaAnimation(int aniNo, int loopCnt, int cb) {

@@ -35,7 +35,7 @@ public class MissionGimmickModel : MonoBehaviour
 	private int _cbNo;//コールバック機能番号
 
 	//ワープ中のキャラクターオブジェクト
-	private GameObject _tmpObj;
+	private GameObject _warpCharaObj;
 
 	//ギミックアイコンのアニメーション
 	private Script_SpriteStudio_PartsRoot _ssrootIcon1;
@@ -193,7 +193,7 @@ public class MissionGimmickModel : MonoBehaviour
 
 				iTween.MoveBy(c.gameObject,args);
 
-				_tmpObj = c.gameObject;
+				_warpCharaObj = c.gameObject;
 
 				// Starts the scale-out and warp animation only after the 1 s pull-in tween has
 				// finished.
@@ -220,7 +220,7 @@ public class MissionGimmickModel : MonoBehaviour
 	}
 
 	void InvokeWarpHole(){
-		_tmpObj.GetComponent<MissionCharacterView>().ScaleOutCharacter(0.5f);
+		_warpCharaObj.GetComponent<MissionCharacterView>().ScaleOutCharacter(0.5f);
 		// When this animation ends, the callback reads the number set here and loads the warp
 		// target.
 		ChangeSsAnimation(AppDefine.MGI_WIND_ICON_ANIME_WARP,AppDefine.ANIME_LOOP_ONCE,AppDefine.MGI_ANIME_CB_NO_WARP);

@@ -43,7 +43,7 @@ public class MissionItemEffectSsView : MonoBehaviour {
 	}
 
 	//引数の設定
-	public void Init(int effectId,float effectValue,int cb,GameObject cObj)
+	public void Init(int effectId,float effectValue,int cb,GameObject charaObj)
 	{
 		_effectId = effectId;
 		_effectValue = effectValue;
@@ -60,7 +60,7 @@ public class MissionItemEffectSsView : MonoBehaviour {
 		}
 
 		_cbNo = cb;
-		_charaObj = cObj;
+		_charaObj = charaObj;
 	}
 
 	//キャラクター側のアニメーション変更

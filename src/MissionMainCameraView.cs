@@ -86,9 +86,9 @@ public class MissionMainCameraView : MonoBehaviour {
 	}
 
 	//ロックフラグの変更
-	public void ChangeCameraLock(int lFlg,Vector3 pos)
+	public void ChangeCameraLock(int lockAction,Vector3 pos)
 	{
-		lockNum = lFlg;
+		lockNum = lockAction;
 
 		// A lock of 0 resets the height to mmc.camHeightFix; other locks keep the current
 		// position.

@@ -684,8 +684,8 @@ public class MissionManageController : CommonController {
 						
 					} else if ("ParentBlock" == subObj.gameObject.tag) {	// 親持ち
 						
-						foreach (Transform mascotObj in subObj.transform) {
-							mascotObj.gameObject.AddComponent<MissionBlockWallView> ();
+						foreach (Transform childWall in subObj.transform) {
+							childWall.gameObject.AddComponent<MissionBlockWallView> ();
 						}
 						
 					} else if ("Sensor" == subObj.gameObject.tag) {			// センサ
@@ -745,8 +745,8 @@ public class MissionManageController : CommonController {
 						
 					} else if ("RotateWall" == subObj.gameObject.tag) { 	// 回転壁
 						
-						foreach (Transform mascotObj in subObj.transform) {
-							mascotObj.gameObject.AddComponent<MissionBlockWallView> ();
+						foreach (Transform childWall in subObj.transform) {
+							childWall.gameObject.AddComponent<MissionBlockWallView> ();
 						}
 						subObj.gameObject.AddComponent<MissionGimmickModel> ();
 						subObj.gameObject.GetComponent<MissionGimmickModel> ().gimmickType = (int)Const.GIMMICK.ROTATEWALL;
@@ -1165,25 +1165,25 @@ public class MissionManageController : CommonController {
 		pauseWindow.GetComponent<CommonPopupView> ().Init (pauseWindow.transform.localPosition.x, 0, 0.1f, false);
 		
 		// 各ボタンの操作.
-		foreach (Transform iconList in pauseWindow.transform.FindChild ("Background2/IconList")) {
+		foreach (Transform icon in pauseWindow.transform.FindChild ("Background2/IconList")) {
 			int tagType;
 			// Each icon's tag must parse as a config number, and only BGM and SE reflect their
 			// mute state.
-			tagType = Int32.Parse(iconList.gameObject.tag);
+			tagType = Int32.Parse(icon.gameObject.tag);
 			if(tagType==(int)Const.CONFIG.BGM) {
 				if (SoundManager.Instance.volume.bgmMute) {
-					iconList.gameObject.GetComponent<UISprite>().spriteName = "config_icon_bgm_cut";
+					icon.gameObject.GetComponent<UISprite>().spriteName = "config_icon_bgm_cut";
 				} else {
-					iconList.gameObject.GetComponent<UISprite>().spriteName = "config_icon_bgm";
+					icon.gameObject.GetComponent<UISprite>().spriteName = "config_icon_bgm";
 				}
 			} else if (tagType==(int)Const.CONFIG.SE) {
 				if (SoundManager.Instance.volume.seMute) {
-					iconList.gameObject.GetComponent<UISprite>().spriteName = "config_icon_sound_cut";
+					icon.gameObject.GetComponent<UISprite>().spriteName = "config_icon_sound_cut";
 				} else {
-					iconList.gameObject.GetComponent<UISprite>().spriteName = "config_icon_sound";
+					icon.gameObject.GetComponent<UISprite>().spriteName = "config_icon_sound";
 				}
 			}
-			iconList.gameObject.AddComponent<CommonBtnView>();
+			icon.gameObject.AddComponent<CommonBtnView>();
 		}
 		
 	}
@@ -1407,12 +1407,12 @@ public class MissionManageController : CommonController {
 			itemEffectObj.transform.FindChild (charaActItem [iIdx].effectId.ToString () + "_ItemEffect").gameObject.AddComponent<MissionItemEffectSsView> ();	
 			itemEffectObj.transform.FindChild (charaActItem [iIdx].effectId.ToString () + "_ItemEffect").gameObject.GetComponent<MissionItemEffectSsView> ().Init (charaActItem [iIdx].effectId, charaActItem [iIdx].effectValue, 0, rescuerObj);
 			
-			GameObject blackLayer = cf.CreateBlockLayerWhite ();
-			blackLayer.transform.parent = missionUI.transform;
-			blackLayer.transform.localScale = new Vector3(1, 1, 1);
-			blackLayer.transform.localPosition = new Vector3(0, 0, 0);
+			GameObject whiteLayer = cf.CreateBlockLayerWhite ();
+			whiteLayer.transform.parent = missionUI.transform;
+			whiteLayer.transform.localScale = new Vector3(1, 1, 1);
+			whiteLayer.transform.localPosition = new Vector3(0, 0, 0);
 			// The white layer removes itself after 4.5 seconds, independent of the effect.
-			Destroy (blackLayer, 4.5f);
+			Destroy (whiteLayer, 4.5f);
 			break;
 			
 			// ダッシュボード

@@ -14,11 +14,11 @@ public class MissionStageFactory : MonoBehaviour
 	{	
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "MenuObject";
+		string prefabName = "MenuObject";
 		
 		// Every factory method instantiates at (1,1,1) with no rotation; callers reposition.
 		// Resources.Load returns null for an unknown path.
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		//ゲームオブジェクト名の変更
 		tempObj.name = objName;
@@ -31,9 +31,9 @@ public class MissionStageFactory : MonoBehaviour
 	{	
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "CharaStatusMeter";
+		string prefabName = "CharaStatusMeter";
 
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		//ゲームオブジェクト名の変更
 		tempObj.name = objName;
@@ -46,9 +46,9 @@ public class MissionStageFactory : MonoBehaviour
 	{	
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "PauseObject";
+		string prefabName = "PauseObject";
 		
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		//ゲームオブジェクト名の変更
 		tempObj.name = objName;
@@ -57,14 +57,14 @@ public class MissionStageFactory : MonoBehaviour
 	}
 
 	//ミッションステージ作製
-	public GameObject CreateMissionStageAllView(int mi)
+	public GameObject CreateMissionStageAllView(int missionId)
 	{	
 		prePath = "Prefabs/MissionStage/";
 		
-		// For mi = 12 this loads Prefabs/MissionStage/Mission_12.
-		string fullPath = "Mission_"+mi.ToString();
+		// For missionId = 12 this loads Prefabs/MissionStage/Mission_12.
+		string prefabName = "Mission_"+missionId.ToString();
 		
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		return tempObj;
 	}
@@ -74,9 +74,9 @@ public class MissionStageFactory : MonoBehaviour
 	{	
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "OrderSensor";
+		string prefabName = "OrderSensor";
 
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		tempObj.name = "OrderSensor";
 		
@@ -88,9 +88,9 @@ public class MissionStageFactory : MonoBehaviour
 	{
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "CannonObject";
+		string prefabName = "CannonObject";
 		
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		tempObj.name = "CannonObject";
 		
@@ -102,9 +102,9 @@ public class MissionStageFactory : MonoBehaviour
 	{
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "CannonReticle";
+		string prefabName = "CannonReticle";
 		
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		tempObj.name = "CannonReticle";
 		
@@ -116,9 +116,9 @@ public class MissionStageFactory : MonoBehaviour
 	{	
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "MissionClearScene";
+		string prefabName = "MissionClearScene";
 		
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		//ゲームオブジェクト名の変更
 		tempObj.name = "MissionClearScene";
@@ -134,9 +134,9 @@ public class MissionStageFactory : MonoBehaviour
 	{	
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "MissionRescueComplete";
+		string prefabName = "MissionRescueComplete";
 		
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		//ゲームオブジェクト名の変更
 		tempObj.name = "MissionRescueComplete";
@@ -149,9 +149,9 @@ public class MissionStageFactory : MonoBehaviour
 	{	
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "MissionStartScene";
+		string prefabName = "MissionStartScene";
 		
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		//ゲームオブジェクト名の変更
 		tempObj.name = "MissionStartScene";
@@ -165,12 +165,12 @@ public class MissionStageFactory : MonoBehaviour
 		prePath = "Prefabs/ItemEffect/";
 
 		// For effect 3 this loads Prefabs/ItemEffect/3_ItemEffect.
-		string fullPath = effectId.ToString()+"_ItemEffect";
+		string prefabName = effectId.ToString()+"_ItemEffect";
 
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 
 		//ゲームオブジェクト名の変更
-		tempObj.name = fullPath;
+		tempObj.name = prefabName;
 
 		return tempObj;
 	}
@@ -180,9 +180,9 @@ public class MissionStageFactory : MonoBehaviour
 	{	
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "ItemObject";
+		string prefabName = "ItemObject";
 		
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		// For idx 2 the name is ItemButton_02 and the tag "1"; the tag must already be defined in
 		// the project.
@@ -197,9 +197,9 @@ public class MissionStageFactory : MonoBehaviour
 	{	
 		prePath = "Prefabs/Mission/";
 		
-		string fullPath = "ItemMiniObject";
+		string prefabName = "ItemMiniObject";
 		
-		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + fullPath),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
+		GameObject tempObj = (GameObject)Instantiate(Resources.Load(prePath + prefabName),new Vector3(1.0f,1.0f,1.0f),Quaternion.identity);
 		
 		tempObj.name = "Icon_0"+idx.ToString();
 		tempObj.GetComponent<UISprite>().width = 27;

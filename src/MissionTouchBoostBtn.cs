@@ -71,10 +71,10 @@ public class MissionTouchBoostBtn : MonoBehaviour
 					if (mcv.charaFuel <= 0) {
 						// With no fuel left, the animation only changes when the character is not
 						// invincible, and gravity is not reversed.
-						if(0f >= rescuerObj.gameObject.GetComponent<MissionCharacterView>().invicibleTime)rescuerObj.GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(AppDefine.MCHARA_ANIME_GOD_NOON,AppDefine.ANIME_LOOP_INFINITE,0);
+						if(0f >= rescuerObj.gameObject.GetComponent<MissionCharacterView>().invicibleTime)rescuerObj.GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(AppDefine.MCHARA_ANIME_BOOST_NO_FUEL,AppDefine.ANIME_LOOP_INFINITE,0);
 					} else {
 						rescuerRigid.gravityScale = baseGravity * -1;
-						if(0f >= rescuerObj.gameObject.GetComponent<MissionCharacterView>().invicibleTime)rescuerObj.GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(AppDefine.MCHARA_ANIME_BASE_BOOST,AppDefine.ANIME_LOOP_ONCE,AppDefine.MCHARA_ANIME_CB_OBJ_ALPHA_REMAIN);
+						if(0f >= rescuerObj.gameObject.GetComponent<MissionCharacterView>().invicibleTime)rescuerObj.GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(AppDefine.MCHARA_ANIME_BASE_BOOST,AppDefine.ANIME_LOOP_ONCE,AppDefine.MCHARA_ANIME_CB_BOOST_LOOP);
 						mcv.StartUseFuel ();
 
 						//千枚通しはアニメ無し
@@ -93,7 +93,7 @@ public class MissionTouchBoostBtn : MonoBehaviour
 					// On release, normal gravity returns and fuel use stops; this also runs when
 					// the press had no fuel.
 					rescuerRigid.gravityScale = baseGravity;
-					if(0f >= rescuerObj.gameObject.GetComponent<MissionCharacterView>().invicibleTime)rescuerObj.GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(AppDefine.MCHARA_ANIME_ACT_SLEEP,AppDefine.ANIME_LOOP_ONCE,AppDefine.MCHARA_ANIME_CB_WAIT_SLEEP);
+					if(0f >= rescuerObj.gameObject.GetComponent<MissionCharacterView>().invicibleTime)rescuerObj.GetComponent<MissionCharacterSpriteStudioView>().ChangeCharaAnimation(AppDefine.MCHARA_ANIME_BOOST_END,AppDefine.ANIME_LOOP_ONCE,AppDefine.MCHARA_ANIME_CB_BOOST_END);
 					mcv.StopUseFuel ();
 					SoundManager.Instance.StopSETarget (boostSoundIdx);
 				}

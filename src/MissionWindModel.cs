@@ -24,9 +24,9 @@ public class MissionWindModel : MonoBehaviour
 			windIconObj.transform.localPosition = new Vector3 (AppDefine.MWIND_ICON_LEFT_X, AppDefine.MWIND_ICON_LEFT_Y, 0);
 			
 			//GimmickWindIconを取得
-			GameObject eraObj = windIconObj.transform.FindChild("GimmickWindIcon/Gimmick_GaleCaution").gameObject;
+			GameObject cautionObj = windIconObj.transform.FindChild("GimmickWindIcon/Gimmick_GaleCaution").gameObject;
 
-			eraObj.GetComponent<Script_SpriteStudio_PartsRoot> ().AnimationNo = iconAnimLeft;
+			cautionObj.GetComponent<Script_SpriteStudio_PartsRoot> ().AnimationNo = iconAnimLeft;
 
 			//描画順制御
 			windIconObj.GetComponent<Script_SpriteStudio_DrawManagerView> ().KindRenderQueueBase = Library_SpriteStudio.DrawManager.KindDrawQueue.OVERLAY;
@@ -40,9 +40,9 @@ public class MissionWindModel : MonoBehaviour
 			windIconObj.transform.localPosition = new Vector3 (AppDefine.MWIND_ICON_RIGHT_X, AppDefine.MWIND_ICON_RIGHT_Y, 0);
 
 			//GimmickWindIconを取得
-			GameObject eraObj = windIconObj.transform.FindChild("GimmickWindIcon/Gimmick_GaleCaution").gameObject;
+			GameObject cautionObj = windIconObj.transform.FindChild("GimmickWindIcon/Gimmick_GaleCaution").gameObject;
 
-			eraObj.GetComponent<Script_SpriteStudio_PartsRoot> ().AnimationNo = iconAnimRight;
+			cautionObj.GetComponent<Script_SpriteStudio_PartsRoot> ().AnimationNo = iconAnimRight;
 
 			//描画順制御
 			windIconObj.GetComponent<Script_SpriteStudio_DrawManagerView> ().KindRenderQueueBase = Library_SpriteStudio.DrawManager.KindDrawQueue.OVERLAY;
