@@ -47,9 +47,9 @@ public class MypageChgCharaNoticeBtnView : MonoBehaviour
 
 	public void ResizeLayer()
 	{
-		UIRect uisprite = whiteLayer.GetComponent<UISprite>().GetComponent<UIRect>();
+		UIRect rect = whiteLayer.GetComponent<UISprite>().GetComponent<UIRect>();
 		// Resized on each click so the white layer covers the 230 by 56 button.
-		uisprite.SetRect(0,0,230f,56f);
+		rect.SetRect(0,0,230f,56f);
 		whiteLayer.transform.localPosition = new Vector3(0f,0f,0f);
 	}
 

@@ -94,7 +94,7 @@ public class MypageChgItemIconView : MonoBehaviour
 
 			//もてるか判定
 			if((int)Common.ITEM_TYPE.PASSIVE == this._itemType){
-				bool isSetSameType = true;
+				bool canSet = true;
 				GameObject parentObj = this.gameObject.transform.parent.gameObject;
 				// Stops at the first set sibling that shares this effectId.
 				foreach(Transform item in parentObj.transform){
@@ -102,12 +102,12 @@ public class MypageChgItemIconView : MonoBehaviour
 						continue;
 					} else if(this._effectId == item.gameObject.GetComponent<MypageChgItemIconView>().effectId){
 						if(true == item.gameObject.GetComponent<MypageChgItemIconView>().isSet){
-							isSetSameType = false;
+							canSet = false;
 							break;
 						}
 					}
 				}
-				if(false == isSetSameType){
+				if(false == canSet){
 					exContents.transform.FindChild("Message").gameObject.GetComponent<UILabel>().text = "おなじタイプのアイテムを\nもっているようです！";
 					SoundManager.Instance.PlaySE(SoundManager.SE.SE_CURSOR99);
 					return;

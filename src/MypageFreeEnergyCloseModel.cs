@@ -11,7 +11,7 @@ public class MypageFreeEnergyCloseModel : MonoBehaviour
 
         Destroy(this.gameObject.transform.parent.gameObject.transform.parent.gameObject);
 
-        GameObject popupObj = GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/Header/BackGround").gameObject;
-        popupObj.transform.FindChild("EneAds").gameObject.SetActive(true);
+        GameObject header = GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/Header/BackGround").gameObject;
+        header.transform.FindChild("EneAds").gameObject.SetActive(true);
     }
 }

@@ -11,7 +11,7 @@ public class MypageFreePbCloseModel : MonoBehaviour
 
         Destroy(this.gameObject.transform.parent.gameObject.transform.parent.gameObject);
 
-        GameObject popupObj = GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/Header/BackGround").gameObject;
-        popupObj.transform.FindChild("JuelAds").gameObject.SetActive(true);
+        GameObject header = GameObject.Find("FixCamera/MypageScene/Mypage/BackGround/Header/BackGround").gameObject;
+        header.transform.FindChild("JuelAds").gameObject.SetActive(true);
     }
 }

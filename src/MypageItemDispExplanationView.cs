@@ -27,9 +27,9 @@ public class MypageItemDispExplanationView : MonoBehaviour
     /// Init must run before a click. The text object must hold "Scroll View/Text" with the scroll
     /// view component on it.
     /// </summary>
-    public void Init(CommonItemData cid, GameObject itemTextObj)
+    public void Init(CommonItemData itemData, GameObject itemTextObj)
     {
-        _itemData = cid;
+        _itemData = itemData;
         actFlg = false;
         _exLabel = itemTextObj.transform.FindChild("Scroll View/Text").gameObject.GetComponent<MypageItemExplanationScrollView>();
     }

@@ -62,8 +62,8 @@ public class MypageItemExplanationScrollView : MonoBehaviour {
     //=============================================
     // 任意のスクロールラベルに変更
     //=============================================
-    public void ChangeDispText( string tmpStr ) {
-        info = tmpStr;
+    public void ChangeDispText( string text ) {
+        info = text;
         this.infoLabel.GetComponent<UILabel>().text = this.info;
 
         // 文字列の長さを取り直す

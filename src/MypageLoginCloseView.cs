@@ -49,9 +49,9 @@ public class MypageLoginCloseView : MonoBehaviour
 	}
 
     public void ResizeLayer() {
-        UIRect a = whiteLayer.GetComponent<UISprite>().GetComponent<UIRect>();
+        UIRect rect = whiteLayer.GetComponent<UISprite>().GetComponent<UIRect>();
         // This sets a fixed 230 by 56 rectangle, which is assumed to match the button size.
-        a.SetRect(0,0,230,56);
+        rect.SetRect(0,0,230,56);
         whiteLayer.transform.localPosition = new Vector3(0, 0, 0);
     }
 

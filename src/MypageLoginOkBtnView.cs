@@ -46,8 +46,8 @@ public class MypageLoginOkBtnView : MonoBehaviour
 
     public void ResizeLayer()
     {
-        UIRect a = whiteLayer.GetComponent<UISprite>().GetComponent<UIRect>();
-        a.SetRect(0, 0, 132, 112);
+        UIRect rect = whiteLayer.GetComponent<UISprite>().GetComponent<UIRect>();
+        rect.SetRect(0, 0, 132, 112);
         whiteLayer.transform.localPosition = new Vector3(0, 0, 0);
     }
 

@@ -53,7 +53,7 @@ public class MypageManageController : CommonController {
         currentPage = sceneMng.defSelectPage;
         
         InitHeader();
-        InitSelectMisisonList(1);
+        InitSelectMissionList(1);
 
         // てつだって解析
         CreateAnalyzePopup();
@@ -92,30 +92,30 @@ public class MypageManageController : CommonController {
 
         // Uses the first mission of the next page range (currentPage * 20) to choose background
         // art; e.g. page 1 uses mission 20.
-        int stgCurrentPage = currentPage * 20;
-        CommonMissionData commonMissionData = loadXmlObj.GetCommonMissionData(stgCurrentPage);
-        GameObject obj1 = cf.CreateMissionBackLayerView(commonMissionData.stageId, (int)Const.BACKLAYER.ACT1);
-        obj1.transform.SetParent(backLayerContents.transform);
-        obj1.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-        obj1.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-        obj1.AddComponent<MypageBackLayerView>();
+        int missionId = currentPage * 20;
+        CommonMissionData commonMissionData = loadXmlObj.GetCommonMissionData(missionId);
+        GameObject backLayerObj = cf.CreateMissionBackLayerView(commonMissionData.stageId, (int)Const.BACKLAYER.ACT1);
+        backLayerObj.transform.SetParent(backLayerContents.transform);
+        backLayerObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        backLayerObj.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+        backLayerObj.AddComponent<MypageBackLayerView>();
         // The three layers use speeds 30, 50 and 100, so the farther layers move slower for a
         // parallax effect.
-        obj1.GetComponent<MypageBackLayerView>().Init((int)Const.BACKLAYER.ACT1, 6.0f * 5.0f);
+        backLayerObj.GetComponent<MypageBackLayerView>().Init((int)Const.BACKLAYER.ACT1, 6.0f * 5.0f);
     
-        GameObject obj2 = cf.CreateMissionBackLayerView(commonMissionData.stageId, (int)Const.BACKLAYER.ACT2);
-        obj2.transform.SetParent(backLayerContents.transform);
-        obj2.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-        obj2.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-        obj2.AddComponent<MypageBackLayerView>();
-        obj2.GetComponent<MypageBackLayerView>().Init((int)Const.BACKLAYER.ACT1, 10.0f * 5.0f);
+        GameObject backLayerObjAdd = cf.CreateMissionBackLayerView(commonMissionData.stageId, (int)Const.BACKLAYER.ACT2);
+        backLayerObjAdd.transform.SetParent(backLayerContents.transform);
+        backLayerObjAdd.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        backLayerObjAdd.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+        backLayerObjAdd.AddComponent<MypageBackLayerView>();
+        backLayerObjAdd.GetComponent<MypageBackLayerView>().Init((int)Const.BACKLAYER.ACT1, 10.0f * 5.0f);
 
-        GameObject obj3 = cf.CreateMissionBackLayerView(commonMissionData.stageId, (int)Const.BACKLAYER.ACT3);
-        obj3.transform.SetParent(backLayerContents.transform);
-        obj3.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-        obj3.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-        obj3.AddComponent<MypageBackLayerView>();
-        obj3.GetComponent<MypageBackLayerView>().Init((int)Const.BACKLAYER.ACT1, 20.0f * 5.0f);
+        GameObject backLayerObjEnd = cf.CreateMissionBackLayerView(commonMissionData.stageId, (int)Const.BACKLAYER.ACT3);
+        backLayerObjEnd.transform.SetParent(backLayerContents.transform);
+        backLayerObjEnd.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        backLayerObjEnd.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+        backLayerObjEnd.AddComponent<MypageBackLayerView>();
+        backLayerObjEnd.GetComponent<MypageBackLayerView>().Init((int)Const.BACKLAYER.ACT1, 20.0f * 5.0f);
     }
     
     public void InitHeader() {
@@ -152,11 +152,11 @@ public class MypageManageController : CommonController {
 
     public void CreateGetFreePbPopup(int plusCnt) {
         
-        GameObject obj1 = cpf.CreateFreePbPopupView();
-        obj1.transform.parent = rootView.transform.FindChild("Mypage/BackGround").gameObject.transform;
-        obj1.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-        obj1.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-        obj1.transform.FindChild("DetailContents/TextConfirm").gameObject.GetComponent<UILabel>().text = "ワギャナイトを" + plusCnt.ToString() + "こ　てにいれた！";
+        GameObject popup = cpf.CreateFreePbPopupView();
+        popup.transform.parent = rootView.transform.FindChild("Mypage/BackGround").gameObject.transform;
+        popup.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        popup.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+        popup.transform.FindChild("DetailContents/TextConfirm").gameObject.GetComponent<UILabel>().text = "ワギャナイトを" + plusCnt.ToString() + "こ　てにいれた！";
         cgdc.userData.PlusPowerBall((uint)plusCnt);
         headerContents.transform.FindChild("PbLabel").gameObject.GetComponent<UILabel>().text = cgdc.userData.powerBall.ToString();
         slMng.SaveUserData();
@@ -164,11 +164,11 @@ public class MypageManageController : CommonController {
     
     public void CreateGetFreeEnergyPopup(int plusCnt) {
 
-        GameObject obj1 = cpf.CreateFreeEnergyPopupView();
-        obj1.transform.parent = rootView.transform.FindChild("Mypage/BackGround").gameObject.transform;
-        obj1.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-        obj1.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-        obj1.transform.FindChild("DetailContents/TextConfirm").gameObject.GetComponent<UILabel>().text = "エネルギーが " + plusCnt.ToString() + " かいふくした！";
+        GameObject popup = cpf.CreateFreeEnergyPopupView();
+        popup.transform.parent = rootView.transform.FindChild("Mypage/BackGround").gameObject.transform;
+        popup.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        popup.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+        popup.transform.FindChild("DetailContents/TextConfirm").gameObject.GetComponent<UILabel>().text = "エネルギーが " + plusCnt.ToString() + " かいふくした！";
         cgdc.userData.PlusEnergy((uint)plusCnt);
         headerContents.transform.FindChild("EneCountLabel").gameObject.GetComponent<UILabel>().text = cgdc.userData.energy.ToString();
         slMng.SaveUserData();
@@ -185,10 +185,10 @@ public class MypageManageController : CommonController {
             return;
         }
         
-        GameObject obj1 = cpf.CreateFreeItemPopupView();
-        obj1.transform.parent = rootView.transform.FindChild("Mypage/BackGround").gameObject.transform;
-        obj1.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-        obj1.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+        GameObject popup = cpf.CreateFreeItemPopupView();
+        popup.transform.parent = rootView.transform.FindChild("Mypage/BackGround").gameObject.transform;
+        popup.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        popup.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 
         // ランダムでアイテム選択
         int itemKindRand = Common.getRandomValue(1, 100);
@@ -205,19 +205,19 @@ public class MypageManageController : CommonController {
         CommonItemData citem = itemListDic[itemListArr[itemKindRand]];
 
         GameObject atlasobj = (GameObject)Resources.Load("Atlas/" + citem.atlasName, typeof(GameObject));
-        obj1.transform.FindChild("DetailContents/TextTitle/ItemIcon").gameObject.GetComponent<UISprite>().atlas = atlasobj.GetComponent<UIAtlas>();
-        obj1.transform.FindChild("DetailContents/TextTitle/ItemIcon").gameObject.GetComponent<UISprite>().spriteName = "item_icon_" + citem.itemId.ToString();
+        popup.transform.FindChild("DetailContents/TextTitle/ItemIcon").gameObject.GetComponent<UISprite>().atlas = atlasobj.GetComponent<UIAtlas>();
+        popup.transform.FindChild("DetailContents/TextTitle/ItemIcon").gameObject.GetComponent<UISprite>().spriteName = "item_icon_" + citem.itemId.ToString();
 
-        obj1.transform.FindChild("DetailContents/Explanation").gameObject.GetComponent<UILabel>().text = citem.itemName +  "\n\n";
-        obj1.transform.FindChild("DetailContents/Explanation").gameObject.GetComponent<UILabel>().text += citem.explanation;
+        popup.transform.FindChild("DetailContents/Explanation").gameObject.GetComponent<UILabel>().text = citem.itemName +  "\n\n";
+        popup.transform.FindChild("DetailContents/Explanation").gameObject.GetComponent<UILabel>().text += citem.explanation;
 
-        obj1.transform.FindChild("DetailContents/ButtonMovie").gameObject.GetComponent<MypageItemFreeBtnView>().Init(citem.itemId);
+        popup.transform.FindChild("DetailContents/ButtonMovie").gameObject.GetComponent<MypageItemFreeBtnView>().Init(citem.itemId);
     }
     
     public void RewardItemFree(int rewardId) {
-        GameObject obj1 = rootView.transform.FindChild("Mypage/BackGround/PopupFreeItem").gameObject;
-        obj1.transform.FindChild("DetailContents/CancelBtn").gameObject.SetActive(true);
-        obj1.transform.FindChild("DetailContents/MsgWindow/TextConfirm").gameObject.GetComponent<UILabel>().text = "どうが　さいせい　ありがとうございます！\nまたの　ごりようを　おまちしています";
+        GameObject popup = rootView.transform.FindChild("Mypage/BackGround/PopupFreeItem").gameObject;
+        popup.transform.FindChild("DetailContents/CancelBtn").gameObject.SetActive(true);
+        popup.transform.FindChild("DetailContents/MsgWindow/TextConfirm").gameObject.GetComponent<UILabel>().text = "どうが　さいせい　ありがとうございます！\nまたの　ごりようを　おまちしています";
      
         CommonItemData tmpCommonItem = loadXmlObj.GetCommonItemInfo(rewardId);
         // An item not yet owned gets a new record with count 1; an owned item is increased by one.
@@ -239,8 +239,8 @@ public class MypageManageController : CommonController {
         // The review prompt is offered only after the player has data for mission 20, only while
         // it has not been answered, and only when the roll from getRandomValue(1, 100) is below
         // 10.
-        UserMissionData oData = cgdc.GetUserMissionData(20);
-        if (null != oData) {
+        UserMissionData missionData = cgdc.GetUserMissionData(20);
+        if (null != missionData) {
 
             if (cgdc.etcData.reviewFlg)
                 return;
@@ -250,14 +250,14 @@ public class MypageManageController : CommonController {
                 return;
             }
             
-            GameObject obj1 = cpf.CreateReviewPopupView();
-            obj1.transform.parent = GameObject.Find("FixCamera").gameObject.transform;
-            obj1.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-            obj1.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+            GameObject popup = cpf.CreateReviewPopupView();
+            popup.transform.parent = GameObject.Find("FixCamera").gameObject.transform;
+            popup.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            popup.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 
-            obj1.transform.FindChild("DetailContents/Button1").gameObject.AddComponent<MypageReviewBtnModel>().Init(0);
-            obj1.transform.FindChild("DetailContents/Button2").gameObject.AddComponent<MypageReviewBtnModel>().Init(1);
-            obj1.transform.FindChild("DetailContents/Button3").gameObject.AddComponent<MypageReviewBtnModel>().Init(2);
+            popup.transform.FindChild("DetailContents/Button1").gameObject.AddComponent<MypageReviewBtnModel>().Init(0);
+            popup.transform.FindChild("DetailContents/Button2").gameObject.AddComponent<MypageReviewBtnModel>().Init(1);
+            popup.transform.FindChild("DetailContents/Button3").gameObject.AddComponent<MypageReviewBtnModel>().Init(2);
         }
     }
 
@@ -395,8 +395,8 @@ public class MypageManageController : CommonController {
     public void PresentAllItem() {
 
         // 生成薬
-        Dictionary<int, CommonItemData> itemListDicPas = loadXmlObj.GetCommonItemInfoList((int)Common.ITEM_TYPE.ACTIVE);
-        foreach (var pCItem in itemListDicPas) {
+        Dictionary<int, CommonItemData> itemListDicAct = loadXmlObj.GetCommonItemInfoList((int)Common.ITEM_TYPE.ACTIVE);
+        foreach (var pCItem in itemListDicAct) {
             CommonItemData citem = loadXmlObj.GetCommonItemInfo(pCItem.Value.itemId);
             if (null == cgdc.GetHasItemDataByItemId(pCItem.Value.itemId)) {
                 CommonHasItemData tmp = new CommonHasItemData();
@@ -410,8 +410,8 @@ public class MypageManageController : CommonController {
         }
 
         // 生成物
-        Dictionary<int, CommonItemData> itemListDicAct = loadXmlObj.GetCommonItemInfoList((int)Common.ITEM_TYPE.PASSIVE);
-        foreach (var pCItem in itemListDicAct) {
+        Dictionary<int, CommonItemData> itemListDicPas = loadXmlObj.GetCommonItemInfoList((int)Common.ITEM_TYPE.PASSIVE);
+        foreach (var pCItem in itemListDicPas) {
             CommonItemData citem = loadXmlObj.GetCommonItemInfo(pCItem.Value.itemId);
             if (null == cgdc.GetHasItemDataByItemId(pCItem.Value.itemId)) {
                 CommonHasItemData tmp = new CommonHasItemData();
@@ -560,15 +560,15 @@ public class MypageManageController : CommonController {
         }
         
         loading.SetActive(false);
-        GameObject obj1 = detailContents.transform.FindChild("GrayLayer/LeftDetail").gameObject;
-        GameObject obj2 = detailContents.transform.FindChild("GrayLayer/RightDetail").gameObject;
+        GameObject leftDetail = detailContents.transform.FindChild("GrayLayer/LeftDetail").gameObject;
+        GameObject rightDetail = detailContents.transform.FindChild("GrayLayer/RightDetail").gameObject;
         Hashtable hash = new Hashtable();
         hash.Add("islocal", true);
         hash.Add("x", 0);
         hash.Add("time", 0.2f);
         hash.Add("easetype", iTween.EaseType.linear);
-        iTween.MoveTo(obj1, hash);
-        iTween.MoveTo(obj2, hash);
+        iTween.MoveTo(leftDetail, hash);
+        iTween.MoveTo(rightDetail, hash);
     }
 
     public void CreateShopContents() {
@@ -590,8 +590,8 @@ public class MypageManageController : CommonController {
         shopContents.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         shopContents.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         
-        GameObject obj1 = shopContents.transform.FindChild("TopContents").gameObject;
-        obj1.transform.FindChild("CancelBtn").gameObject.AddComponent<MypageShopCloseModel>();
+        GameObject topContents = shopContents.transform.FindChild("TopContents").gameObject;
+        topContents.transform.FindChild("CancelBtn").gameObject.AddComponent<MypageShopCloseModel>();
 
         SoundManager.Instance.PlaySE(Common.SE_TYPE.POP_IN);
         
@@ -600,7 +600,7 @@ public class MypageManageController : CommonController {
         hash1.Add("y", -30);
         hash1.Add("time", 0.2f);
         hash1.Add("easetype", iTween.EaseType.linear);
-        iTween.MoveTo(obj1, hash1);
+        iTween.MoveTo(topContents, hash1);
     }
     
     public void CreateHelpPopup() {
@@ -659,16 +659,16 @@ public class MypageManageController : CommonController {
 
     public void ReleaseAllItemCursor() {
 
-        GameObject Actobj1 = detailRight.transform.FindChild("ItemWindow/ActiveIcon").gameObject;
-        foreach (Transform t in Actobj1.transform) {
+        GameObject activeIcons = detailRight.transform.FindChild("ItemWindow/ActiveIcon").gameObject;
+        foreach (Transform t in activeIcons.transform) {
             if (null != t.gameObject.transform.FindChild("ItemIconCursor")) {
                 Destroy(t.gameObject.transform.FindChild("ItemIconCursor").gameObject);
                 t.gameObject.GetComponent<MypageItemDispExplanationView>().actFlg = false;
             }
         }
 
-        GameObject Pasobj1 = detailRight.transform.FindChild("ItemWindow/PassiveIcon").gameObject;
-        foreach (Transform t in Pasobj1.transform) {
+        GameObject passiveIcons = detailRight.transform.FindChild("ItemWindow/PassiveIcon").gameObject;
+        foreach (Transform t in passiveIcons.transform) {
             if (null != t.gameObject.transform.FindChild("ItemIconCursor")) {
                 Destroy(t.gameObject.transform.FindChild("ItemIconCursor").gameObject);
                 t.gameObject.GetComponent<MypageItemDispExplanationView>().actFlg = false;
@@ -685,10 +685,10 @@ public class MypageManageController : CommonController {
         cgdc.ResetCharaActiveItem();
         cgdc.ResetCharaPassiveItem();
         
-        GameObject Pasobj1 = chgItemContents.transform.FindChild("GrayLayer/PassiveList").gameObject;
-        GameObject Actobj1 = chgItemContents.transform.FindChild("GrayLayer/ActiveList").gameObject;
+        GameObject passiveList = chgItemContents.transform.FindChild("GrayLayer/PassiveList").gameObject;
+        GameObject activeList = chgItemContents.transform.FindChild("GrayLayer/ActiveList").gameObject;
         
-        GameObject pIconWindow = Pasobj1.transform.FindChild("BgWindow/IconList").gameObject;
+        GameObject pIconWindow = passiveList.transform.FindChild("BgWindow/IconList").gameObject;
         int pIKey = 0;
         foreach (Transform t in pIconWindow.transform) {
             if (t.gameObject.GetComponent<MypageChgItemIconView>().isSet) {
@@ -699,7 +699,7 @@ public class MypageManageController : CommonController {
             }
         }
         
-        GameObject aIconWindow = Actobj1.transform.FindChild("BgWindow/IconList").gameObject;
+        GameObject aIconWindow = activeList.transform.FindChild("BgWindow/IconList").gameObject;
         int aIKey = 0;
         foreach (Transform t in aIconWindow.transform) {
             if (t.gameObject.GetComponent<MypageChgItemIconView>().isSet) {
@@ -735,8 +735,8 @@ public class MypageManageController : CommonController {
         hash2.Add("time", 0.2f);
         hash2.Add("easetype", iTween.EaseType.linear);
         
-        iTween.MoveTo(Pasobj1, hash1);
-        iTween.MoveTo(Actobj1, hash2);
+        iTween.MoveTo(passiveList, hash1);
+        iTween.MoveTo(activeList, hash2);
         Destroy(chgItemContents, 0.5f);
     }
 
@@ -836,8 +836,8 @@ public class MypageManageController : CommonController {
                 cgdc.charaSetPasItem.Remove(i);
             }
             slMng.SaveSetPasItemData();
-            GameObject Pasobj1 = detailRight.transform.FindChild("ItemWindow/PassiveIcon").gameObject;
-            foreach (Transform t in Pasobj1.transform) {
+            GameObject passiveIcons = detailRight.transform.FindChild("ItemWindow/PassiveIcon").gameObject;
+            foreach (Transform t in passiveIcons.transform) {
                 if (null != t.gameObject.GetComponent<MypageItemDispExplanationView>()) {
                     t.GetComponent<UISprite>().spriteName = "item_icon_noset";
                     Destroy(t.gameObject.GetComponent<MypageItemDispExplanationView>());
@@ -897,7 +897,7 @@ public class MypageManageController : CommonController {
     private void CompleteExecPageMove(int d) {
 
         Destroy(selContents);
-        InitSelectMisisonList(d);
+        InitSelectMissionList(d);
 
         pagerLeft.GetComponent<BoxCollider2D>().enabled = true;
         pagerRight.GetComponent<BoxCollider2D>().enabled = true;
@@ -963,7 +963,7 @@ public class MypageManageController : CommonController {
     /// The mission prefab is only a carrier: its two halves are moved under parentObj, the carrier
     /// is destroyed, and gameplay components are stripped so the preview stays static.
     /// </summary>
-    private void InitMissionThumbmnail(int mId, GameObject parentObj) {
+    private void InitMissionThumbnail(int mId, GameObject parentObj) {
         GameObject mobj = myf.CreateMypageMissionParts(mId);
         mobj.transform.parent = parentObj.transform;
         GameObject m1 = mobj.transform.FindChild(mId + "_1").gameObject;
@@ -1024,7 +1024,7 @@ public class MypageManageController : CommonController {
         ssObj.transform.FindChild("Bg3").gameObject.GetComponent<UISprite>().spriteName = mData.stageId + "_2";
 
         // ハザードコンバート
-        InitMissionThumbmnail(missionId, ssObj);
+        InitMissionThumbnail(missionId, ssObj);
 
         // ギミック
         GameObject giObj = ssObj.transform.FindChild("GimmickIcons").gameObject;
@@ -1033,9 +1033,9 @@ public class MypageManageController : CommonController {
 
     private void InitDetailCharaIcon() {
 
-        CommonHasCharacterData tmp = cgdc.GetHasCharaDataActive();
-        Debug.Log("actchara:" + tmp.heroId);
-        CommonCharacterData cm = loadXmlObj.GetCommonCharacterDataFromHeroId(tmp.heroId);
+        CommonHasCharacterData chcData = cgdc.GetHasCharaDataActive();
+        Debug.Log("actchara:" + chcData.heroId);
+        CommonCharacterData cm = loadXmlObj.GetCommonCharacterDataFromHeroId(chcData.heroId);
         GameObject characterSelWindow = detailLeft.transform.FindChild("CharacterSelectWindow").gameObject;
 
         characterSelWindow.transform.FindChild("CharaIcon").gameObject.GetComponent<UISprite>().spriteName = "charaicon_" + string.Format("{0:D2}", cm.heroId);
@@ -1073,8 +1073,8 @@ public class MypageManageController : CommonController {
     private void InitDetailItemIcon() {
         
         // actitem
-        GameObject Actobj1 = detailRight.transform.FindChild("ItemWindow/ActiveIcon").gameObject;
-        foreach (Transform t in Actobj1.transform) {
+        GameObject activeIcons = detailRight.transform.FindChild("ItemWindow/ActiveIcon").gameObject;
+        foreach (Transform t in activeIcons.transform) {
             t.gameObject.GetComponent<UISprite>().spriteName = "item_icon_noset";
             if (null != t.gameObject.GetComponent<MypageItemDispExplanationView>()) {
                 Destroy(t.gameObject.GetComponent<MypageItemDispExplanationView>());
@@ -1085,10 +1085,10 @@ public class MypageManageController : CommonController {
 
             int idx = int.Parse(t.gameObject.tag);
             if (null != cgdc.charaSetActItem[idx]) {
-                CommonHasItemData tmp = cgdc.GetHasItemData(cgdc.charaSetActItem[idx].itemId);
+                CommonHasItemData hasData = cgdc.GetHasItemData(cgdc.charaSetActItem[idx].itemId);
                 // An equipped active item whose owned count has reached zero is unequipped here
                 // before the slot is drawn.
-                if (0 >= tmp.hasCount) {
+                if (0 >= hasData.hasCount) {
                     cgdc.charaSetActItem[idx] = null;
                 }
             }
@@ -1098,8 +1098,8 @@ public class MypageManageController : CommonController {
             } else {
                 Destroy(t.gameObject.GetComponent<MypageDetailEmptyIconView>());
                 Debug.Log("item_icon_" + cgdc.charaSetActItem[int.Parse(t.gameObject.tag)].itemId.ToString());
-                GameObject iObj = (GameObject)Resources.Load("Atlas/" + cgdc.charaSetActItem[int.Parse(t.gameObject.tag)].atlasName, typeof(GameObject));
-                t.gameObject.GetComponent<UISprite>().atlas =iObj.GetComponent<UIAtlas>();
+                GameObject atlasObj = (GameObject)Resources.Load("Atlas/" + cgdc.charaSetActItem[int.Parse(t.gameObject.tag)].atlasName, typeof(GameObject));
+                t.gameObject.GetComponent<UISprite>().atlas =atlasObj.GetComponent<UIAtlas>();
                 t.gameObject.GetComponent<UISprite>().spriteName = "item_icon_" + cgdc.charaSetActItem[int.Parse(t.gameObject.tag)].itemId.ToString();
                 CommonItemData cItem = loadXmlObj.GetCommonItemInfo(cgdc.charaSetActItem[int.Parse(t.gameObject.tag)].itemId);
                 t.gameObject.AddComponent<MypageItemDispExplanationView>().Init(cItem, detailRight.transform.FindChild("ItemWindow/ItemText").gameObject);
@@ -1107,8 +1107,8 @@ public class MypageManageController : CommonController {
         }
 
         // pasitem
-        GameObject Pasobj1 = detailRight.transform.FindChild("ItemWindow/PassiveIcon").gameObject;
-        foreach (Transform t in Pasobj1.transform) {
+        GameObject passiveIcons = detailRight.transform.FindChild("ItemWindow/PassiveIcon").gameObject;
+        foreach (Transform t in passiveIcons.transform) {
             t.gameObject.GetComponent<UISprite>().spriteName = "item_icon_noset";
             if (null != t.gameObject.GetComponent<MypageItemDispExplanationView>()) {
                 Destroy(t.gameObject.GetComponent<MypageItemDispExplanationView>());
@@ -1119,10 +1119,10 @@ public class MypageManageController : CommonController {
             
             int idx = int.Parse(t.gameObject.tag);
             if (cgdc.charaSetPasItem.ContainsKey(idx)) {
-                CommonHasItemData tmp = cgdc.GetHasItemData(cgdc.charaSetPasItem[idx].itemId);
+                CommonHasItemData hasData = cgdc.GetHasItemData(cgdc.charaSetPasItem[idx].itemId);
                 // Same rule for passive items: an equipped one that is no longer owned is removed
                 // from the passive set.
-                if (0 >= tmp.hasCount) {
+                if (0 >= hasData.hasCount) {
                     CommonItemData commonItemData = cgdc.GetCharaPassiveItemByItemId(cgdc.charaSetPasItem[idx].itemId);
                     if (null != commonItemData) {
                         cgdc.ResetCharaPassiveItemByItemId(cgdc.charaSetPasItem[idx].itemId);
@@ -1135,8 +1135,8 @@ public class MypageManageController : CommonController {
             } else {
                 Debug.Log("item_icon_" + cgdc.charaSetPasItem[idx].itemId.ToString());
                 Destroy(t.gameObject.GetComponent<MypageDetailEmptyIconView>());
-                GameObject iObj = (GameObject)Resources.Load("Atlas/" + cgdc.charaSetPasItem[idx].atlasName, typeof(GameObject));
-                t.gameObject.GetComponent<UISprite>().atlas =iObj.GetComponent<UIAtlas>();
+                GameObject atlasObj = (GameObject)Resources.Load("Atlas/" + cgdc.charaSetPasItem[idx].atlasName, typeof(GameObject));
+                t.gameObject.GetComponent<UISprite>().atlas =atlasObj.GetComponent<UIAtlas>();
                 t.gameObject.GetComponent<UISprite>().spriteName = "item_icon_" + cgdc.charaSetPasItem[idx].itemId;
                 CommonItemData cItem = loadXmlObj.GetCommonItemInfo(cgdc.charaSetPasItem[idx] .itemId);
                 t.gameObject.AddComponent<MypageItemDispExplanationView>().Init(cItem, detailRight.transform.FindChild("ItemWindow/ItemText").gameObject);
@@ -1186,7 +1186,7 @@ public class MypageManageController : CommonController {
         }
     }
     
-    private void InitSelectMisisonList(int dire) {
+    private void InitSelectMissionList(int dire) {
 
         rootView.transform.FindChild("Mypage/BackGround/MainContents/Scroll View").gameObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         rootView.transform.FindChild("Mypage/BackGround/MainContents/Scroll View").gameObject.GetComponent<UIPanel>().clipOffset = new Vector2(0.0f, 0.0f);
@@ -1274,11 +1274,11 @@ public class MypageManageController : CommonController {
                 Init(cmn, iData, setObj, pas);
         }
 
-        GameObject Pasobj0 = pas.transform.FindChild("BgWindow/DetailTextWindow").gameObject;
-        Pasobj0.transform.FindChild("Name").gameObject.GetComponent<UILabel>().text = "せんたく　してください";
-        Pasobj0.transform.FindChild("Message").gameObject.GetComponent<UILabel>().text = string.Empty;
-        GameObject Pasobj1 = pas.transform.FindChild("Title/Count").gameObject;
-        Pasobj1.GetComponent<UILabel>().text = setPasItemCnt.ToString();
+        GameObject pasTextWindow = pas.transform.FindChild("BgWindow/DetailTextWindow").gameObject;
+        pasTextWindow.transform.FindChild("Name").gameObject.GetComponent<UILabel>().text = "せんたく　してください";
+        pasTextWindow.transform.FindChild("Message").gameObject.GetComponent<UILabel>().text = string.Empty;
+        GameObject pasCounter = pas.transform.FindChild("Title/Count").gameObject;
+        pasCounter.GetComponent<UILabel>().text = setPasItemCnt.ToString();
         
         GameObject iconWindow2 = act.transform.FindChild("BgWindow/IconList").gameObject;
         int setActItemCnt = 0;
@@ -1299,11 +1299,11 @@ public class MypageManageController : CommonController {
                 Init(cmn, iData, setObj, act);
         }
 
-        GameObject Actobj0 = act.transform.FindChild("BgWindow/DetailTextWindow").gameObject;
-        Actobj0.transform.FindChild("Name").gameObject.GetComponent<UILabel>().text = "せんたく　してください";
-        Actobj0.transform.FindChild("Message").gameObject.GetComponent<UILabel>().text = string.Empty;
-        GameObject Actobj1 = act.transform.FindChild("Title/Count").gameObject;
-        Actobj1.GetComponent<UILabel>().text = setActItemCnt.ToString();
+        GameObject actTextWindow = act.transform.FindChild("BgWindow/DetailTextWindow").gameObject;
+        actTextWindow.transform.FindChild("Name").gameObject.GetComponent<UILabel>().text = "せんたく　してください";
+        actTextWindow.transform.FindChild("Message").gameObject.GetComponent<UILabel>().text = string.Empty;
+        GameObject actCounter = act.transform.FindChild("Title/Count").gameObject;
+        actCounter.GetComponent<UILabel>().text = setActItemCnt.ToString();
     }
     #endregion
 

@@ -41,8 +41,8 @@ public class MypagePreRegInputOkBtnView : MonoBehaviour
 
     public void ResizeLayer()
     {
-        UIRect a = whiteLayer.GetComponent<UISprite>().GetComponent<UIRect>();
-        a.SetRect(0, 0, 230, 56);
+        UIRect rect = whiteLayer.GetComponent<UISprite>().GetComponent<UIRect>();
+        rect.SetRect(0, 0, 230, 56);
         whiteLayer.transform.localPosition = new Vector3(0, 0, 0);
     }
 

@@ -12,7 +12,7 @@ public class MypageShopCloseModel : MonoBehaviour {
 	/// </summary>
 	void OnClick(){
 		header = GameObject.Find("MypageScene").gameObject.transform.FindChild("Mypage/BackGround/Header/BackGround").gameObject;
-		GameObject _delt = gameObject.transform.parent.gameObject;
+		GameObject contents = gameObject.transform.parent.gameObject;
 		Hashtable hash = new Hashtable();
 		hash.Add("islocal", true);
 		hash.Add("y", AppDefine.OUTSIDE_Y_PIXEL_POS);
@@ -20,13 +20,13 @@ public class MypageShopCloseModel : MonoBehaviour {
 		hash.Add("time", 0.2f);
 		hash.Add("oncomplete", "CompleteMoveContents");
 		hash.Add("oncompletetarget", gameObject);
-		hash.Add("oncompleteparams", _delt);
+		hash.Add("oncompleteparams", contents);
 		
 		SoundManager.Instance.PlaySE(AudioCommon.SE_TOUCH);
 		SoundManager.Instance.PlaySE(SEConst.SEDEF_MY_SCENEBACK1);
 		
 		// Only the parent slides to y 960; the callback then destroys the grandparent.
-		iTween.MoveTo(_delt, hash);
+		iTween.MoveTo(contents, hash);
 	}
 
 #region callbacks

@@ -15,7 +15,7 @@ public class MypageShopSubContentsCloseModel : MonoBehaviour {
 		SoundManager.Instance.PlaySE(AudioCommon.SE_TOUCH);
 		SoundManager.Instance.PlaySE(SEConst.SEDEF_MY_SCENEBACK1);
 
-		GameObject _delt = gameObject.transform.parent.gameObject;
+		GameObject contents = gameObject.transform.parent.gameObject;
 		Hashtable hash = new Hashtable();
 		hash.Add("islocal", true);
 		hash.Add("y", AppDefine.OUTSIDE_Y_PIXEL_POS);
@@ -23,9 +23,9 @@ public class MypageShopSubContentsCloseModel : MonoBehaviour {
 		hash.Add("time", 0.2f);
 		hash.Add("oncomplete", "CompleteMoveContents");
 		hash.Add("oncompletetarget", gameObject);
-		hash.Add("oncompleteparams", _delt);
+		hash.Add("oncompleteparams", contents);
 		
-		iTween.MoveTo(_delt, hash);
+		iTween.MoveTo(contents, hash);
 	}
 
 #region callbacks

@@ -8,8 +8,8 @@ public class MypageUnlockPurchaseModel : MonoBehaviour {
 	public MypageUnlockPurchaseModel () {
 	}
 
-	public void Init(string pro){
-		_productId = pro;
+	public void Init(string productId){
+		_productId = productId;
 	}
 	
 	/// <summary>
