@@ -56,10 +56,10 @@ public class CharacterGameDataController : CommonController
     public void InitHasCharaData(){
         hasCharaData.Clear();
 
-        CommonHasCharacterData setData1 = new CommonHasCharacterData();
-        setData1.heroId = (int)Const.CHARACTER.ID01;
-        setData1.active = true;
-        SetHasCharaData(setData1.heroId ,setData1);
+        CommonHasCharacterData setData = new CommonHasCharacterData();
+        setData.heroId = (int)Const.CHARACTER.ID01;
+        setData.active = true;
+        SetHasCharaData(setData.heroId ,setData);
     }
 
     public void ResetCharaActiveItem(){
@@ -338,17 +338,17 @@ public class CharacterGameDataController : CommonController
         }
     }
 
-    public void DebugHasCharaData(int hId , bool flg){
+    public void DebugHasCharaData(int hId , bool active){
         CommonHasCharacterData setData = new CommonHasCharacterData();
         setData.heroId = hId;
-        setData.active = flg;
+        setData.active = active;
         SetHasCharaData(hId , setData);
     }
 
-    public void DebugHasItemData(int iId , int t , int count){
+    public void DebugHasItemData(int iId , int itemType , int count){
         CommonHasItemData setData = new CommonHasItemData();
         setData.itemId = iId;
-        setData.itemType = t;
+        setData.itemType = itemType;
         setData.hasCount = count;
         SetHasItemData(iId , setData);
     }

@@ -106,25 +106,25 @@ public class Client : MonoBehaviour
         {
             hexStr += System.Convert.ToString(hash[i], 16).PadLeft(2, '0');
         }
-        string adId = hexStr.PadLeft(32, '0');
+        string loginHash = hexStr.PadLeft(32, '0');
         
 
 
-        Dictionary<string, string> data1 = new Dictionary<string, string>();
-        data1.Add("login_hash", adId);
-        string url1 = apiUrl + createAccountPath;
-            Send(url1, data1, receiver, 10);
+        Dictionary<string, string> data = new Dictionary<string, string>();
+        data.Add("login_hash", loginHash);
+        string url = apiUrl + createAccountPath;
+            Send(url, data, receiver, 10);
 
           return true;
     }
 
     public bool GetUserInitInfo(Receiver receiver)
     {
-        Dictionary<string, string> data1 = new Dictionary<string, string>();
-        data1.Add("energy", this.cgdc.userData.energy.ToString());
-        data1.Add("powerball", this.cgdc.userData.powerBall.ToString());
-        string url1 = apiUrl + getInitUserPath;
-            Send(url1, data1, receiver, 10);
+        Dictionary<string, string> data = new Dictionary<string, string>();
+        data.Add("energy", this.cgdc.userData.energy.ToString());
+        data.Add("powerball", this.cgdc.userData.powerBall.ToString());
+        string url = apiUrl + getInitUserPath;
+            Send(url, data, receiver, 10);
         return true;
 
     }
@@ -212,10 +212,10 @@ public class Client : MonoBehaviour
     #region "プライベートメソッド"
 
     // ハンドシェイク成功時のレスポンスを処理
-    private void SuccessHandShake(RSACryptoServiceProvider rsa, string x)
+    private void SuccessHandShake(RSACryptoServiceProvider rsa, string json)
     {
         GameObject.Find("FixCamera").gameObject.transform.FindChild("Loading").gameObject.SetActive(false);
-            IDictionary hsResponse = Json.Deserialize(x) as Dictionary<string, object>;
+            IDictionary hsResponse = Json.Deserialize(json) as Dictionary<string, object>;
         
             if (hsResponse.Contains("token")) token = (string)hsResponse["token"];
 
@@ -277,9 +277,9 @@ public class Client : MonoBehaviour
     }
 
     // データ送受信時のサーバからのレスポンスを処理
-    private void SuccessSendServer(string x, Receiver receiver)
+    private void SuccessSendServer(string json, Receiver receiver)
     {
-        IDictionary response = Json.Deserialize(x) as Dictionary<string, object>;
+        IDictionary response = Json.Deserialize(json) as Dictionary<string, object>;
         IDictionary retDic = new Dictionary<string, object>();
         //status 
         if (response.Contains("status"))
@@ -287,11 +287,11 @@ public class Client : MonoBehaviour
             retDic.Add("status", (string)response["status"]);
             if (response.Contains("data"))
             {
-                IDictionary str = Json.Deserialize(Decrypt((string)response["data"])) as IDictionary;
-                if (str != null) { 
-                    foreach (var key in str.Keys)
+                IDictionary decoded = Json.Deserialize(Decrypt((string)response["data"])) as IDictionary;
+                if (decoded != null) { 
+                    foreach (var key in decoded.Keys)
                     {
-                        retDic.Add((string)key, str[key]);
+                        retDic.Add((string)key, decoded[key]);
                     }
                 }
             }

@@ -111,7 +111,7 @@ public class CommonUserData
     {
         DateTime nowTime = DateTime.Now;
         // One energy unit is restored per 120 seconds.
-        TimeSpan t = new TimeSpan(0, 0, 120);   // 二分
+        TimeSpan recvInterval = new TimeSpan(0, 0, 120);   // 二分
 
         if (nowTime.CompareTo(new DateTime()) == 0)
         {
@@ -134,7 +134,7 @@ public class CommonUserData
                 break;
             }
 
-            tmpTime = tmpTime + t;
+            tmpTime = tmpTime + recvInterval;
 
             // Strictly greater, so an interval that ends exactly now adds nothing on this call.
             if (nowTime > tmpTime)

@@ -8,10 +8,10 @@ public class LocalNotificationManageController : MonoBehaviour {
 		Debug.Log ("start notification ");
 	}
 	
-	public void AddLocalPush(string msg, float s) {
+	public void AddLocalPush(string msg, float addSec) {
 		Debug.Log ("fire ! local notify ");
 		#if UNITY_ANDROID
-		AddLocalPushAndroid(msg, s);
+		AddLocalPushAndroid(msg, addSec);
 		#endif
 	} 
 	
@@ -25,9 +25,9 @@ public class LocalNotificationManageController : MonoBehaviour {
 	
 	void AddLocalPushAndroid(string msg, float addSec) {
 
-		var tstr = "エネルギーが全回復したよ！";
+		var title = "エネルギーが全回復したよ！";
 
-		_notification_id = AndroidNotificationManager.instance.ScheduleLocalNotification (tstr, msg, (int)addSec);
+		_notification_id = AndroidNotificationManager.instance.ScheduleLocalNotification (title, msg, (int)addSec);
 	}
 	
 	void ResetLocalPushAndroid() {

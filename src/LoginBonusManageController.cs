@@ -61,18 +61,18 @@ public class LoginBonusManageController : CommonController {
 		var factory = GameObject.Find ("CommonCharaFactory").gameObject.GetComponent<CommonCharaFactory> ();
 
 
-		GameObject lrObj = factory.CreateCharacterView (1);
-		lrObj.transform.parent = charaViewLeft.transform;
-		lrObj.transform.localScale = new Vector3 (1f, 1f, 1f);
-		lrObj.transform.localPosition = new Vector3 (0f, 0f, 0f);
-		GameObject rrObj = factory.CreateCharacterView (7);
-		rrObj.transform.parent = charaViewRight.transform;
-		rrObj.transform.localScale = new Vector3 (1f, 1f, 1f);
-		rrObj.transform.localPosition = new Vector3 (0f, 0f, 0f);
-		rrObj.transform.localEulerAngles = new Vector3 (0f, 0f, 0f);
+		GameObject leftCharaObj = factory.CreateCharacterView (1);
+		leftCharaObj.transform.parent = charaViewLeft.transform;
+		leftCharaObj.transform.localScale = new Vector3 (1f, 1f, 1f);
+		leftCharaObj.transform.localPosition = new Vector3 (0f, 0f, 0f);
+		GameObject rightCharaObj = factory.CreateCharacterView (7);
+		rightCharaObj.transform.parent = charaViewRight.transform;
+		rightCharaObj.transform.localScale = new Vector3 (1f, 1f, 1f);
+		rightCharaObj.transform.localPosition = new Vector3 (0f, 0f, 0f);
+		rightCharaObj.transform.localEulerAngles = new Vector3 (0f, 0f, 0f);
 
 		GameObject chara = null;
-		foreach (Transform chi  in lrObj.transform) {
+		foreach (Transform chi  in leftCharaObj.transform) {
 			if ("chara" == chi.gameObject.tag) {
 				chara = chi.gameObject;
 				chara.GetComponent<Script_SpriteStudio_PartsRoot> ().AnimationNo = 7;
@@ -81,7 +81,7 @@ public class LoginBonusManageController : CommonController {
 			}
 		}
 
-		foreach (Transform chi  in rrObj.transform) {
+		foreach (Transform chi  in rightCharaObj.transform) {
 			if ("chara" == chi.gameObject.tag) {
 				chara = chi.gameObject;
 				chara.GetComponent<Script_SpriteStudio_PartsRoot> ().AnimationNo = 7;
@@ -90,10 +90,10 @@ public class LoginBonusManageController : CommonController {
 		}
 		// The character views come from a shared factory that gives them physics parts; they are
 		// removed here so the display-only copies neither collide nor fall.
-		Destroy (lrObj.GetComponent<BoxCollider2D> ());
-		Destroy (lrObj.GetComponent<Rigidbody2D> ());
-		Destroy (rrObj.GetComponent<BoxCollider2D> ());
-		Destroy (rrObj.GetComponent<Rigidbody2D> ());
+		Destroy (leftCharaObj.GetComponent<BoxCollider2D> ());
+		Destroy (leftCharaObj.GetComponent<Rigidbody2D> ());
+		Destroy (rightCharaObj.GetComponent<BoxCollider2D> ());
+		Destroy (rightCharaObj.GetComponent<Rigidbody2D> ());
 
 		// Status 1 marks the panel as built and awaiting the start of the roulette.
 		_loginSts = 1;
@@ -266,20 +266,17 @@ public class LoginBonusManageController : CommonController {
 
 			var data = loadXmlObj.GetCommonItemInfo (id);
 
-			var cid = id;
-			var ctype = typeId;
-
 			// A first-time item gets a new entry with the prize count; otherwise the count is
 			// added to the existing entry.
-			if (cgdc.GetHasItemDataByItemId(cid) == null) {
+			if (cgdc.GetHasItemDataByItemId(id) == null) {
 				CommonHasItemData setHasData = new CommonHasItemData();
-				setHasData.itemId = cid;
-				setHasData.itemType = ctype;
+				setHasData.itemId = id;
+				setHasData.itemType = typeId;
 				setHasData.hasCount = itemCnt;
-				cgdc.SetHasItemData(cid, setHasData);
+				cgdc.SetHasItemData(id, setHasData);
 			}
 			else {
-				cgdc.IncreaseHasItemData(cid, itemCnt);
+				cgdc.IncreaseHasItemData(id, itemCnt);
 			}
 
 			msgBoxObj.transform.FindChild ("Text").gameObject.GetComponent<UILabel> ().text = "ログインボーナスが　" + itemCnt + "コあたっただと！？\nワ　ワギャン　おそるべし・・\n\nまいにち　ワギャナイトを　" + 20 + "こプレゼントだ！";

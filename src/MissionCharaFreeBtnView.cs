@@ -19,7 +19,7 @@ public class MissionCharaFreeBtnView : MonoBehaviour
 		UnityAdsManager uam = GameObject.Find ("UnityAdsManager").gameObject.GetComponent<UnityAdsManager> ();
 
 		//広告の準備ができていればリワード広告を表示
-		if (uam.CheckAddReady ()) {
+		if (uam.CheckAdReady ()) {
 			// The button and the sibling "CancelBtn" are hidden only when the ad is actually shown.
 			gameObject.SetActive (false);
 			gameObject.transform.parent.gameObject.transform.FindChild ("CancelBtn").gameObject.SetActive (false);

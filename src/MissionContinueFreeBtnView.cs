@@ -10,7 +10,7 @@ public class MissionContinueFreeBtnView : MonoBehaviour {
 	private void OnClick()
 	{
 		UnityAdsManager unityAM = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
-		if(unityAM.CheckAddReady())
+		if(unityAM.CheckAdReady())
 		{
 			// The button and its sibling cancel button are hidden only when the reward video is
 			// actually shown.

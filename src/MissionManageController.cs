@@ -277,7 +277,7 @@ public class MissionManageController : CommonController {
 	public void CreateUseFreeCharacterPopup () {
 		UnityAdsManager unityAdsMng = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
 		// The offer leads to an ad, so it appears only when an ad can play right now.
-		if (!unityAdsMng.CheckAddReady ()) {	// Unityads.advertisement.ready()がTrueのときのみ.
+		if (!unityAdsMng.CheckAdReady ()) {	// Unityads.advertisement.ready()がTrueのときのみ.
 			return;
 		}
 
@@ -927,7 +927,7 @@ public class MissionManageController : CommonController {
 		
 		UnityAdsManager unityAdsMng = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
 		
-		if (unityAdsMng.CheckAddReady ()) {
+		if (unityAdsMng.CheckAdReady ()) {
 			int rand = Common.getRandomValue (1, 100);
 			if (rand <= 15) {
 				GameObject freePopup = cpf.CreateFreeContinuePopupView();

@@ -22,7 +22,7 @@ public class MypageEnergyFreeBtnView : MonoBehaviour
     void OnClick()
     {
         UnityAdsManager unityads = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
-        if (unityads.CheckAddReady())
+        if (unityads.CheckAdReady())
         {
             unityads.ShowRewardVideoForEnergyFree(5);
             header.transform.FindChild("EneAds").gameObject.SetActive(false);

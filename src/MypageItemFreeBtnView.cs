@@ -22,7 +22,7 @@ public class MypageItemFreeBtnView : MonoBehaviour
 
         UnityAdsManager unityads = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
 
-        if (unityads.CheckAddReady())
+        if (unityads.CheckAdReady())
         {
             // ボタンが連続で押せないように。伝播防止
             this.gameObject.SetActive(false);

@@ -124,7 +124,7 @@ public class MypageManageController : CommonController {
         headerContents.transform.FindChild("EneCountLabel").gameObject.GetComponent<UILabel>().text = cgdc.userData.energy.ToString();
 
         UnityAdsManager um = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
-        if (um.CheckAddReady()) {
+        if (um.CheckAdReady()) {
             headerContents.transform.FindChild("JuelAds").gameObject.SetActive(true);
             headerContents.transform.FindChild("JuelAds").gameObject.AddComponent<MypagePowerBallFreeBtnView>();
             headerContents.transform.FindChild("JuelAds").gameObject.GetComponent<MypagePowerBallFreeBtnView>().Init();
@@ -134,7 +134,7 @@ public class MypageManageController : CommonController {
 
         // 回復
         if (cgdc.userData.energy < 20) {
-            if (um.CheckAddReady()) {
+            if (um.CheckAdReady()) {
                 headerContents.transform.FindChild("EneAds").gameObject.SetActive(true);
                 headerContents.transform.FindChild("EneAds").gameObject.AddComponent<MypageEnergyFreeBtnView>();
                 headerContents.transform.FindChild("EneAds").gameObject.GetComponent<MypageEnergyFreeBtnView>().Init();
@@ -181,7 +181,7 @@ public class MypageManageController : CommonController {
     public void CreateGetFreeItemPopup() {
 
         UnityAdsManager um = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
-        if (!um.CheckAddReady()) {
+        if (!um.CheckAdReady()) {
             return;
         }
         

@@ -22,7 +22,7 @@ public class MypagePowerBallFreeBtnView : MonoBehaviour
     void OnClick()
     {
         UnityAdsManager unityads = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
-        if (unityads.CheckAddReady())
+        if (unityads.CheckAdReady())
         {
             unityads.ShowRewardVideoForPbFree(1);
             header.transform.FindChild("JuelAds").gameObject.SetActive(false);

@@ -13,7 +13,7 @@ public class SaveLoadManageController : MonoBehaviour
 		public static bool created = false;
 		private LoadXmlData loadXmlObj;
 		private CharacterGameDataController cgdc;
-		private SceneManageController sceneMsg;
+		private SceneManageController sceneMng;
 		private LocalNotificationManageController lnfMng;
 
 		void Awake()
@@ -50,16 +50,16 @@ public class SaveLoadManageController : MonoBehaviour
 				lnfMng = GameObject.Find("LocalNotificationController").gameObject.GetComponent<LocalNotificationManageController>();
 				if (pStatus == true) {
 						// アプリが一時停止状態に遷移したときの処理
-						sceneMsg = GameObject.Find("SceneManageController").gameObject.GetComponent<SceneManageController>();
+						sceneMng = GameObject.Find("SceneManageController").gameObject.GetComponent<SceneManageController>();
 
 						// Scene 1 saves everything. Scene 2 saves only settings, equipped items
 						// and user data. Any other scene saves nothing but still schedules the
 						// notification.
-						if(sceneMsg.currentNo == 1) {
+						if(sceneMng.currentNo == 1) {
 								// トップ画面
 								Debug.Log("save all");
 								SaveAllData();
-						} else if(sceneMsg.currentNo == (int)GlobalVars.SCENE_LIST.MISSION) {
+						} else if(sceneMng.currentNo == (int)GlobalVars.SCENE_LIST.MISSION) {
 								// ミッション画面
 								Debug.Log("save mission");
 								SaveEtcData();

@@ -21,7 +21,7 @@ public class SceneManageController : MonoBehaviour
 	// 1 mypage
 	// 2 mission
 	// 3 title
-	int _currectNo = 0;
+	int _currentNo = 0;
 	/// <summary>
 	/// Scene numbers are 1 mypage, 2 mission and 3 title; ChangeScene only acts on the pairs it
 	/// lists.
@@ -35,8 +35,8 @@ public class SceneManageController : MonoBehaviour
 	int _defSelectPage= 0;
 
 	public int currentNo{
-		set{ this._currectNo = value;}
-		get { return this._currectNo; }
+		set{ this._currentNo = value;}
+		get { return this._currentNo; }
 	}
 
 	public int nextNo{
@@ -75,21 +75,21 @@ public class SceneManageController : MonoBehaviour
 	// Use this for initialization
 	void Start () {
 		// Start always forces the title scene, so the mypage branch below never runs as written.
-		_currectNo = (int)GlobalVars.SCENE_LIST.TITLE;
+		_currentNo = (int)GlobalVars.SCENE_LIST.TITLE;
 		_defSelectPage = 1;
 
 		fixCamera = GameObject.Find ("FixCamera").gameObject;
 
-		if(this._currectNo==1){
-			GameObject omwObj = this.csf.CreateMypageScene ();
-			omwObj.transform.parent = fixCamera.transform;
-			omwObj.transform.localScale = new Vector3(1,1,1);
-			omwObj.transform.localPosition = new Vector3(0,0,0);
-		}else if(this._currectNo==(int)GlobalVars.SCENE_LIST.TITLE){
-			GameObject omwObj = this.csf.CreateTitleScene ();
-			omwObj.transform.parent = fixCamera.transform;
-			omwObj.transform.localScale = new Vector3(1,1,1);
-			omwObj.transform.localPosition = new Vector3(0,0,0);
+		if(this._currentNo==1){
+			GameObject mypageObj = this.csf.CreateMypageScene ();
+			mypageObj.transform.parent = fixCamera.transform;
+			mypageObj.transform.localScale = new Vector3(1,1,1);
+			mypageObj.transform.localPosition = new Vector3(0,0,0);
+		}else if(this._currentNo==(int)GlobalVars.SCENE_LIST.TITLE){
+			GameObject titleObj = this.csf.CreateTitleScene ();
+			titleObj.transform.parent = fixCamera.transform;
+			titleObj.transform.localScale = new Vector3(1,1,1);
+			titleObj.transform.localPosition = new Vector3(0,0,0);
 		}
 
 		//タイトル用のイベントトラック開始
@@ -122,7 +122,7 @@ public class SceneManageController : MonoBehaviour
 
 		// The current number is updated only after the new scene exists, so ChangeScene compared
 		// against the old scene.
-		_currectNo = nextNo;
+		_currentNo = nextNo;
 		// The fade-in overlay removes itself after one second.
 		Destroy (blackOutObj, 1.0f );
 	}
@@ -132,7 +132,7 @@ public class SceneManageController : MonoBehaviour
 	public void ChangeScene(){
 
 		// Single & on bools evaluates both sides, which gives the same result as && here.
-		if ((this._currectNo == 1) & (this._nextNo == (int)GlobalVars.SCENE_LIST.MISSION)) {
+		if ((this._currentNo == 1) & (this._nextNo == (int)GlobalVars.SCENE_LIST.MISSION)) {
 			///////////////////
 			//mypage -> mission
 			///////////////////
@@ -159,23 +159,23 @@ public class SceneManageController : MonoBehaviour
 			//画面解析
 			analytics.LogScreen(new AppViewHitBuilder().SetScreenName("Mission_"+this._mIdPlan.ToString()));
 
-		} else if ((this._currectNo == 1) & (this._nextNo == (int)GlobalVars.SCENE_LIST.TITLE)) {
+		} else if ((this._currentNo == 1) & (this._nextNo == (int)GlobalVars.SCENE_LIST.TITLE)) {
 			//title
 			Destroy (fixCamera.transform.FindChild ("MypageScene").gameObject);
 
 			Resources.UnloadUnusedAssets();
 
-			GameObject omwObj = this.csf.CreateTitleScene ();
-			omwObj.transform.parent = fixCamera.transform;
-			omwObj.transform.localScale = new Vector3(1,1,1);
-			omwObj.transform.localPosition = new Vector3(0,0,0);
+			GameObject titleObj = this.csf.CreateTitleScene ();
+			titleObj.transform.parent = fixCamera.transform;
+			titleObj.transform.localScale = new Vector3(1,1,1);
+			titleObj.transform.localPosition = new Vector3(0,0,0);
 
 			//Mission用blackoutObjのdelete
 			Destroy(fixCamera.transform.FindChild ("BlackOutScreen").gameObject);
 
 			//画面解析
 			analytics.LogScreen(new AppViewHitBuilder().SetScreenName("Title"));
-		} else if ((this._currectNo == (int)GlobalVars.SCENE_LIST.MISSION) & (this._nextNo == 1)) {
+		} else if ((this._currentNo == (int)GlobalVars.SCENE_LIST.MISSION) & (this._nextNo == 1)) {
 			MissionManageController mmc = GameObject.Find ("MissionManageController").gameObject.GetComponent<MissionManageController> ();
 			// Lets the mission controller run its own teardown before its scene is destroyed.
 			mmc.ExecPreBackMypage ();
@@ -228,13 +228,13 @@ public class SceneManageController : MonoBehaviour
 				mmpc.noticeSts = 2;
 			}
 			//報酬期間チェック
-			int chkBonusFlg = Common.getRandomValue (1, 100);
+			int bonusRoll = Common.getRandomValue (1, 100);
 			// About a 20% chance per return from a mission; this overrides the reward notice 2 set
 			// just above.
-			if (chkBonusFlg <= 20) {
+			if (bonusRoll <= 20) {
 				mmpc.noticeSts = 3;
 			}
-		} else if ((this._currectNo == (int)GlobalVars.SCENE_LIST.TITLE)&(this._nextNo == 1)) {
+		} else if ((this._currentNo == (int)GlobalVars.SCENE_LIST.TITLE)&(this._nextNo == 1)) {
 			//現在のミッションIDからデフォ表示ページを抽出
 			this._defSelectPage = Mathf.CeilToInt (this._mIdPlan / 20.0f);
 
@@ -263,7 +263,7 @@ public class SceneManageController : MonoBehaviour
 			MypageManageController mmpc = GameObject.Find ("MypageManageController").gameObject.GetComponent<MypageManageController> ();
 			// Notice 1 marks arrival from the title, which triggers the login check on mypage.
 			mmpc.noticeSts = 1;
-		} else if ((this._currectNo == (int)GlobalVars.SCENE_LIST.TITLE) & (this._nextNo == (int)GlobalVars.SCENE_LIST.MISSION)) {
+		} else if ((this._currentNo == (int)GlobalVars.SCENE_LIST.TITLE) & (this._nextNo == (int)GlobalVars.SCENE_LIST.MISSION)) {
 			///////////////////
 			//Title -> mission
 			///////////////////

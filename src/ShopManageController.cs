@@ -186,16 +186,16 @@ public class ShopManageController : CommonController {
 		selPowerContents.transform.localPosition = new Vector3(0f, 960f, 0f);
 
 		// 無料魔力の泡ボタン
-		var objM = selPowerContents.transform.FindChild("ShopFreeObj").gameObject;
-		var objA = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
+		var freeBtnObj = selPowerContents.transform.FindChild("ShopFreeObj").gameObject;
+		var adsManager = GameObject.Find("UnityAdsManager").gameObject.GetComponent<UnityAdsManager>();
 		// The free-currency button is only shown and wired when an ad is ready; otherwise it stays
 		// hidden for this panel.
-		if(objA.CheckAddReady() == true) {
-			objM.gameObject.SetActive(true);
-			objM.gameObject.AddComponent<MypagePowerBallFreeBtnView>();
-			objM.GetComponent<MypagePowerBallFreeBtnView>().Init();
+		if(adsManager.CheckAdReady() == true) {
+			freeBtnObj.gameObject.SetActive(true);
+			freeBtnObj.gameObject.AddComponent<MypagePowerBallFreeBtnView>();
+			freeBtnObj.GetComponent<MypagePowerBallFreeBtnView>().Init();
 		} else {
-			objM.gameObject.SetActive(false);
+			freeBtnObj.gameObject.SetActive(false);
 		}
 
 		// 魔力の泡情報作成
@@ -301,8 +301,8 @@ public class ShopManageController : CommonController {
 			// The item id is stored in the tag so ExecBuyItem can find this icon again to bump its
 			// count.
 			icon.tag = item.Value.itemId.ToString();
-			GameObject fabricAtlas = Resources.Load("Atlas/" + item.Value.atlasName, typeof(GameObject)) as GameObject;
-			icon.transform.FindChild("Icon").gameObject.GetComponent<UISprite>().atlas = fabricAtlas.GetComponent<UIAtlas>();
+			GameObject atlasObj = Resources.Load("Atlas/" + item.Value.atlasName, typeof(GameObject)) as GameObject;
+			icon.transform.FindChild("Icon").gameObject.GetComponent<UISprite>().atlas = atlasObj.GetComponent<UIAtlas>();
 			icon.transform.FindChild("Icon").gameObject.GetComponent<UISprite>().spriteName = "item_icon_" + item.Value.itemId.ToString();
 			icon.transform.FindChild("ItemName").gameObject.GetComponent<UILabel>().text = item.Value.itemName.ToString();
 			icon.transform.FindChild("ItemName").gameObject.GetComponent<UILabel>().fontSize = 19;
@@ -339,8 +339,8 @@ public class ShopManageController : CommonController {
 			icon.transform.localScale = new Vector3(1f,1f,1f);
 			icon.transform.localPosition = new Vector3(0f, gpos, 0f);
 			icon.tag = item.Value.itemId.ToString();
-			GameObject fabricAtlas = Resources.Load("Atlas/" + item.Value.atlasName, typeof(GameObject)) as GameObject;
-			icon.transform.FindChild("Icon").gameObject.GetComponent<UISprite>().atlas = fabricAtlas.GetComponent<UIAtlas>();
+			GameObject atlasObj = Resources.Load("Atlas/" + item.Value.atlasName, typeof(GameObject)) as GameObject;
+			icon.transform.FindChild("Icon").gameObject.GetComponent<UISprite>().atlas = atlasObj.GetComponent<UIAtlas>();
 			icon.transform.FindChild("Icon").gameObject.GetComponent<UISprite>().spriteName = "item_icon_" + item.Value.itemId.ToString();
 			icon.transform.FindChild("ItemName").gameObject.GetComponent<UILabel>().text = item.Value.itemName.ToString();
 			icon.transform.FindChild("ItemSetCount").gameObject.SetActive(false);
@@ -459,8 +459,8 @@ public class ShopManageController : CommonController {
 		var objData = loadXmlObj.GetCommonItemInfo(iId);
 		
 		Debug.Log("item_atlas:" + objData.atlasName);
-		GameObject fabricAtlas = Resources.Load("Atlas/" + objData.atlasName, typeof(GameObject)) as GameObject;
-		_detailContents.transform.FindChild("TitleIcon").gameObject.GetComponent<UISprite>().atlas = fabricAtlas.GetComponent<UIAtlas>();
+		GameObject atlasObj = Resources.Load("Atlas/" + objData.atlasName, typeof(GameObject)) as GameObject;
+		_detailContents.transform.FindChild("TitleIcon").gameObject.GetComponent<UISprite>().atlas = atlasObj.GetComponent<UIAtlas>();
 		_detailContents.transform.FindChild("TitleIcon").gameObject.GetComponent<UISprite>().spriteName = "item_icon_" + objData.itemId.ToString();
 		
 		// 説明文作成
@@ -573,13 +573,13 @@ public class ShopManageController : CommonController {
 			itemList = selItemContents.transform.FindChild("PassiveList/IconList").gameObject;
 		}
 
-		foreach(Transform ics in itemList.transform) {
-			if(int.Parse(ics.gameObject.tag) == itemId) {
+		foreach(Transform icon in itemList.transform) {
+			if(int.Parse(icon.gameObject.tag) == itemId) {
 				// The on-screen count is read from the label and incremented instead of reread
 				// from stored data, so it relies on the label holding a number.
-				int nowHasCount = int.Parse(ics.transform.FindChild("TextHasCount").GetComponent<UILabel>().text);
+				int nowHasCount = int.Parse(icon.transform.FindChild("TextHasCount").GetComponent<UILabel>().text);
 				nowHasCount++;
-				ics.transform.FindChild("TextHasCount").GetComponent<UILabel>().text = nowHasCount.ToString();
+				icon.transform.FindChild("TextHasCount").GetComponent<UILabel>().text = nowHasCount.ToString();
 				break;
 			}
 		}

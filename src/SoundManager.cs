@@ -138,7 +138,7 @@ public class SoundManager : MonoBehaviour
 					DontDestroyOnLoad (this.gameObject);
 				}
 				// Find throws on a missing object before the null check below can help.
-				CharacterGameDataController ccc =  GameObject.Find("CharacterGameDataController").gameObject.GetComponent<CharacterGameDataController> ();
+				CharacterGameDataController cgdc =  GameObject.Find("CharacterGameDataController").gameObject.GetComponent<CharacterGameDataController> ();
 
 		//BGM用のAudioSourceをアタッチして、BGMSourceに登録
 		BGMsource = gameObject.AddComponent<AudioSource>();
@@ -160,9 +160,9 @@ public class SoundManager : MonoBehaviour
 
 		// Saved settings load after the BGM source took volume.bgmMute; Update reapplies them next
 		// frame.
-		if (null != ccc) {
-			volume.bgmMute = ccc.etcData.bgmFlg;
-			volume.seMute = ccc.etcData.seFlg;
+		if (null != cgdc) {
+			volume.bgmMute = cgdc.etcData.bgmFlg;
+			volume.seMute = cgdc.etcData.seFlg;
 		} 
 		}
 

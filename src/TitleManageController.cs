@@ -24,26 +24,26 @@ public class TitleManageController : CommonController {
 		//RootDisplayのに格納されてるrootViewを取得
 		this.rootView = this.gameObject.transform.parent.gameObject.transform.FindChild("KeyVisual").gameObject;
         
-        GameObject btnObj1 = rootView.transform.FindChild("Line").gameObject;
-        EventDelegate.Set(btnObj1.GetComponent<UIButton>().onClick, new EventDelegate.Callback(ExecLineNotice));
+        GameObject lineBtnObj = rootView.transform.FindChild("Line").gameObject;
+        EventDelegate.Set(lineBtnObj.GetComponent<UIButton>().onClick, new EventDelegate.Callback(ExecLineNotice));
 
-        GameObject btnObj2 = rootView.transform.FindChild("Twitter").gameObject;
-        EventDelegate.Set(btnObj2.GetComponent<UIButton>().onClick, new EventDelegate.Callback(ExecTwitterNotice));
+        GameObject twitterBtnObj = rootView.transform.FindChild("Twitter").gameObject;
+        EventDelegate.Set(twitterBtnObj.GetComponent<UIButton>().onClick, new EventDelegate.Callback(ExecTwitterNotice));
 
-        GameObject btnObj3 = rootView.transform.FindChild("Others").gameObject;
-        btnObj3.AddComponent<MypageTitleOtherBtnView>();
+        GameObject othersBtnObj = rootView.transform.FindChild("Others").gameObject;
+        othersBtnObj.AddComponent<MypageTitleOtherBtnView>();
 
         this.state = ConnectState.Start;
         SoundManager.Instance.StopBGM();
 
-        GameObject otherObj = rootView.transform.FindChild("DebugMuteki").gameObject;
+        GameObject debugMutekiObj = rootView.transform.FindChild("DebugMuteki").gameObject;
         if (this.cgdc.mutekiFlg)
         {
-            otherObj.transform.FindChild("Background").gameObject.GetComponent<UISprite>().spriteName = "button_on";
+            debugMutekiObj.transform.FindChild("Background").gameObject.GetComponent<UISprite>().spriteName = "button_on";
         }
         else
         {
-            otherObj.transform.FindChild("Background").gameObject.GetComponent<UISprite>().spriteName = "button_off";
+            debugMutekiObj.transform.FindChild("Background").gameObject.GetComponent<UISprite>().spriteName = "button_off";
         }
 
         if (this.cgdc.userData.mClearFlg)
@@ -63,9 +63,9 @@ public class TitleManageController : CommonController {
         if (null != rootView.transform.FindChild("DebugMission"))
         {
             int now = this.cgdc.userMissionData.Count;
-            GameObject nowObj = rootView.transform.FindChild("DebugMission").gameObject;
+            GameObject debugMissionObj = rootView.transform.FindChild("DebugMission").gameObject;
 
-            nowObj.transform.FindChild("Now").gameObject.GetComponent<UILabel>().text = string.Format("{0:D3}", now);
+            debugMissionObj.transform.FindChild("Now").gameObject.GetComponent<UILabel>().text = string.Format("{0:D3}", now);
         }
     }
 
@@ -602,15 +602,15 @@ public class TitleManageController : CommonController {
 
     public void DebugCharaMuteki()
     {
-        GameObject otherObj = rootView.transform.FindChild("DebugMuteki").gameObject;
+        GameObject debugMutekiObj = rootView.transform.FindChild("DebugMuteki").gameObject;
         if (this.cgdc.mutekiFlg)
         {
-            otherObj.transform.FindChild("Background").gameObject.GetComponent<UISprite>().spriteName = "button_off";
+            debugMutekiObj.transform.FindChild("Background").gameObject.GetComponent<UISprite>().spriteName = "button_off";
             this.cgdc.mutekiFlg = false;
         }
         else
         {
-            otherObj.transform.FindChild("Background").gameObject.GetComponent<UISprite>().spriteName = "button_on";
+            debugMutekiObj.transform.FindChild("Background").gameObject.GetComponent<UISprite>().spriteName = "button_on";
             this.cgdc.mutekiFlg = true;
         }
     }
@@ -627,8 +627,8 @@ public class TitleManageController : CommonController {
 
     public void DebugMissionLeft()
     {
-        GameObject otherObj = rootView.transform.FindChild("DebugMission").gameObject;
-        if (null == otherObj)
+        GameObject debugMissionObj = rootView.transform.FindChild("DebugMission").gameObject;
+        if (null == debugMissionObj)
         {
             return;
         }
@@ -641,7 +641,7 @@ public class TitleManageController : CommonController {
 
         // The label holds the current mission id in three-digit form, for example "007", which
         // parses back to 7.
-        int now = int.Parse(otherObj.transform.FindChild("Now").gameObject.GetComponent<UILabel>().text);
+        int now = int.Parse(debugMissionObj.transform.FindChild("Now").gameObject.GetComponent<UILabel>().text);
 
         this.cgdc.DeleteUserMissionData(now);
 
@@ -652,15 +652,15 @@ public class TitleManageController : CommonController {
         umsrb.medalCount = 0;
         this.cgdc.SetUserMissionData((now - 1), umsrb);
 
-        otherObj.transform.FindChild("Now").gameObject.GetComponent<UILabel>().text = string.Format("{0:D3}", (now - 1));
+        debugMissionObj.transform.FindChild("Now").gameObject.GetComponent<UILabel>().text = string.Format("{0:D3}", (now - 1));
 
         this.slMng.SaveUserMissionData();
     }
 
     public void DebugMissionRight()
     {
-        GameObject otherObj = rootView.transform.FindChild("DebugMission").gameObject;
-        if (null == otherObj)
+        GameObject debugMissionObj = rootView.transform.FindChild("DebugMission").gameObject;
+        if (null == debugMissionObj)
         {
             return;
         }
@@ -671,7 +671,7 @@ public class TitleManageController : CommonController {
             return;
         }
 
-        int now = int.Parse(otherObj.transform.FindChild("Now").gameObject.GetComponent<UILabel>().text);
+        int now = int.Parse(debugMissionObj.transform.FindChild("Now").gameObject.GetComponent<UILabel>().text);
 
         UserMissionData umsrb = this.cgdc.GetUserMissionData(now);
         // Only an uncleared stage advances. A new record is added only when mission data for the
@@ -690,7 +690,7 @@ public class TitleManageController : CommonController {
                 nmsrb.medalCount = 0;
                 this.cgdc.SetUserMissionData((now + 1), nmsrb);
 
-                otherObj.transform.FindChild("Now").gameObject.GetComponent<UILabel>().text = string.Format("{0:D3}", (now + 1));
+                debugMissionObj.transform.FindChild("Now").gameObject.GetComponent<UILabel>().text = string.Format("{0:D3}", (now + 1));
             }
 
             this.slMng.SaveUserMissionData();

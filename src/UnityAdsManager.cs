@@ -40,7 +40,7 @@ public class UnityAdsManager : MonoBehaviour
 	{
 	}
 	
-	public bool CheckAddReady ()
+	public bool CheckAdReady ()
 	{
 		return Advertisement.IsReady ("rewardedVideoZone");
 	}
@@ -174,8 +174,8 @@ public class UnityAdsManager : MonoBehaviour
 	/// <summary>
 	/// Shows or hides FixCamera's Loading child to block the screen during ads.
 	/// </summary>
-	private void ControlBlockBackScreen(bool flg){
-		GameObject.Find ("FixCamera").gameObject.transform.FindChild ("Loading").gameObject.SetActive (flg);
+	private void ControlBlockBackScreen(bool active){
+		GameObject.Find ("FixCamera").gameObject.transform.FindChild ("Loading").gameObject.SetActive (active);
 	}
 
 }

@@ -170,7 +170,7 @@ public class SoundShareTests
 	}
 
 	[Fact]
-	public void MissionFreeCharaCloseButtonPlaysTheConstantHoldersSounds()
+	public void MissionFreeCharaCloseButtonPlaysTheCloseSoundsAndClosesThePopup()
 	{
 		Play.Boot();
 		SoundManager sm = FillClips();
