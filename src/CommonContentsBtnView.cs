@@ -107,8 +107,8 @@ public class CommonContentsBtnView : MonoBehaviour {
 
 			//パワーボールを消費して、挑戦する
 			MissionManageController mmc = GameObject.Find("MissionManageController").gameObject.GetComponent<MissionManageController>();
-			// One power ball is spent per retry; the shown code does not check the balance again
-			// here, it relies on the guard set in Start.
+			// One power ball is spent per retry; the balance is not checked again here, it relies
+			// on the guard set in Start.
 			CharacterGameDataController cgdc = GameObject.Find("CharacterGameDataController").gameObject.GetComponent<CharacterGameDataController>();
 			cgdc.userData.SubPowerBall(1);
 			mmc.RetryMission(2);
